@@ -1,0 +1,8 @@
+namespace Mirivan.Mobile.eCommunity
+{
+	public class ActionQuizDataAnswer
+	{
+		public string Value { get; set; }
+		public bool IsCorrect { get; set; }
+	}
+}

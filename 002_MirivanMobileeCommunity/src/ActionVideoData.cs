@@ -1,0 +1,9 @@
+using System;
+
+namespace Mirivan.Mobile.eCommunity
+{
+	public class ActionVideoData
+	{
+		public Uri VideoUri { get; set; }
+	}
+}

@@ -1,0 +1,40 @@
+using Android.Support.V7.Widget;
+
+namespace Mirivan.Mobile.eCommunity
+{
+	public class FormEntryPageSpanSizeLookup: GridLayoutManager.SpanSizeLookup
+	{
+		private FormEntryPageViewModel _viewmodel;
+		private FormEntryPageAdapter _adapter;
+		public FormEntryPageSpanSizeLookup (FormEntryPageViewModel viewmodel, FormEntryPageAdapter adapter)
+		{
+			this._viewmodel = viewmodel;
+			this._adapter = adapter;
+		}
+
+		/// <summary>
+		/// Attachment buttons (view type 4) sit two per row; with an odd count the last button
+		/// spans both columns. All other rows take the full width of 2.
+		/// </summary>
+		public override int GetSpanSize (int position)
+		{
+			var spance = 2;
+			if (_adapter.GetItemViewType(position) == 4)
+			{
+				if (_viewmodel.AttachmentButtons.Length % 2 == 0)
+				{
+					spance = 1;
+				}
+				else if (_adapter.GetAttachmentButtonPositionWithAbsolutePosition(position) == _viewmodel.AttachmentButtons.Length - 1)
+				{
+					spance = 2;
+				}
+				else{
+					spance = 1;
+				}
+			}
+			return spance;
+		}
+
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using Mirivan.Mobile.eCommunity.Legacy;
+
+namespace Mirivan.Mobile.eCommunity.Legacy
+{
+	/// <summary>
+	/// Legacy circuit filter.
+	/// </summary>
+	[Obsolete]
+	public interface ICircuitsFilterer
+	{
+		IEnumerable<Circuit> Match (IEnumerable<Circuit> circuits);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Mirivan.Mobile.eCommunity
+{
+	/// <summary>
+	/// Only Default is defined.
+	/// </summary>
+	public enum ServiceType
+	{
+		Default = 0
+	}
+}

@@ -1,0 +1,37 @@
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace Mirivan.Mobile.eCommunity
+{
+	public class SquareWidthView : View
+	{
+		#region Lifecycle
+
+		public SquareWidthView(Context context) : base(context)
+		{
+		}
+
+		public SquareWidthView(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+		}
+
+		public SquareWidthView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
+		{
+		}
+
+		#endregion
+
+		#region Overrides
+
+		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+		{
+			// Passes the smaller of the two raw measure specs as both width and height, so the
+			// view is measured square from whichever constraint is tighter.
+			int measured = widthMeasureSpec < heightMeasureSpec ? widthMeasureSpec : heightMeasureSpec;
+			base.OnMeasure(measured, measured);
+		}
+
+		#endregion
+	}
+}
