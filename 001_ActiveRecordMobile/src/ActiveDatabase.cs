@@ -71,7 +71,7 @@ namespace ActiveRecord.Mobile
 			using (var conn = NewConnection (storeDateTimeAsTicks: true))
 			{
 				foreach(var t in types)
-					res += conn.CreateTable(t);
+					res += (int) conn.CreateTable(t);
 			}
 
 			return res;

@@ -11,10 +11,10 @@ namespace ActiveRecord.Mobile
 		}
 
 		/// <summary>
-		/// Presumably invoked by SQLite-net for each row object it creates; calls the non-public
+		/// Invoked by SQLite-net for each row object it creates; calls the non-public
 		/// AfterFetch on ActiveModel subclasses.
 		/// </summary>
-		protected void OnInstanceCreated (object obj)
+		protected override void OnInstanceCreated (object obj)
 		{
 			var type = obj.GetType ();
 			if (IsSubclassOfRawGeneric(typeof(ActiveModel<>), type))
