@@ -91,8 +91,7 @@ namespace Mirivan.Mobile.eCommunity
 		}
 
 		/// <summary>
-		/// A true isPeriod gives SinglePeriod and a false one MultiplePeriod, and IsMultichoice
-		/// stays false.
+		/// A period criterion; IsMultichoice stays false.
 		/// </summary>
 		public FilterCriterion(string filterId, string selectedOption, bool isPeriod, DateTime beginDate, DateTime endDate)
 		{
@@ -100,7 +99,7 @@ namespace Mirivan.Mobile.eCommunity
 			this.SelectedOption = selectedOption;
 			this.BeginDate = beginDate;
 			this.EndDate = endDate;
-			this.FilterType = isPeriod == true ? FilterType.SinglePeriod : FilterType.MultiplePeriod;
+			this.FilterType = FilterType.Period;
 			this.SelectedOptionValue = "";
 		}
 

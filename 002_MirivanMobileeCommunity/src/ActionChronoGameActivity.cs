@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Content.PM;
-using i18n.Droid;
 using Android.Support.V7.App;
 using Android.Support.V4.App;
 using Android.Support.V4.View;

@@ -284,7 +284,7 @@ namespace Mirivan.Mobile.eCommunity
 					// bindings are released first.
 					Dispose ();
 
-					ImageViewTool.SetImageCVImage (LorriLinResources.Images.FlashQRCodeIcon.CreateTintedImageWithColor(CVColor.WhiteColor), _flashImageView);
+					ImageViewTool.SetImageCVImage (EnDurResources.Images.FlashQRCodeIcon.CreateTintedImageWithColor(CVColor.WhiteColor), _flashImageView);
 
 					var textColor = viewmodel.TextColor.ToAndroidColor ();
 					_nameTextView.SetTextColor (textColor);

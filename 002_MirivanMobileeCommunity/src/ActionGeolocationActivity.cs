@@ -54,9 +54,9 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate())
                 return;
 
-			SetContentView(Resource.Layout.ActivitySingleFragment);
+			SetContentView(AResource.Layout.ActivitySingleFragment);
 			var fragmentTransaction = SupportFragmentManager.BeginTransaction();
-			fragmentTransaction.Replace(Resource.Id.FragmentContainer, ActionGeolocationFragment.NewInstance(ViewModel));
+			fragmentTransaction.Replace(AResource.Id.FragmentContainer, ActionGeolocationFragment.NewInstance(ViewModel));
 			fragmentTransaction.Commit();
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 			

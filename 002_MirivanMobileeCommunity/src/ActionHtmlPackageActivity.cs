@@ -42,9 +42,9 @@ namespace Mirivan.Mobile.eCommunity
             if (ShouldReturnAfterBaseCreate())
                 return;
 			
-			SetContentView(Resource.Layout.ActivitySingleFragment);
+			SetContentView(AResource.Layout.ActivitySingleFragment);
 			var fragmentTransaction = SupportFragmentManager.BeginTransaction();
-			fragmentTransaction.Replace(Resource.Id.FragmentContainer, ActionHtmlPackageFragment.NewInstance(ViewModel));
+			fragmentTransaction.Replace(AResource.Id.FragmentContainer, ActionHtmlPackageFragment.NewInstance(ViewModel));
 			fragmentTransaction.Commit();
 			
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);

@@ -53,9 +53,9 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate())
                 return;
 
-			SetContentView(Resource.Layout.ActivitySingleFragment);
+			SetContentView(AResource.Layout.ActivitySingleFragment);
 			var fragmentTransaction = SupportFragmentManager.BeginTransaction();
-			fragmentTransaction.Replace(Resource.Id.FragmentContainer, 
+			fragmentTransaction.Replace(AResource.Id.FragmentContainer, 
 				ActionSoundFragment.NewInstance(ViewModel));
 			fragmentTransaction.Commit();
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);

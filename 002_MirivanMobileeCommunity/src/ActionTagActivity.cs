@@ -48,9 +48,9 @@ namespace Mirivan.Mobile.eCommunity
             if (ShouldReturnAfterBaseCreate())
                 return;
 			
-			SetContentView(Resource.Layout.ActivitySingleFragment);
+			SetContentView(AResource.Layout.ActivitySingleFragment);
 			var fragmentTransaction = SupportFragmentManager.BeginTransaction();
-			fragmentTransaction.Replace(Resource.Id.FragmentContainer, ActionTagFragment.NewInstance(ViewModel));
+			fragmentTransaction.Replace(AResource.Id.FragmentContainer, ActionTagFragment.NewInstance(ViewModel));
 			fragmentTransaction.Commit();
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);

@@ -1,6 +1,6 @@
 using System;
 using ReactiveUI;
-using EnDurResources;
+using static Mirivan.Mobile.eCommunity.EnDurResources;
 using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity

@@ -60,13 +60,13 @@ namespace Mirivan.Mobile.eCommunity
 			// requests.
 			RequestedOrientation = ScreenOrientation.Sensor;
 			
-			SetContentView(Resource.Layout.ActivitySingleFragment);
+			SetContentView(AResource.Layout.ActivitySingleFragment);
 
 			// After recreation the fragment manager restores the existing fragment, so a new one
 			// is not added; the action bar styling is likewise applied only on a fresh start.
 			if (savedInstanceState == null) {
 				var fragmentTransaction = SupportFragmentManager.BeginTransaction();
-				fragmentTransaction.Replace(Resource.Id.FragmentContainer, 
+				fragmentTransaction.Replace(AResource.Id.FragmentContainer, 
 					ActionVideoFragment.NewInstance(ViewModel));
 				fragmentTransaction.Commit();
 				SupportActionBar.SetDisplayHomeAsUpEnabled(true);

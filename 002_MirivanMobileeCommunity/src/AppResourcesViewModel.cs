@@ -48,12 +48,12 @@ namespace Mirivan.Mobile.eCommunity
 			await CircuitBusiness.DownloadCircuitsIfNeedeed();
 
 			// Guard
-			if (status == AppResourcesBusiness.AppResourcesStatus.Error) {
+			if (status == AppResourcesBusiness.AppResourcesStatus.None) {
 				ShowRetryButton = true;
 				Status = STATUS_ERROR;
 			}
 			else {
-				DI.GetService<IECommunityRouter>().NavigateToHome(replaceStack: true);
+				DI.GetService<IECommunityRouter>().NavigateToHome(animated: true);
 			}
 
 			// Update status

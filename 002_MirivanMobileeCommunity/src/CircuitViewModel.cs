@@ -616,7 +616,7 @@ namespace Mirivan.Mobile.eCommunity
 				_router.NavigateToQRCodeScanner(_scanService, true);
 			}));
 
-			this.FlashQRCodeImage = LorriLinResources.Images.FlashQRCodeIcon.CreateTintedImageWithColor(_circuit.ForegroundColor);
+			this.FlashQRCodeImage = EnDurResources.Images.FlashQRCodeIcon.CreateTintedImageWithColor(_circuit.ForegroundColor);
 		}
 
 		#endregion

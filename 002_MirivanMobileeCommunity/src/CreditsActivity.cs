@@ -26,11 +26,11 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			var transaction = SupportFragmentManager.BeginTransaction ();
 
-			transaction.Replace (Resource.Id.FragmentContainer, new CreditsFragment());
+			transaction.Replace (AResource.Id.FragmentContainer, new CreditsFragment());
 
 			transaction.Commit ();
 		}

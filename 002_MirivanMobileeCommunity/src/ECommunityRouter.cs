@@ -125,7 +125,7 @@ namespace Mirivan.Mobile.eCommunity
 			string permalink = null;
 
 			string content = itemViewModel.Content;
-			Item item = itemViewModel.Item;
+			Item item = itemViewModel.GetItem();
 			if (item != null)
 			{
 				if (item.ActionUrl != null)
@@ -169,8 +169,8 @@ namespace Mirivan.Mobile.eCommunity
 				NavigateToUri(itemUri, true,null,false,true);
 			}
 			else if (itemViewModel != null
-				&& itemViewModel.Item != null
-				&& string.IsNullOrWhiteSpace(itemViewModel.Item.Content))
+				&& itemViewModel.GetItem() != null
+				&& string.IsNullOrWhiteSpace(itemViewModel.GetItem().Content))
 			{
 				didNavigate = true;
 			}
@@ -191,7 +191,7 @@ namespace Mirivan.Mobile.eCommunity
 				didNavigate = true;
 				NavigateToUri(itemUri, true,null,false,true);
 			}
-			else if (string.IsNullOrWhiteSpace(itemsVM.SelectedItem.Element.Item.Content))
+			else if (string.IsNullOrWhiteSpace(itemsVM.SelectedItem.Element.GetItem().Content))
 			{
 				didNavigate = true;
 			}
@@ -358,8 +358,8 @@ namespace Mirivan.Mobile.eCommunity
 					{
 						var itemVM = new ItemViewModel(itemId: uriInfo.ItemId,
 							serviceId: uriInfo.ServiceId,
-                            serviceItemsParams: uriInfo.Params,
-							hardRefresh: uriInfo.ForceRefresh);
+                            additionnalHeaders: uriInfo.Params,
+							reloadFromServer: uriInfo.ForceRefresh);
 						NavigateToItem(itemVM, animated, replaceCurrentScreen);
 					}
 					else if (!string.IsNullOrEmpty(uriInfo.ServiceId))

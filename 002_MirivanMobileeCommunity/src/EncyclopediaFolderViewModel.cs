@@ -1,5 +1,5 @@
 using Mirivan.Mobile.Toolkit;
-using LorriLinResources;
+using static Mirivan.Mobile.eCommunity.EnDurResources;
 using i18nNet;
 using System;
 using System.Reactive.Linq;

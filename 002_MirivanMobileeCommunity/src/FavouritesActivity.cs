@@ -5,7 +5,7 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using ReactiveUI;
 using Newtonsoft.Json;
-using EnDurResources;
+using static Mirivan.Mobile.eCommunity.EnDurResources;
 using i18nNet;
 using Android.Graphics;
 using Android.Preferences;
@@ -35,13 +35,13 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 			// The fragment gets no view model from this activity.
 			var reportsFragment = FavouritesFragment.NewInstance ();
 			var transaction = SupportFragmentManager.BeginTransaction ();
-			transaction.Replace (Resource.Id.FragmentContainer, reportsFragment);
+			transaction.Replace (AResource.Id.FragmentContainer, reportsFragment);
 
 			transaction.Commit ();
 		}

@@ -15,7 +15,7 @@ using Mirivan.Mobile.eCommunity;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 
-using i18n_Net;
+using i18nNet;
 
 using Java.IO;
 

@@ -15,7 +15,7 @@ using Android.Support.V4.Content;
 using Android.Content.Res;
 using Android.Graphics;
 using i18nNet;
-using EnDurResources;
+using static Mirivan.Mobile.eCommunity.EnDurResources;
 using Android.Graphics.Drawables.Shapes;
 using System.Reactive;
 using Android.Gms.Analytics;
@@ -39,14 +39,14 @@ namespace Mirivan.Mobile.eCommunity
 
             if (ShouldReturnAfterBaseCreate())
                 return;
-            SetContentView(Resource.Layout.ActivitySingleFragment);
+            SetContentView(AResource.Layout.ActivitySingleFragment);
             
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 			// The up button shows an accept icon, so pressing it confirms and closes the screen.
 			SupportActionBar.SetHomeAsUpIndicator (ActionBarIcon.Create (Resource.Drawable.ic_action_accept, null));
             var reportsFragment = FilterCustomPeriodFragment.NewInstance(ViewModel);
             var transaction = SupportFragmentManager.BeginTransaction();
-            transaction.Replace(Resource.Id.FragmentContainer, reportsFragment);
+            transaction.Replace(AResource.Id.FragmentContainer, reportsFragment);
 
             transaction.Commit();
         }

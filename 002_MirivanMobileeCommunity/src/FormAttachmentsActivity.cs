@@ -22,7 +22,7 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 
@@ -30,7 +30,7 @@ namespace Mirivan.Mobile.eCommunity
 			var transaction = SupportFragmentManager.BeginTransaction ();
 			// Add stacks a new fragment each time this path runs, and nothing replaces an existing
 			// one.
-			transaction.Add (Resource.Id.FragmentContainer, attachmentsFragment);
+			transaction.Add (AResource.Id.FragmentContainer, attachmentsFragment);
 			transaction.Commit ();
 		}
 

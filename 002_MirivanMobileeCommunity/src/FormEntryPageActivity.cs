@@ -22,7 +22,7 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			// This activity alone tolerates a missing action bar.
 			if (SupportActionBar != null) {
@@ -33,7 +33,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			var entryPageFragment = FormEntryPageFragment.NewInstance (_vm);
 			var transaction = SupportFragmentManager.BeginTransaction ();
-			transaction.Add (Resource.Id.FragmentContainer, entryPageFragment);
+			transaction.Add (AResource.Id.FragmentContainer, entryPageFragment);
 			transaction.Commit ();
 		}
 

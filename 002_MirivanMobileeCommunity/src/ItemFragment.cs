@@ -268,7 +268,7 @@ namespace Mirivan.Mobile.eCommunity
 				{
 					var flashMenu = _menu.Add (0, MenuFlashId, 6, "flash_qrcode".Translate ());
 					flashMenu.SetShowAsAction(ShowAsAction.Always);
-					flashMenu.SetIcon (ActionBarIcon.Create (LorriLinResources.Images.FlashQRCodeIcon.ToDrawable(), null));
+					flashMenu.SetIcon (ActionBarIcon.Create (EnDurResources.Images.FlashQRCodeIcon.ToDrawable(), null));
 				}
 			}
 		}

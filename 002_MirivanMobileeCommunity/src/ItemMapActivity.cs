@@ -43,7 +43,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			if (ShouldReturnAfterBaseCreate ())
 				return;
-            SetContentView(Resource.Layout.ActivitySingleFragment);
+            SetContentView(AResource.Layout.ActivitySingleFragment);
             SupportActionBar.SetDisplayHomeAsUpEnabled (true);
             // This list is built but never passed on.
             var items = new List<Item>();
@@ -53,7 +53,7 @@ namespace Mirivan.Mobile.eCommunity
             var fragment = ItemMapFragment.NewInstance("", ViewModel);
 
             var transaction = SupportFragmentManager.BeginTransaction();
-            transaction.Add(Resource.Id.FragmentContainer, fragment);
+            transaction.Add(AResource.Id.FragmentContainer, fragment);
             transaction.Commit();
         }
 

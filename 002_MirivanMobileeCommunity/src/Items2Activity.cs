@@ -59,12 +59,12 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 			
-            SetContentView(Resource.Layout.ActivitySingleFragment);
+            SetContentView(AResource.Layout.ActivitySingleFragment);
 
             Fragment = ItemsListAndMapFragment.NewInstance(ViewModel, true);
 			var transaction = SupportFragmentManager.BeginTransaction ();
             // Replace ensures only one list/map fragment sits in the container.
-            transaction.Replace(Resource.Id.FragmentContainer, Fragment);
+            transaction.Replace(AResource.Id.FragmentContainer, Fragment);
             transaction.Commit ();
         }
 

@@ -22,7 +22,7 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 
@@ -30,7 +30,7 @@ namespace Mirivan.Mobile.eCommunity
 			var transaction = SupportFragmentManager.BeginTransaction ();
 			// Add rather than Replace: each run of this path stacks another fragment in the
 			// container.
-			transaction.Add (Resource.Id.FragmentContainer, reportsFragment);
+			transaction.Add (AResource.Id.FragmentContainer, reportsFragment);
 			transaction.Commit ();
 		}
 

@@ -29,12 +29,12 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			SupportActionBar.SetHomeButtonEnabled(true);
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
-			DisplayFragment (PostCardFragment.NewInstance (viewModel), Resource.Id.FragmentContainer);
+			DisplayFragment (PostCardFragment.NewInstance (viewModel), AResource.Id.FragmentContainer);
 		}
 
 		/// <summary>

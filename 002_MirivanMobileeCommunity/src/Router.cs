@@ -19,6 +19,14 @@ namespace Mirivan.Mobile.eCommunity
 {
 	public class Router : ECommunityRouter, ITourRouter
 	{
+		/// <summary>
+		/// Request codes of the activities this router starts for a result.
+		/// </summary>
+		public enum IntentRequestCode
+		{
+			NewActivity = 1
+		}
+
 		public Activity Activity { get; set; }
 
 		public Router ()

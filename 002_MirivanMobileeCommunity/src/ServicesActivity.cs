@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using i18n.Droid;
 using i18nNet;
 
 using ActiveRecord.Mobile;

@@ -4,7 +4,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading;
 using System.Windows.Input;
-using EnDurResources;
+using static Mirivan.Mobile.eCommunity.EnDurResources;
 using i18nNet;
 using Newtonsoft.Json;
 using ReactiveUI;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mirivan.Mobile.eCommunity.Legacy;
 
-namespace Mirivan.Mobile.eCommunity.Legacy
+namespace Mirivan.Mobile.eCommunity
 {
 	/// <summary>
 	/// Legacy circuit filter.

@@ -13,8 +13,8 @@ namespace Mirivan.Mobile.eCommunity.Legacy
     using i18nNet;
     using ReactiveUI;
     using Android.Support.V4.App;
-    using Resource = Mirivan.Mobile.Toolkit.Android.Shared.Resource;
-    using AResource = Mirivan.Mobile.eCommunity.Legacy.Resource;
+    using Resource = Mirivan.Mobile.eCommunity.Resource;
+    using AResource = Mirivan.Mobile.eCommunity.AResource;
     using Mirivan.Mobile.Toolkit;
     using Color = Android.Graphics.Color;
     using SearchView = Android.Support.V7.Widget.SearchView;

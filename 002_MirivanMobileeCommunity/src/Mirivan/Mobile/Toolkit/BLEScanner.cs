@@ -4,6 +4,7 @@ using Android.Bluetooth;
 using Android.Content;
 using Android.Runtime;
 using System.Text;
+using Mirivan.Mobile.eCommunity;
 
 namespace Mirivan.Mobile.Toolkit
 {

@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Media;
 using System;
 using System.IO;
+using Mirivan.Mobile.eCommunity;
 
 namespace Mirivan.Mobile.Toolkit
 {
