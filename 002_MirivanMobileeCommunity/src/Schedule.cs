@@ -33,10 +33,10 @@ namespace Mirivan.Mobile.eCommunity
 		public string ItemId { get; set; }
 
 		[DataMember(Name = "begin_at")]
-		public long BeginAtUnix { get; protected set; }
+		public long BeginAtUnix { get; set; }
 
 		[DataMember(Name = "end_at")]
-		public long EndAtUnix { get; protected set; }
+		public long EndAtUnix { get; set; }
 
 		[IgnoreDataMember]
 		[Ignore]
@@ -65,25 +65,25 @@ namespace Mirivan.Mobile.eCommunity
 		}
 
 		[DataMember(Name = "monday")]
-		public bool Monday { get; protected set; }
+		public bool Monday { get; set; }
 
 		[DataMember(Name = "tuesday")]
-		public bool Tuesday { get; protected set; }
+		public bool Tuesday { get; set; }
 
 		[DataMember(Name = "wednesday")]
-		public bool Wednesday { get; protected set; }
+		public bool Wednesday { get; set; }
 
 		[DataMember(Name = "thursday")]
-		public bool Thursday { get; protected set; }
+		public bool Thursday { get; set; }
 
 		[DataMember(Name = "friday")]
-		public bool Friday { get; protected set; }
+		public bool Friday { get; set; }
 
 		[DataMember(Name = "saturday")]
-		public bool Saturday { get; protected set; }
+		public bool Saturday { get; set; }
 
 		[DataMember(Name = "sunday")]
-		public bool Sunday { get; protected set; }
+		public bool Sunday { get; set; }
 
 		#endregion
 
