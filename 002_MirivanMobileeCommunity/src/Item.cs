@@ -211,8 +211,13 @@ namespace Mirivan.Mobile.eCommunity
 		#endregion
 		#region Geolocalizable
 
+		/// <summary>
+		/// 0/0 stands for "no position" and gives an invalid coordinate.
+		/// </summary>
 		[Ignore, IgnoreDataMember]
-		public CVLocationCoordinate2D Coordinate { get { return new CVLocationCoordinate2D (Latitude, Longitude); } }
+		public CVLocationCoordinate2D Coordinate {
+			get { return Latitude == 0 && Longitude == 0 ? new CVLocationCoordinate2D (91, 181) : new CVLocationCoordinate2D (Latitude, Longitude); }
+		}
 
 		/// <summary>
 		/// The map pin of the item's service, "service_pin_&lt;service id&gt;.png" among the app
