@@ -19,7 +19,6 @@ namespace Mirivan.Mobile.eCommunity
     using System.Runtime.CompilerServices;
 
     using ReactiveUI;
-    using ReactiveUI.Android;
 
     using System.Reactive.Linq;
     using System.Reactive;

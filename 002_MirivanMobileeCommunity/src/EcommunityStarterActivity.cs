@@ -12,7 +12,6 @@ namespace Mirivan.Mobile.eCommunity
 	using Mirivan.Mobile.Toolkit;
 	using System;
 	using Com.Nostra13.Universalimageloader.Core;
-	using Android.Reactive.Android;
 	using Android.Net;
 	using Android.Provider;
 	using Android.Content.PM;

@@ -12,7 +12,6 @@ using Android.Support.Design.Widget;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using Android.Util;
-using EC_ReactiveUI;
 using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity

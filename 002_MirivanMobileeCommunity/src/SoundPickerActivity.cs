@@ -5,9 +5,7 @@ namespace Mirivan.Mobile.eCommunity
 	using Android.OS;
 	using ReactiveUI;
 	using Android.Widget;
-	using Android.Reactive;
 	using Android.Views;
-	using Android.Reactive.Android;
 	using System.Reactive.Linq;
 	using System.Reactive.Subjects;
 	using System.Reactive.Disposables;

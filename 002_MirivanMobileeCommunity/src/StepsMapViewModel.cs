@@ -3,7 +3,6 @@ using System.Linq;
 using Mirivan.Mobile.Toolkit;
 using Mobile.ActiveRecord;
 using ReactiveUI;
-using ReactiveUI.Mobile;
 using SharpKml.Base;
 using SharpKml.Dom;
 using System.Reactive.Linq;

@@ -21,7 +21,6 @@ using Android.Support.V4.View;
 using Android.Support.V4.App;
 
 using ReactiveUI;
-using ReactiveUI.AndroidSupport;
 
 using Mirivan.Mobile.Toolkit.Ads;
 using ActiveRecord.Mobile;
