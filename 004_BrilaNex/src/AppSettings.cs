@@ -7,6 +7,7 @@ namespace BrilaNex
 	{
 
 		public const string AGGREGATOR_URL = "http://aggregator.example/";
+		public const string TOUR_URL = "http://tour.example/";
 
 		public const string ANALYTICS_TRACKING_ID = "UAUAUAU";
 
@@ -24,6 +25,7 @@ namespace BrilaNex
 		public static void Apply ()
 		{
 			CVAppSettings.Urls.Aggregator = AGGREGATOR_URL;
+			CVAppSettings.Urls.Tour = TOUR_URL;
 			CVAppSettings.App.AppId = "YOUR_APP_ID";
 			CVAppSettings.Analytics.TrackingId = ANALYTICS_TRACKING_ID;
 
