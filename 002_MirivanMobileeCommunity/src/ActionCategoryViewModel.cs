@@ -9,7 +9,6 @@ using Mirivan.Mobile.Toolkit;
 using i18nNet;
 using ReactiveUI;
 using ReactiveUI.Legacy;
-using TinyIoC;
 using Mirivan.Mobile.eCommunity;
 
 namespace Mirivan.Mobile.eCommunity

@@ -7,7 +7,6 @@ using ReactiveUI;
 using Mirivan.Mobile.Toolkit;
 using System.Linq.Expressions;
 using System.Reactive.Subjects;
-using TinyIoC;
 using i18nNet;
 using ReactiveUI.Legacy;
 using System.Timers;

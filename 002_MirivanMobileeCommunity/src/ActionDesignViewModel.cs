@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Mirivan.Mobile.Toolkit;
-using Mirivan.Mobile.Toolkit.Fundamental;
 using i18nNet;
 using ActiveRecord.Mobile;
 

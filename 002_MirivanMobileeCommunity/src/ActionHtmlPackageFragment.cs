@@ -5,9 +5,7 @@ using Android.Widget;
 using System;
 using Mirivan.Mobile.Toolkit;
 using ReactiveUI;
-using Mirivan.Mobile.Toolkit.Locations;
 using Android.Graphics;
-using Mirivan.Mobile.Common;
 using ActiveRecord.Mobile;
 
 namespace Mirivan.Mobile.eCommunity

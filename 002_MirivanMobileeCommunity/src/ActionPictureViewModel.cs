@@ -1,7 +1,6 @@
 using System;
 using System.Reactive;
 
-using TinyIoC;
 using ReactiveUI;
 using ReactiveUI.Legacy;
 using Mirivan.Mobile.Toolkit;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using i18nNet;
 using System.IO;
 using System.Linq;
-using Mirivan.Mobile.Toolkit.Fundamental;
-using Mirivan.Mobile.eCommunity.I18n;
 using ReactiveUI;
 
 namespace Mirivan.Mobile.eCommunity

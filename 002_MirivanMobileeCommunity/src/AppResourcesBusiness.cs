@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Http;
 using ActiveRecord.Mobile;
 using System.Threading.Tasks;
-using Mobile.Utils;
 namespace Mirivan.Mobile.eCommunity
 {
     public static class AppResourcesBusiness

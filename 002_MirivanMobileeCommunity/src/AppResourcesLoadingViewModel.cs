@@ -8,7 +8,6 @@ using ReactiveUI;
 using System.Reactive.Subjects;
 
 using Newtonsoft.Json.Linq;
-using Url = Mirivan.Mobile.Toolkit.Url;
 using Mirivan.Mobile.Toolkit;
 using System.Threading;
 using Mirivan.Mobile.eCommunity.Legacy;

@@ -4,7 +4,6 @@ using Android.Content.Res;
 using Mirivan.Mobile.Toolkit;
 using System.Linq;
 using System.Collections.Generic;
-using eCommunityDataLib.OfflineSearch.OfflineSearchEngine;
 using System;
 
 namespace Mirivan.Mobile.eCommunity

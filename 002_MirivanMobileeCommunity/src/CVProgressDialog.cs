@@ -4,7 +4,6 @@ using Android.Content;
 using Mirivan.Mobile.Toolkit;
 using System.Windows.Input;
 using System.Reactive.Linq;
-using Mirivan.Mobile.eCommunity.Client;
 using System.Collections.Generic;
 
 namespace Mirivan.Mobile.eCommunity

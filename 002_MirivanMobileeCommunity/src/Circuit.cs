@@ -439,7 +439,7 @@ namespace Mirivan.Mobile.eCommunity
                     // Computed on first access and cached. Changing ForegroundHexColor afterwards
                     // does not change the result. Black is used when the hex value cannot be
                     // turned into a colour.
-                    _foregroundColor = CVColor.ColorFromHex(ForegroundHexColor)?? CVColor.BlackColor;
+                    _foregroundColor = CVColor.ColorFromHex(ForegroundHexColor, CVColorFormat.Default)?? CVColor.BlackColor;
                 }
                 return _foregroundColor; 
             }
@@ -458,7 +458,7 @@ namespace Mirivan.Mobile.eCommunity
                 {
 					// Same caching as ForegroundColor. White is used when BackgroundHexColor
 					// yields no colour.
-					_backgroundColor = CVColor.ColorFromHex(BackgroundHexColor)?? CVColor.WhiteColor;
+					_backgroundColor = CVColor.ColorFromHex(BackgroundHexColor, CVColorFormat.Default)?? CVColor.WhiteColor;
                 }
                 return _backgroundColor; 
             }
@@ -476,7 +476,7 @@ namespace Mirivan.Mobile.eCommunity
                 if (_backgroundColor2 == null)
                 {
 					// Same caching. White is used when BackgroundHexColor2 yields no colour.
-					_backgroundColor2 = CVColor.ColorFromHex(BackgroundHexColor2)?? CVColor.WhiteColor;
+					_backgroundColor2 = CVColor.ColorFromHex(BackgroundHexColor2, CVColorFormat.Default)?? CVColor.WhiteColor;
                 }
                 return _backgroundColor2; 
             }

@@ -1,6 +1,5 @@
 using ActiveRecord.Mobile;
 using Mirivan.Mobile.Toolkit;
-using Mobile.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

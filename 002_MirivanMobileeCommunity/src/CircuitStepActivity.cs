@@ -13,7 +13,6 @@ using Android.Widget;
 using System.CodeDom;
 using Android.Graphics;
 using Java.Lang;
-using Mirivan.Mobile.Entities;
 using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Reactive.Linq;
 using ActiveRecord.Mobile;
 using Mirivan.Mobile.Toolkit;
-using System.Web.Services;
 using ReactiveUI;
 using System.Reactive.Disposables;
 using i18nNet;

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Mirivan.Mobile.Toolkit;
 using Java.Util;
-using Mobile.Utils;
 using Java.Lang;
 
 namespace Mirivan.Mobile.eCommunity

@@ -7,7 +7,6 @@ using System.Text;
 using ActiveRecord.Mobile;
 
 using Mirivan.Mobile.Toolkit;
-using ActiveRecord.Mobile.Queries;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -7,8 +7,6 @@ using Android.Runtime;
 using System.Linq;
 using Android.Graphics;
 using Mirivan.Mobile.Toolkit;
-using Mirivan.Mobile.Toolkit.Collections;
-using Mirivan.Mobile.Toolkit.Controls;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using Android.Content.Res;

@@ -9,8 +9,6 @@ using System.Linq;
 using Android.Graphics;
 using ReactiveUI;
 using Mirivan.Mobile.Toolkit;
-using Mirivan.Mobile.Toolkit.Collections;
-using Mirivan.Mobile.Toolkit.Controls;
 using System.Reactive.Disposables;
 
 namespace Mirivan.Mobile.eCommunity

@@ -16,7 +16,6 @@ using Android.Support.V7.Graphics.Drawable;
 using System.Reactive.Linq;
 using Mirivan.Mobile.Toolkit;
 using System.IO;
-using Mirivan.Mobile.eCommunity.Fragments;
 
 
 namespace Mirivan.Mobile.eCommunity

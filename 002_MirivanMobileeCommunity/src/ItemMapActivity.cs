@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Mirivan.Mobile.Toolkit;
 using Newtonsoft.Json;
-using Mirivan.Mobile.eCommunity.Listeners;
 using System.Reactive.Linq;
 using ReactiveUI;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using Android.Support.V4.App;
 using Android.Support.V7.Widget;
 using Mirivan.Mobile.Toolkit;
 using Newtonsoft.Json;
-using Mirivan.Mobile.eCommunity.Listeners;
 using ReactiveUI;
 using Android.Support.V7.Widget.Helper;
 using Android.Content;

@@ -18,7 +18,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Views.Animations;
 using Mirivan.Mobile.Toolkit;
-using Mirivan.Mobile.Toolkit.Android;
 using Splat;
 using ReactiveUI;
 using i18nNet;

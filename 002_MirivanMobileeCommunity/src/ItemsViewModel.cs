@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reactive.Linq;
 using ReactiveUI;
 using ReactiveUI.Legacy;
-using Xamarin.Mobile;
 using System.Reactive.Subjects;
 using System.Threading;
 using i18nNet;

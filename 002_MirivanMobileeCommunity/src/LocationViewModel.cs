@@ -8,14 +8,13 @@ using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity
 {
-    using Location = Mirivan.Mobile.Toolkit.CVLocation;
     using Placemark = Mirivan.Mobile.Toolkit.CVPlacemark;
 
     public class LocationViewModel : DisposableViewModel
     {
         #region Attributes
 
-        Location _location = null;
+        CVLocation _location = null;
         string _locationDescription = null;
         string _locationVerboseDescription = null;
         Placemark _locationPlacemark = null;
@@ -30,7 +29,7 @@ namespace Mirivan.Mobile.eCommunity
             SetupLocationMonitoring ();
         }
 
-        public Location Location
+        public CVLocation Location
         {
             get
             {
@@ -97,7 +96,7 @@ namespace Mirivan.Mobile.eCommunity
                 LocationDescription = "locating_user".Translate ();
                 _geolocationToken = _geolocator.Listen (0, _geolocator.DesiredAccuracy, false)
                     .Where (position => position.Timestamp.Subtract (DateTimeOffset.Now).Duration ().TotalMinutes <= 1)
-                    .Select (position => Location.FromPosition (position))
+                    .Select (position => CVLocation.FromPosition (position))
                     .Subscribe (location => {
                         // The first accepted fix ends listening: the token is disposed and cleared
                         // so the command can run again. If the subscription delivers a fix before

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using ActiveRecord.Mobile;
-using ActiveRecord.SQLite;
 using SQLite;
 
 namespace Mirivan.Mobile.eCommunity

@@ -3,7 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using i18nNet;
 using Android.Support.V4.App;
-using Mirivan.Mobile.eCommunity.Listeners;
 using ReactiveUI;
 using Android.Views;
 using Android.Media;

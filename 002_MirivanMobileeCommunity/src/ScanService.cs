@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ActiveRecord.Mobile;
-using ActiveRecord.SQLite;
 using SQLite;
 
 namespace Mirivan.Mobile.eCommunity

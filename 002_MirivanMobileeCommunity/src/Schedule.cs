@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using SQLite;
 using ActiveRecord.Mobile;
-using ActiveRecord.SQLite;
 using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity

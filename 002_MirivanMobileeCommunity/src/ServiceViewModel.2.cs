@@ -2,8 +2,6 @@ using System;
 using ReactiveUI;
 using Mirivan.Mobile.Toolkit;
 using i18nNet;
-using Mirivan.Mobile.Toolkit.Exceptions;
-using eCommunityDataLib;
 using System.Reactive.Linq;
 
 namespace Mirivan.Mobile.eCommunity

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using Mirivan.Mobile.Toolkit;
-using Mobile.ActiveRecord;
 using ReactiveUI;
 using SharpKml.Base;
 using SharpKml.Dom;
 using System.Reactive.Linq;
-using Mobile.Collections;
 using System.Threading;
 using Mirivan.Mobile.eCommunity.Legacy;
 

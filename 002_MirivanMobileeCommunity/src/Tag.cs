@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 using ActiveRecord.Mobile;
-using ActiveRecord.SQLite;
 using System.Linq.Expressions;
 
 namespace Mirivan.Mobile.eCommunity

@@ -22,14 +22,12 @@ using Android.Support.V4.App;
 
 using ReactiveUI;
 
-using Mirivan.Mobile.Toolkit.Ads;
 using ActiveRecord.Mobile;
 using System.Reactive.Disposables;
 using Newtonsoft.Json;
 using Java.Interop;
 using Android.Views.InputMethods;
 
-using Mirivan.Mobile.Toolkit.Markdown;
 
 namespace Mirivan.Mobile.eCommunity
 {

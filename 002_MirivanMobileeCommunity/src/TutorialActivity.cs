@@ -14,7 +14,6 @@ namespace Mirivan.Mobile.eCommunity
 	using IViewPager = Android.Support.V4.View.ViewPager;
 	using Android.Support.V7.Widget;
 	using System.Reactive.Linq;
-	using Mail;
 	using Android.Content;
 	using Android.Content.PM;
 	using Android.Support.V4.App;
