@@ -1,0 +1,16 @@
+// Stand-in for Android.OS.Build (Android host): the device's system version, set by the device.
+namespace Android.OS
+{
+	public static class Build
+	{
+		public static class VERSION
+		{
+			static BuildVersionCodes _sdkInt = BuildVersionCodes.Lollipop;
+
+			public static BuildVersionCodes SdkInt {
+				get { return _sdkInt; }
+				set { _sdkInt = value; }
+			}
+		}
+	}
+}

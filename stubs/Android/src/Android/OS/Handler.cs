@@ -1,0 +1,21 @@
+// Stand-in for Android.OS.Handler (Android host): posts work to the queue of a looper's thread.
+using System;
+
+namespace Android.OS
+{
+	public class Handler : Java.Lang.Object
+	{
+		readonly Looper _looper;
+
+		public Handler (Looper looper)
+		{
+			_looper = looper;
+		}
+
+		public bool Post (Action action)
+		{
+			_looper.Post (action);
+			return true;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Android.Preferences.PreferenceManager (Android host): the app's default shared preferences.
+using Android.Content;
+
+namespace Android.Preferences
+{
+	public static class PreferenceManager
+	{
+		public static ISharedPreferences GetDefaultSharedPreferences (Context context)
+		{
+			return context.GetSharedPreferences (context.PackageName + "_preferences", FileCreationMode.Private);
+		}
+	}
+}

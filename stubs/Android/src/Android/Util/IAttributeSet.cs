@@ -1,0 +1,7 @@
+// Stand-in for Android.Util.IAttributeSet (Android host): the XML attributes a view is inflated with.
+namespace Android.Util
+{
+	public interface IAttributeSet
+	{
+	}
+}
