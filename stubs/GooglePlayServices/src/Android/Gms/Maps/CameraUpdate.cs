@@ -1,0 +1,21 @@
+// Stand-in for Android.Gms.Maps.CameraUpdate (Google Play Services): a move of a map's camera.
+using System;
+using Android.Gms.Maps.Model;
+
+namespace Android.Gms.Maps
+{
+	public class CameraUpdate : Java.Lang.Object
+	{
+		readonly Func<CameraPosition, CameraPosition> _move;
+
+		internal CameraUpdate (Func<CameraPosition, CameraPosition> move)
+		{
+			_move = move;
+		}
+
+		internal CameraPosition Apply (CameraPosition current)
+		{
+			return _move (current);
+		}
+	}
+}
