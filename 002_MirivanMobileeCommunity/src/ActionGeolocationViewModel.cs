@@ -24,7 +24,7 @@ namespace Mirivan.Mobile.eCommunity
 		{
 			ValidateButtonText = "i_am_here".Translate ();
 			_data = action.GeolocationData;
-			_formatter = new CVDistanceFormatter (CVDistanceUnitSystem.METRIC, "0.#", false);
+			_formatter = new CVDistanceFormatter (CVDistanceUnitSystem.Metric, "0.#", false);
 			_actionLocation = new CVLocation (_data.Latitude, _data.Longitude);
 			FormattedGPSPrecision = "searching_position".Translate ();
 			_geolocator = DI.GetService<ICVGeolocator> ();

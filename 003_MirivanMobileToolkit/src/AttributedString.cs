@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Graphics.Drawables;
-using Android.Text;
-using Android.Text.Style;
-using i18n;
 
 namespace Mirivan.Mobile.Toolkit
 {

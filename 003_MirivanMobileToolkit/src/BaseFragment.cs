@@ -7,10 +7,8 @@ using Android.Graphics;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Views;
-using Android.Views.InputMethods;
 using Android.Content;
 using Mirivan;
-using i18n;
 using Android.Support.V4.App;
 using Android.Widget;
 

@@ -1,5 +1,4 @@
 using System;
-using i18n;
 
 namespace Mirivan.Mobile.Toolkit
 {
@@ -37,6 +36,12 @@ namespace Mirivan.Mobile.Toolkit
 		/// and AABBGGRR as one case.
 		/// </summary>
 		Kml = AABBGGRR,
+		/// <summary>
+		/// Names the callers use: "#RRGGBB" by default or as RGB hex, "#AARRGGBB" as ARGB hex.
+		/// </summary>
+		Default = RRGGBB,
+		RGBHex = RRGGBB,
+		ARGBHex = AARRGGBB,
 	}
 
 	/// <summary>

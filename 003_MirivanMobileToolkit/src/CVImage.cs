@@ -1,6 +1,5 @@
 using System;
 using Android.Content;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 
@@ -14,7 +13,13 @@ namespace Mirivan.Mobile.Toolkit
 		AppBundle,
 		Cache,
 		Web,
-		Unknown
+		Unknown,
+		// Names the callers use for the same origins.
+		Bundle = AppBundle,
+		Embedded = AppBundle,
+		File = Cache,
+		Local = Cache,
+		Remote = Web,
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reactive.Subjects;
-using Xamarin.Mobile;
 
 namespace Mirivan.Mobile.Toolkit
 {

@@ -27,4 +27,17 @@ namespace Mirivan.Mobile.Toolkit
 			return Math.Sqrt (Math.Pow ((double)_x, 2.0) + (double)Math.Pow ((double)_y, 2.0)) >= 6.0;
 		}
 	}
+
+	/// <summary>
+	/// The same device facts as properties.
+	/// </summary>
+	public static class MobileDevice
+	{
+		public static bool IsPad { get { return Device.IsPad (); } }
+
+		/// <summary>
+		/// Free bytes on the disk of the app's folders.
+		/// </summary>
+		public static ulong AvailableDiskSpace { get { return (ulong)new System.IO.DriveInfo (MobileDirectory.AppDocumentsDirectory).AvailableFreeSpace; } }
+	}
 }

@@ -1,4 +1,3 @@
-using i18n;
 
 namespace Mirivan.Mobile.Toolkit
 {
@@ -10,6 +9,7 @@ namespace Mirivan.Mobile.Toolkit
 	{
 		None = -1,
 		Critical = 0,
+		Error = Critical,
 		Warning = 1,
 		Info = 2,
 		Debug = 3,

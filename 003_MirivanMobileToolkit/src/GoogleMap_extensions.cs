@@ -5,7 +5,6 @@ using Java.Lang;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using Java.IO;
-using Java.Text;
 using Android.Util;
 using Android.Content;
 using Android.Content.Res;

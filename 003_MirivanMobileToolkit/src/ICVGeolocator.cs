@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Xamarin.Geolocation;
 
@@ -25,5 +26,9 @@ namespace Mirivan.Mobile.Toolkit
         /// Positions stream until the subscription is disposed.
         /// </summary>
         IObservable<Position> Listen(int minUpdateTime, double minUpdateDist, bool includeHeading = false);
+        /// <summary>
+        /// Calls the continuation every interval with the locations received meanwhile, until disposed.
+        /// </summary>
+        IDisposable MonitorPositionWithContinuation(TimeSpan interval, Action<IEnumerable<CVLocation>> continuation);
     }
 }

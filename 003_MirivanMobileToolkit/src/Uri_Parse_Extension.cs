@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Android.Net.Http;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 
