@@ -28,16 +28,10 @@ namespace Mirivan.Mobile.Toolkit
 		}
 	}
 
-	/// <summary>
-	/// The same device facts as properties.
-	/// </summary>
+	// Device's facts as properties, as the other callers read them; the free space is that of the app's disk.
 	public static class MobileDevice
 	{
 		public static bool IsPad { get { return Device.IsPad (); } }
-
-		/// <summary>
-		/// Free bytes on the disk of the app's folders.
-		/// </summary>
 		public static ulong AvailableDiskSpace { get { return (ulong)new System.IO.DriveInfo (MobileDirectory.AppDocumentsDirectory).AvailableFreeSpace; } }
 	}
 }

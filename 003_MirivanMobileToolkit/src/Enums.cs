@@ -1,4 +1,3 @@
-
 namespace Mirivan.Mobile.Toolkit
 {
 	/// <summary>
