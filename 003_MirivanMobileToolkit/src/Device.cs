@@ -27,4 +27,11 @@ namespace Mirivan.Mobile.Toolkit
 			return Math.Sqrt (Math.Pow ((double)_x, 2.0) + (double)Math.Pow ((double)_y, 2.0)) >= 6.0;
 		}
 	}
+
+	// Device's facts as properties, as the other callers read them; the free space is that of the app's disk.
+	public static class MobileDevice
+	{
+		public static bool IsPad { get { return Device.IsPad (); } }
+		public static ulong AvailableDiskSpace { get { return (ulong)new System.IO.DriveInfo (MobileDirectory.AppDocumentsDirectory).AvailableFreeSpace; } }
+	}
 }
