@@ -1,5 +1,3 @@
-using i18n;
-
 namespace Mirivan.Mobile.Toolkit
 {
 	/// <summary>
@@ -10,6 +8,7 @@ namespace Mirivan.Mobile.Toolkit
 	{
 		None = -1,
 		Critical = 0,
+		Error = Critical,
 		Warning = 1,
 		Info = 2,
 		Debug = 3,
