@@ -63,7 +63,7 @@ namespace Mirivan.Mobile.eCommunity
 						// Go to the tutorial previously
 						Tutorial.SetViewed ();
 						var vm = new TutorialViewModel (Tutorial.FromAppResources ());
-						_router.NavigateToTutorial (vm, replaceCurrent: true);
+						_router.NavigateToTutorial (vm, animated: true);
 					} 
 					else 
 					{
@@ -113,7 +113,7 @@ namespace Mirivan.Mobile.eCommunity
 			// Launch a new load
 			_cts = new System.Threading.CancellationTokenSource ();
 
-			return _client.LoadAppResourcesZip (cancellationToken: _cts.Token)
+			return _client.LoadAppResourcesZip (ct: _cts.Token)
 				.Select (d => Tuple.Create (d, new LoadingStatus (){ IsFinished = d.IsFinish }));
 		}
 

@@ -5,6 +5,7 @@ using Mirivan.Mobile.Toolkit;
 using System.Windows.Input;
 using System.Reactive.Linq;
 using System.Collections.Generic;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -18,6 +18,7 @@ using ActiveRecord.Mobile;
 using Android.Support.V4.App;
 using UniversalImageLoaderCross.Core;
 using Android.Support.V4.View;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

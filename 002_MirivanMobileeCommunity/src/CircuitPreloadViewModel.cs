@@ -151,13 +151,13 @@ namespace Mirivan.Mobile.eCommunity
 			}
 			_userCanceledLoad = false;
 			_cts = new CancellationTokenSource ();
-			return _client.DownloadResourcesForCircuit (_circuit.Id, ignoreCache: false, cancelToken: _cts.Token)
+			return _client.DownloadResourcesForCircuit (_circuit.Id, false, ct: _cts.Token)
 			              .SelectMany (resourcesDL => {
 				// Tiles follow only after resources finish; intermediate resource progress passes
 				// through unchanged.
 				if (resourcesDL.IsFinish && CVAppSettings.App.ShouldLoadCircuitsTiles && _circuit.HasTiles) {
 					try {
-						return _client.DownloadTilesForCircuit (_circuit.Id, false, cancelToken: _cts.Token);
+						return _client.DownloadTilesForCircuit (_circuit.Id, false, ct: _cts.Token);
 					} catch (Exception) {
 						return Observable.Return (new CVWebClientProgressInformation () {
 							IsFinish = true

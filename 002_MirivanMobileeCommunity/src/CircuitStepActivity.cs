@@ -14,6 +14,7 @@ using System.CodeDom;
 using Android.Graphics;
 using Java.Lang;
 using Mirivan.Mobile.Toolkit;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

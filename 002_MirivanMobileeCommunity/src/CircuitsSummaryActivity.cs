@@ -8,6 +8,7 @@ using System.Reactive.Linq;
 using ReactiveUI;
 using System.Reactive.Disposables;
 using Mirivan.Mobile.Toolkit;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -338,7 +338,7 @@ namespace Mirivan.Mobile.eCommunity
 						{
 							serviceIds = queryParams["servicesId"].Split(new [] { ',' }).ToList();
 						}
-						var vm = new FavouritesViewModel(serviceIds: serviceIds);
+						var vm = new FavouritesViewModel(servicesId: serviceIds);
 						NavigateToFavourites(vm, animated);
 					}
 					else if (uriInfo.PostCard || uriInfo.LikeFactory)

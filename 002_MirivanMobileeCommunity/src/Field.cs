@@ -17,25 +17,25 @@ namespace Mirivan.Mobile.eCommunity
 	{
 		[PrimaryKey]
 		[DataMember(Name = "id")]
-		public string Id { get; private set; }
+		public string Id { get; set; }
 		[DataMember(Name = "form_id")]
-		public string FormId { get; private set; }
+		public string FormId { get; set; }
 		[DataMember(Name = "title")]
-		public string Title { get; private set; }
+		public string Title { get; set; }
 		[DataMember(Name = "help_text")]
-		public string HelpText{ get; private set; } 
+		public string HelpText{ get; set; } 
 		[DataMember(Name = "required")]
-		public bool Required{ get; private set; } 
+		public bool Required{ get; set; } 
 		[DataMember(Name = "type")]
-		public FieldType Type{ get; private set; } 
+		public FieldType Type{ get; set; } 
 		[DataMember(Name = "placeholder")]
-		public string Placeholder{ get; private set; } 
+		public string Placeholder{ get; set; } 
 		[DataMember(Name = "validation_rule")]
-		public string ValidationRule{ get; private set; } 
+		public string ValidationRule{ get; set; } 
 		[DataMember(Name = "keyboard_type")]
-		public KeyboardType KeyboardType{ get; private set; }
+		public KeyboardType KeyboardType{ get; set; }
 		[DataMember(Name = "validation_error_message")]
-		public string ValidationErrorMessage{ get; private set; } 
+		public string ValidationErrorMessage{ get; set; } 
 		/// <summary>
 		/// Ignored by SQLite; OptionsAsString is the stored column. A null array is stored as
 		/// "null".
@@ -52,12 +52,12 @@ namespace Mirivan.Mobile.eCommunity
 		/// Null means no bound or no default date.
 		/// </summary>
 		[DataMember(Name = "minimum_date")]
-		public DateTime? MinimumDate{ get; private set; } 
+		public DateTime? MinimumDate{ get; set; } 
 		[DataMember(Name = "maximum_date")]
-		public DateTime? MaximumDate{ get; private set; } 
+		public DateTime? MaximumDate{ get; set; } 
 		[DataMember(Name = "default_date")]
-		public DateTime? DefaultDate{ get; private set; } 
+		public DateTime? DefaultDate{ get; set; } 
 		[DataMember(Name = "image")]
-		public string ImageUrl{ get; private set; }
+		public string ImageUrl{ get; set; }
 	}
 }

@@ -18,23 +18,23 @@ namespace Mirivan.Mobile.eCommunity
 	{
 		[PrimaryKey]
 		[DataMember(Name = "id")]
-		public string Id { get; private set; }
+		public string Id { get; set; }
 		[DataMember(Name = "description")]
-		public string Description{ get; private set; }
+		public string Description{ get; set; }
 		[DataMember(Name = "microphone_enabled")]
-		public bool MicrophoneEnabled{ get; private set; }
+		public bool MicrophoneEnabled{ get; set; }
 		[DataMember(Name = "gallery_enabled")]
-		public bool GalleryEnabled{ get; private set; }
+		public bool GalleryEnabled{ get; set; }
 		[DataMember(Name = "camera_enabled")]
-		public bool CameraEnabled{ get; private set; }
+		public bool CameraEnabled{ get; set; }
 		[DataMember(Name = "geolocation_enabled")]
-		public bool GeolocationEnabled{ get; private set; }
+		public bool GeolocationEnabled{ get; set; }
 		[DataMember(Name = "requires_at_least_one_photo")]
-		public bool RequiresAtLeastOnePhoto{ get; private set; }
+		public bool RequiresAtLeastOnePhoto{ get; set; }
 		[DataMember(Name = "requires_at_least_one_sound")]
-		public bool RequiresAtLeastOneSound{ get; private set; }
+		public bool RequiresAtLeastOneSound{ get; set; }
 		[DataMember(Name = "requires_geolocation")]
-		public bool RequiresGeolocation{ get; private set; }
+		public bool RequiresGeolocation{ get; set; }
 
 		/// <summary>
 		/// Local resource paths built from the lowercased Id, for example form_header_abc for Id
@@ -60,9 +60,9 @@ namespace Mirivan.Mobile.eCommunity
 		/// Not read from JSON; set only by BeforeSave.
 		/// </summary>
 		[IgnoreDataMember]
-		public DateTime CreatedAt{ get; private set; }
+		public DateTime CreatedAt{ get; set; }
 		[IgnoreDataMember]
-		public DateTime UpdatedAt{ get; private set; }
+		public DateTime UpdatedAt{ get; set; }
 		#endregion
 
 		#region Extras

@@ -210,7 +210,7 @@ namespace Mirivan.Mobile.eCommunity
 
                 _cts = new CancellationTokenSource();
 
-                return _forms.GetWithId(_formId, options.RefreshDelay, cancellationToken: _cts.Token);
+                return _forms.GetWithId(_formId, options.RefreshDelay, ct: _cts.Token);
             });
 
             RegisterDisposable(loadForm);
@@ -432,7 +432,7 @@ namespace Mirivan.Mobile.eCommunity
                 .Do(firstInvalidEntryIndex => FirstInvalidFieldEntryIndex = firstInvalidEntryIndex)
                 .Where(firstInvalidEntryIndex => firstInvalidEntryIndex == -1)
                 .Do(_ => ShowFormSubmittingProgress = true)
-                .SelectMany(_ => _forms.SendResponse(_formId, GetCoordinate(), GetFieldsResponses(), GetAttachmentsFilePaths(), _isOffline, _titleField, cancellationToken: _cts.Token));
+                .SelectMany(_ => _forms.SendResponse(_formId, GetCoordinate(), GetFieldsResponses(), GetAttachmentsFilePaths(), _isOffline, _titleField, ct: _cts.Token));
         }
 
 

@@ -160,7 +160,7 @@ namespace Mirivan.Mobile.eCommunity
 		void SetBackgroundImage(string serviceId)
 		{
 			string path = CVAppResourcesUtil.PathFromFileName("service_background_" + serviceId + ".png");
-			BackgroundImagePath = CVAppResourcesUtil.CheckPathExists (path);
+			BackgroundImagePath = CVAppResourcesUtil.CheckPathExists (path, "");
 		}
 
 		void CommonInit(ItemDesigner itemDesigner)

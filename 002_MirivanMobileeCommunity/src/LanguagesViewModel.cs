@@ -7,6 +7,7 @@ using System.Windows.Input;
 using ReactiveUI;
 using Mirivan.Mobile.Toolkit;
 using ReactiveUI.Legacy;
+using i18nNet;
 using ReactiveCommand = ReactiveUI.Legacy.ReactiveCommand;
 
 namespace Mirivan.Mobile.eCommunity

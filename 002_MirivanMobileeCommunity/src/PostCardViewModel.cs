@@ -11,6 +11,7 @@ using Mirivan.Mobile.Toolkit;
 using ReactiveUI;
 
 using Splat;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -4,6 +4,7 @@ using System.Windows.Input;
 using ReactiveUI;
 using ReactiveUI.Legacy;
 using Mirivan.Mobile.Toolkit;
+using i18nNet;
 using ReactiveCommand = ReactiveUI.Legacy.ReactiveCommand;
 
 namespace Mirivan.Mobile.eCommunity

@@ -249,7 +249,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			_cts = new CancellationTokenSource();
 
-			var observable = _client.GetAllItemsResources(token: _cts.Token);
+			var observable = _client.GetAllItemsResources(ct: _cts.Token);
 			// Built lazily; nothing starts until the resources observable reports it is finished.
 			IObservable<CVWebClientDownloadProgressInformation> allDataLoading = _client
 				.LoadAllData(null, _cts.Token)

@@ -17,7 +17,7 @@ namespace Mirivan.Mobile.Toolkit
 		public double Longitude { get; private set; }
 		public double Accuracy { get; set; }
 
-		CVLocationCoordinate2D Coordinate {
+		public CVLocationCoordinate2D Coordinate {
 			get { return new CVLocationCoordinate2D (Latitude, Longitude); }
 		}
 
