@@ -4,8 +4,8 @@ using Android.Content;
 using Mirivan.Mobile.Toolkit;
 using System.Windows.Input;
 using System.Reactive.Linq;
-using Mirivan.Mobile.eCommunity.Client;
 using System.Collections.Generic;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -13,8 +13,8 @@ using Android.Widget;
 using System.CodeDom;
 using Android.Graphics;
 using Java.Lang;
-using Mirivan.Mobile.Entities;
 using Mirivan.Mobile.Toolkit;
+using i18nNet;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Mirivan.Mobile.Toolkit;
 using Newtonsoft.Json;
-using Mirivan.Mobile.eCommunity.Listeners;
 using System.Reactive.Linq;
 using ReactiveUI;
 using System.Collections.Generic;
@@ -43,7 +42,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			if (ShouldReturnAfterBaseCreate ())
 				return;
-            SetContentView(Resource.Layout.ActivitySingleFragment);
+            SetContentView(AResource.Layout.ActivitySingleFragment);
             SupportActionBar.SetDisplayHomeAsUpEnabled (true);
             // This list is built but never passed on.
             var items = new List<Item>();
@@ -53,7 +52,7 @@ namespace Mirivan.Mobile.eCommunity
             var fragment = ItemMapFragment.NewInstance("", ViewModel);
 
             var transaction = SupportFragmentManager.BeginTransaction();
-            transaction.Add(Resource.Id.FragmentContainer, fragment);
+            transaction.Add(AResource.Id.FragmentContainer, fragment);
             transaction.Commit();
         }
 

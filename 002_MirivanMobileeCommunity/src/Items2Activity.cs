@@ -6,7 +6,6 @@ using Android.Support.V4.App;
 using Android.Support.V7.Widget;
 using Mirivan.Mobile.Toolkit;
 using Newtonsoft.Json;
-using Mirivan.Mobile.eCommunity.Listeners;
 using ReactiveUI;
 using Android.Support.V7.Widget.Helper;
 using Android.Content;
@@ -59,12 +58,12 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 			
-            SetContentView(Resource.Layout.ActivitySingleFragment);
+            SetContentView(AResource.Layout.ActivitySingleFragment);
 
             Fragment = ItemsListAndMapFragment.NewInstance(ViewModel, true);
 			var transaction = SupportFragmentManager.BeginTransaction ();
             // Replace ensures only one list/map fragment sits in the container.
-            transaction.Replace(Resource.Id.FragmentContainer, Fragment);
+            transaction.Replace(AResource.Id.FragmentContainer, Fragment);
             transaction.Commit ();
         }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reactive.Linq;
 using ReactiveUI;
 using ReactiveUI.Legacy;
-using Xamarin.Mobile;
 using System.Reactive.Subjects;
 using System.Threading;
 using i18nNet;
@@ -161,7 +160,7 @@ namespace Mirivan.Mobile.eCommunity
 		void SetBackgroundImage(string serviceId)
 		{
 			string path = CVAppResourcesUtil.PathFromFileName("service_background_" + serviceId + ".png");
-			BackgroundImagePath = CVAppResourcesUtil.CheckPathExists (path);
+			BackgroundImagePath = CVAppResourcesUtil.CheckPathExists (path, "");
 		}
 
 		void CommonInit(ItemDesigner itemDesigner)

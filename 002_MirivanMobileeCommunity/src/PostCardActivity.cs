@@ -3,7 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using i18nNet;
 using Android.Support.V4.App;
-using Mirivan.Mobile.eCommunity.Listeners;
 using ReactiveUI;
 using Android.Views;
 using Android.Media;
@@ -29,12 +28,12 @@ namespace Mirivan.Mobile.eCommunity
 			if (ShouldReturnAfterBaseCreate ())
 				return;
 
-			SetContentView (Resource.Layout.ActivitySingleFragment);
+			SetContentView (AResource.Layout.ActivitySingleFragment);
 
 			SupportActionBar.SetHomeButtonEnabled(true);
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
-			DisplayFragment (PostCardFragment.NewInstance (viewModel), Resource.Id.FragmentContainer);
+			DisplayFragment (PostCardFragment.NewInstance (viewModel), AResource.Id.FragmentContainer);
 		}
 
 		/// <summary>
