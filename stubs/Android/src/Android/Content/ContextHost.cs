@@ -1,41 +1,141 @@
-// Stand-in hook of the Android host (no Android type of this name): what the device gives every Context of
-// the running app: package name, data folder (shared_prefs/), external files folder, assets, resources,
-// and where StartActivity lands. The device sets Current before it creates the app (and may override
-// StartActivity); without a device (plain unit tests) Current is a phone-sized host in a temporary folder.
+// Stand-in hook of the Android host (no Android type of this name): the device as every Context of the running
+// app sees it: package name, data folder (shared_prefs/), external files and cache folders, assets, resources, package
+// manager, content resolver, the Application, the system services, the shown dialogs and toasts, and where
+// started activities, results, finishes, services and broadcasts go. The device sets Current before it creates
+// the app and overrides StartActivity / StartActivityForResult / Finish / FinishActivity with its back stack;
+// without a device (plain unit tests) Current is a phone-sized host in a temporary folder that records the
+// intents. SendBroadcast delivers an intent to the app's [BroadcastReceiver] classes whose [IntentFilter]
+// names its action, on the main thread when there is one.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Android.App;
+using Android.Bluetooth;
+using Android.Content.PM;
 using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
 using Android.Util;
+using Android.Views;
+using Android.Widget;
 
 namespace Android.Content
 {
 	public class ContextHost
 	{
 		readonly Dictionary<string, ISharedPreferences> _preferences = new Dictionary<string, ISharedPreferences> ();
+		readonly Dictionary<string, Java.Lang.Object> _services = new Dictionary<string, Java.Lang.Object> ();
 
 		public ContextHost (string root, string packageName = "com.example.app")
 		{
 			PackageName = packageName;
 			DataDir = Path.Combine (root, "data");
-			ExternalFilesDir = Path.Combine (root, "external");
+			ExternalFilesDir = Path.Combine (root, "external", "files");
+			ExternalCacheDir = Path.Combine (root, "external", "cache");
 			Assets = new AssetManager (Path.Combine (root, "assets"));
 			Resources = new Resources (new DisplayMetrics {
 				WidthPixels = 1080, HeightPixels = 1920, Xdpi = 420, Ydpi = 420, Density = 2.625f
 			});
+			PackageManager = new PackageManager (this);
+			ContentResolver = new ContentResolver ();
+			ContentResolver.SecureSettings [Android.Provider.Settings.Secure.AndroidId] = ((uint)root.GetHashCode ()).ToString ("x8") + ((uint)packageName.GetHashCode ()).ToString ("x8");
 			StartedActivities = new List<Intent> ();
+			StartedServices = new List<Intent> ();
+			Dialogs = new List<Dialog> ();
+			Toasts = new List<Toast> ();
 		}
 
 		public string PackageName { get; set; }
 		public string DataDir { get; set; }
 		public string ExternalFilesDir { get; set; }
+		public string ExternalCacheDir { get; set; }
 		public AssetManager Assets { get; set; }
 		public Resources Resources { get; set; }
+		public PackageManager PackageManager { get; private set; }
+		public ContentResolver ContentResolver { get; private set; }
+		public Application Application { get; set; }
+
+		// What the app asked for, newest last (the device may clear them).
 		public List<Intent> StartedActivities { get; private set; }
+		public List<Intent> StartedServices { get; private set; }
+
+		// The dialogs showing, newest last, and the toasts shown.
+		public List<Dialog> Dialogs { get; private set; }
+		public List<Toast> Toasts { get; private set; }
 
 		public virtual void StartActivity (Context from, Intent intent)
 		{
 			lock (StartedActivities)
 				StartedActivities.Add (intent);
+		}
+
+		public virtual void StartActivityForResult (Activity from, Intent intent, int requestCode)
+		{
+			StartActivity (from, intent);
+		}
+
+		// An activity called Finish (its result is in ResultCode / ResultData).
+		public virtual void Finish (Activity activity)
+		{
+		}
+
+		// An activity called FinishActivity(requestCode) for the activity it started with that code.
+		public virtual void FinishActivity (Activity from, int requestCode)
+		{
+		}
+
+		public virtual void StartService (Context from, Intent service)
+		{
+			lock (StartedServices)
+				StartedServices.Add (service);
+		}
+
+		public void SendBroadcast (Intent intent)
+		{
+			var context = (Context)Application ?? new Context ();
+			foreach (var type in ResourceTable.Assemblies.SelectMany (Types).Where (t => typeof (BroadcastReceiver).IsAssignableFrom (t) && !t.IsAbstract
+				&& t.IsDefined (typeof (BroadcastReceiverAttribute), false)
+				&& t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ().Any (f => f.Actions.Contains (intent.Action)))) {
+				var receiver = (BroadcastReceiver)Activator.CreateInstance (type);
+				Action deliver = () => receiver.OnReceive (context, intent);
+				if (Looper.MainLooper == null)
+					deliver ();
+				else
+					Looper.MainLooper.Post (deliver);
+			}
+		}
+
+		static IEnumerable<Type> Types (System.Reflection.Assembly assembly)
+		{
+			try {
+				return assembly.GetTypes ();
+			} catch (System.Reflection.ReflectionTypeLoadException e) {
+				return e.Types.Where (t => t != null);
+			}
+		}
+
+		public Java.Lang.Object GetSystemService (Context context, string name)
+		{
+			if (name == Context.LayoutInflaterService)
+				return LayoutInflater.From (context);
+			lock (_services) {
+				Java.Lang.Object service;
+				if (!_services.TryGetValue (name, out service))
+					_services [name] = service = CreateService (name);
+				return service;
+			}
+		}
+
+		Java.Lang.Object CreateService (string name)
+		{
+			switch (name) {
+			case Context.NotificationService: return new NotificationManager ();
+			case Context.DownloadService: return new DownloadManager (this);
+			case Context.BluetoothService: return new BluetoothManager ();
+			case Context.WindowService: return new WindowManager (Resources);
+			}
+			return null;
 		}
 
 		public ISharedPreferences GetSharedPreferences (string name)

@@ -1,7 +1,10 @@
-// Stand-in for Android.OS.Looper (Android host): the app's main thread. The device runs it: on that thread
-// it installs a SynchronizationContext over its work queue, then calls PrepareMainLooper; Quit undoes it.
-// Without a device (plain unit tests) there is no main looper.
+// Stand-in for Android.OS.Looper (Android host): the app's main thread and its message queue. The device calls
+// PrepareMainLooper on the thread that is to be the main thread: it installs a SynchronizationContext posting to
+// the queue (so awaits and Rx's ObserveOn come back to it). Work is posted with Post/PostDelayed (or Handler);
+// the device runs it with RunUntilIdle (all work due now, including what it posts) or Loop (until Quit), and
+// may wait for posted work with WaitForWork. Without a device (plain unit tests) there is no main looper.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace Android.OS
@@ -9,34 +12,165 @@ namespace Android.OS
 	public class Looper : Java.Lang.Object
 	{
 		readonly Thread _thread = Thread.CurrentThread;
-		readonly SynchronizationContext _queue = SynchronizationContext.Current;
+		readonly List<Tuple<DateTime, long, Action>> _queue = new List<Tuple<DateTime, long, Action>> ();
+		long _sequence;
+		bool _quit;
 
 		Looper ()
 		{
-			if (_queue == null)
-				throw new InvalidOperationException ("The main thread needs a SynchronizationContext before PrepareMainLooper.");
+			SynchronizationContext.SetSynchronizationContext (new LooperSynchronizationContext (this));
 		}
 
 		public static Looper MainLooper { get; private set; }
+
+		public static Looper MyLooper ()
+		{
+			var main = MainLooper;
+			return main != null && main.IsCurrentThread ? main : null;
+		}
 
 		public static void PrepareMainLooper ()
 		{
 			MainLooper = new Looper ();
 		}
 
+		public Thread Thread {
+			get { return _thread; }
+		}
+
 		public bool IsCurrentThread {
 			get { return Thread.CurrentThread == _thread; }
 		}
 
+		// Whether the calling thread is the main thread of the running app.
+		public static bool IsMainThread {
+			get { return MyLooper () != null; }
+		}
+
 		public void Quit ()
 		{
+			lock (_queue) {
+				_quit = true;
+				Monitor.PulseAll (_queue);
+			}
 			if (MainLooper == this)
 				MainLooper = null;
 		}
 
-		internal void Post (Action action)
+		public void Post (Action action)
 		{
-			_queue.Post (_ => action (), null);
+			PostDelayed (action, 0);
+		}
+
+		public void PostDelayed (Action action, long delayMillis)
+		{
+			lock (_queue) {
+				_queue.Add (Tuple.Create (DateTime.UtcNow.AddMilliseconds (delayMillis), _sequence++, action));
+				Monitor.PulseAll (_queue);
+			}
+		}
+
+		Action TakeDue ()
+		{
+			lock (_queue) {
+				Tuple<DateTime, long, Action> next = null;
+				var now = DateTime.UtcNow;
+				foreach (var item in _queue) {
+					if (item.Item1 <= now && (next == null || item.Item1 < next.Item1 || (item.Item1 == next.Item1 && item.Item2 < next.Item2)))
+						next = item;
+				}
+				if (next == null)
+					return null;
+				_queue.Remove (next);
+				return next.Item3;
+			}
+		}
+
+		// Runs the work due now, and the work it posts, on the calling (main) thread; gives how many ran.
+		public int RunUntilIdle ()
+		{
+			var count = 0;
+			Action action;
+			while ((action = TakeDue ()) != null) {
+				action ();
+				count++;
+			}
+			return count;
+		}
+
+		// Waits until some work is due (true) or the timeout passes or the looper quits (false).
+		public bool WaitForWork (TimeSpan timeout)
+		{
+			var end = DateTime.UtcNow + timeout;
+			lock (_queue) {
+				while (!_quit) {
+					var now = DateTime.UtcNow;
+					var next = DateTime.MaxValue;
+					foreach (var item in _queue)
+						if (item.Item1 < next)
+							next = item.Item1;
+					if (next <= now)
+						return true;
+					var wait = (next < end ? next : end) - now;
+					if (wait <= TimeSpan.Zero)
+						return false;
+					Monitor.Wait (_queue, wait);
+				}
+				return false;
+			}
+		}
+
+		// Pending work (due or delayed), for the device's idle checks.
+		public int PendingCount {
+			get { lock (_queue) return _queue.Count; }
+		}
+
+		// Runs the queue until Quit.
+		public static void Loop ()
+		{
+			var looper = MyLooper ();
+			while (looper != null && !looper._quit) {
+				looper.RunUntilIdle ();
+				looper.WaitForWork (TimeSpan.FromSeconds (1));
+			}
+		}
+
+		class LooperSynchronizationContext : SynchronizationContext
+		{
+			readonly Looper _looper;
+
+			public LooperSynchronizationContext (Looper looper)
+			{
+				_looper = looper;
+			}
+
+			public override void Post (SendOrPostCallback d, object state)
+			{
+				_looper.Post (() => d (state));
+			}
+
+			public override void Send (SendOrPostCallback d, object state)
+			{
+				if (_looper.IsCurrentThread) {
+					d (state);
+					return;
+				}
+				using (var done = new ManualResetEventSlim ()) {
+					_looper.Post (() => {
+						try {
+							d (state);
+						} finally {
+							done.Set ();
+						}
+					});
+					done.Wait ();
+				}
+			}
+
+			public override SynchronizationContext CreateCopy ()
+			{
+				return this;
+			}
 		}
 	}
 }

@@ -8,5 +8,9 @@ namespace Android.Util
 		public float Xdpi { get; set; }
 		public float Ydpi { get; set; }
 		public float Density { get; set; }
+
+		public int DensityDpi {
+			get { return (int)(Density * 160); }
+		}
 	}
 }

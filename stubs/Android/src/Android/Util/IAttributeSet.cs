@@ -3,5 +3,9 @@ namespace Android.Util
 {
 	public interface IAttributeSet
 	{
+		int AttributeCount { get; }
+		string GetAttributeName (int index);
+		string GetAttributeValue (int index);
+		string GetAttributeValue (string namespaceUri, string name);
 	}
 }

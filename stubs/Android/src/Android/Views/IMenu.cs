@@ -3,5 +3,12 @@ namespace Android.Views
 {
 	public interface IMenu
 	{
+		IMenuItem Add (string title);
+		IMenuItem Add (int groupId, int itemId, int order, string title);
+		void RemoveItem (int id);
+		void Clear ();
+		IMenuItem FindItem (int id);
+		int Size ();
+		IMenuItem GetItem (int index);
 	}
 }

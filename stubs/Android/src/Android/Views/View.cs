@@ -1,42 +1,464 @@
-// Stand-in for Android.Views.View (Android host): a widget of a screen; keeps its context and background.
+// Stand-in for Android.Views.View (Android host): a widget of a screen. Keeps its context, id, visibility, tag,
+// parent, layout params, background, padding, alpha/scale/position, animation, enabled/clickable state and its
+// click and touch handlers; attached to a window when its root is an activity's decor view. The device taps a
+// view with PerformClick and touches it with DispatchTouchEvent. Sizes come from the layout params: exact pixels,
+// the parent's size for match_parent (the screen's at the root), the measured size for wrap_content.
 using System;
+using System.Collections.Generic;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
 using Android.Runtime;
 using Android.Util;
+using Android.Views.Animations;
 
 namespace Android.Views
 {
-	public class View : Java.Lang.Object
+	public partial class View : Java.Lang.Object
 	{
-		Color _backgroundColor;
+		public const int NoId = -1;
+
+		public interface IOnClickListener
+		{
+			void OnClick (View v);
+		}
+
+		public interface IOnTouchListener
+		{
+			bool OnTouch (View v, MotionEvent e);
+		}
+
+		public class TouchEventArgs : EventArgs
+		{
+			public TouchEventArgs (bool handled, MotionEvent e)
+			{
+				Handled = handled;
+				Event = e;
+			}
+
+			public bool Handled { get; set; }
+			public MotionEvent Event { get; private set; }
+		}
+
+		IOnClickListener _clickListener;
+		EventHandler _click;
+		IOnTouchListener _touchListener;
+		EventHandler<TouchEventArgs> _touch;
+		ViewStates _visibility;
+		bool _attached, _clickable;
 
 		public View (Context context)
 		{
 			Context = context;
+			Id = NoId;
+			Alpha = ScaleX = ScaleY = 1f;
+			Enabled = true;
 		}
 
 		public View (Context context, IAttributeSet attrs) : this (context)
 		{
+			var attributes = attrs as XmlAttributeSet;
+			if (attributes == null)
+				return;
+			var id = attributes.GetResourceId ("id", "id");
+			if (id != 0)
+				Id = id;
+			switch (attributes.Get ("visibility")) {
+			case "gone": _visibility = ViewStates.Gone; break;
+			case "invisible": _visibility = ViewStates.Invisible; break;
+			}
+			if (attributes.Get ("tag") != null)
+				Tag = attributes.Get ("tag");
+			if (attributes.Get ("clickable") != null)
+				_clickable = attributes.Get ("clickable") == "true";
 		}
 
-		public View (Context context, IAttributeSet attrs, int defStyle) : this (context)
+		public View (Context context, IAttributeSet attrs, int defStyle) : this (context, attrs)
 		{
 		}
 
 		protected View (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
+			Id = NoId;
+			Alpha = ScaleX = ScaleY = 1f;
+			Enabled = true;
 		}
 
 		public Context Context { get; private set; }
 
+		public Resources Resources {
+			get { return Context.Resources; }
+		}
+
+		public virtual int Id { get; set; }
+		public Java.Lang.Object Tag { get; set; }
+		public IViewParent Parent { get; internal set; }
+		public ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+		public virtual ViewStates Visibility {
+			get { return _visibility; }
+			set { _visibility = value; }
+		}
+
+		public bool IsShown {
+			get {
+				View view = this;
+				while (view != null) {
+					if (view.Visibility != ViewStates.Visible)
+						return false;
+					view = view.Parent as View;
+				}
+				return _attached;
+			}
+		}
+
+		public bool IsAttachedToWindow {
+			get { return _attached; }
+		}
+
+		public View RootView {
+			get {
+				var view = this;
+				while (view.Parent is View)
+					view = (View)view.Parent;
+				return view;
+			}
+		}
+
+		#region State
+
+		public virtual bool Enabled { get; set; }
+		public bool Focusable { get; set; }
+		public bool FocusableInTouchMode { get; set; }
+		public virtual bool Selected { get; set; }
+
+		public bool Clickable {
+			get { return _clickable; }
+			set { _clickable = value; }
+		}
+
+		public float Alpha { get; set; }
+		public float ScaleX { get; set; }
+		public float ScaleY { get; set; }
+		public float Rotation { get; set; }
+		public float TranslationX { get; set; }
+		public float TranslationY { get; set; }
+
+		public float GetX ()
+		{
+			return TranslationX;
+		}
+
+		public void SetX (float x)
+		{
+			TranslationX = x;
+		}
+
+		public float GetY ()
+		{
+			return TranslationY;
+		}
+
+		public void SetY (float y)
+		{
+			TranslationY = y;
+		}
+
+		public int PaddingLeft { get; private set; }
+		public int PaddingTop { get; private set; }
+		public int PaddingRight { get; private set; }
+		public int PaddingBottom { get; private set; }
+
+		public virtual void SetPadding (int left, int top, int right, int bottom)
+		{
+			PaddingLeft = left;
+			PaddingTop = top;
+			PaddingRight = right;
+			PaddingBottom = bottom;
+		}
+
+		public int MinimumHeight { get; private set; }
+
+		public void SetMinimumHeight (int minHeight)
+		{
+			MinimumHeight = minHeight;
+		}
+
+		public LayerType LayerType { get; private set; }
+
+		public virtual void SetLayerType (LayerType layerType, Paint paint)
+		{
+			LayerType = layerType;
+		}
+
+		#endregion
+
+		#region Background
+
+		public Drawable Background { get; set; }
+		public int BackgroundResource { get; private set; }
+
 		public virtual void SetBackgroundColor (Color color)
 		{
-			_backgroundColor = color;
+			Background = new ColorDrawable (color);
+		}
+
+		public virtual void SetBackgroundDrawable (Drawable d)
+		{
+			Background = d;
+		}
+
+		public virtual void SetBackgroundResource (int resid)
+		{
+			BackgroundResource = resid;
+			Background = resid == 0 ? null : Resources.GetDrawable (resid);
+		}
+
+		public virtual void DrawableHotspotChanged (float x, float y)
+		{
+		}
+
+		#endregion
+
+		#region Size and drawing
+
+		int _measuredWidth, _measuredHeight;
+
+		public int Width {
+			get { return Size (true); }
+		}
+
+		public int Height {
+			get { return Size (false); }
+		}
+
+		int Size (bool width)
+		{
+			var size = LayoutParameters == null ? ViewGroup.LayoutParams.MatchParent : width ? LayoutParameters.Width : LayoutParameters.Height;
+			if (size >= 0)
+				return size;
+			if (size == ViewGroup.LayoutParams.WrapContent)
+				return width ? _measuredWidth : _measuredHeight;
+			var parent = Parent as View;
+			if (parent != null)
+				return width ? parent.Width : parent.Height;
+			var metrics = Context.Resources.DisplayMetrics;
+			return width ? metrics.WidthPixels : metrics.HeightPixels;
+		}
+
+		public int MeasuredWidth {
+			get { return _measuredWidth; }
+		}
+
+		public int MeasuredHeight {
+			get { return _measuredHeight; }
+		}
+
+		public void Measure (int widthMeasureSpec, int heightMeasureSpec)
+		{
+			OnMeasure (widthMeasureSpec, heightMeasureSpec);
+		}
+
+		protected virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec)
+		{
+			SetMeasuredDimension (widthMeasureSpec & 0x3fffffff, heightMeasureSpec & 0x3fffffff);
+		}
+
+		protected void SetMeasuredDimension (int measuredWidth, int measuredHeight)
+		{
+			_measuredWidth = measuredWidth;
+			_measuredHeight = measuredHeight;
+		}
+
+		protected virtual void OnSizeChanged (int w, int h, int oldw, int oldh)
+		{
+		}
+
+		protected virtual void OnDraw (Canvas canvas)
+		{
+		}
+
+		public virtual void Draw (Canvas canvas)
+		{
+			if (Background != null) {
+				Background.SetBounds (0, 0, canvas.Width, canvas.Height);
+				Background.Draw (canvas);
+			}
+			OnDraw (canvas);
+		}
+
+		public virtual void Invalidate ()
+		{
 		}
 
 		public virtual void RequestLayout ()
 		{
 		}
+
+		#endregion
+
+		#region Attachment
+
+		protected virtual void OnAttachedToWindow ()
+		{
+		}
+
+		protected virtual void OnDetachedFromWindow ()
+		{
+		}
+
+		internal virtual void DispatchAttachedToWindow ()
+		{
+			if (_attached)
+				return;
+			_attached = true;
+			OnAttachedToWindow ();
+		}
+
+		internal virtual void DispatchDetachedFromWindow ()
+		{
+			if (!_attached)
+				return;
+			_attached = false;
+			ClearAnimation ();
+			OnDetachedFromWindow ();
+		}
+
+		#endregion
+
+		#region Finding views
+
+		public View FindViewById (int id)
+		{
+			return id == NoId ? null : FindViewTraversal (id);
+		}
+
+		public T FindViewById<T> (int id) where T : View
+		{
+			return (T)FindViewById (id);
+		}
+
+		internal virtual View FindViewTraversal (int id)
+		{
+			return Id == id ? this : null;
+		}
+
+		#endregion
+
+		#region Clicks and touches
+
+		public event EventHandler Click {
+			add {
+				_clickListener = null;
+				_click += value;
+				_clickable = true;
+			}
+			remove { _click -= value; }
+		}
+
+		public void SetOnClickListener (IOnClickListener l)
+		{
+			_click = null;
+			_clickListener = l;
+			if (l != null)
+				_clickable = true;
+		}
+
+		public bool HasOnClickListeners {
+			get { return _clickListener != null || _click != null; }
+		}
+
+		// A tap: like Android, a disabled view ignores it, and a view with no click handler gives false.
+		public virtual bool PerformClick ()
+		{
+			if (!Enabled)
+				return false;
+			if (_clickListener != null) {
+				_clickListener.OnClick (this);
+				return true;
+			}
+			if (_click != null) {
+				_click (this, EventArgs.Empty);
+				return true;
+			}
+			return false;
+		}
+
+		public event EventHandler<TouchEventArgs> Touch {
+			add {
+				_touchListener = null;
+				_touch += value;
+			}
+			remove { _touch -= value; }
+		}
+
+		public void SetOnTouchListener (IOnTouchListener l)
+		{
+			_touch = null;
+			_touchListener = l;
+		}
+
+		public virtual bool DispatchTouchEvent (MotionEvent e)
+		{
+			if (Enabled && _touchListener != null && _touchListener.OnTouch (this, e))
+				return true;
+			if (Enabled && _touch != null) {
+				var args = new TouchEventArgs (true, e);
+				_touch (this, args);
+				if (args.Handled)
+					return true;
+			}
+			return OnTouchEvent (e);
+		}
+
+		public virtual bool OnTouchEvent (MotionEvent e)
+		{
+			if (!_clickable)
+				return false;
+			if (e.Action == MotionEventActions.Up)
+				PerformClick ();
+			return true;
+		}
+
+		#endregion
+
+		#region Animation and posting
+
+		public Animation Animation { get; private set; }
+
+		public void StartAnimation (Animation animation)
+		{
+			Animation = animation;
+			animation.Start (this);
+		}
+
+		public void ClearAnimation ()
+		{
+			if (Animation != null)
+				Animation.Cancel ();
+			Animation = null;
+		}
+
+		ViewPropertyAnimator _animator;
+
+		public ViewPropertyAnimator Animate ()
+		{
+			return _animator ?? (_animator = new ViewPropertyAnimator (this));
+		}
+
+		// Runs the action on the main thread, later (at once when there is no main thread).
+		public bool Post (Action action)
+		{
+			var looper = Looper.MainLooper;
+			if (looper == null)
+				action ();
+			else
+				looper.Post (action);
+			return true;
+		}
+
+		#endregion
 	}
 }

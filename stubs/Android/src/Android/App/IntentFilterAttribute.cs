@@ -1,0 +1,19 @@
+// Stand-in for Android.App.IntentFilterAttribute (Xamarin.Android): the intents an activity or receiver answers.
+using System;
+
+namespace Android.App
+{
+	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+	public sealed class IntentFilterAttribute : Attribute
+	{
+		public IntentFilterAttribute (string[] actions)
+		{
+			Actions = actions;
+		}
+
+		public string[] Actions { get; private set; }
+		public string[] Categories { get; set; }
+		public string DataScheme { get; set; }
+		public string DataHost { get; set; }
+	}
+}

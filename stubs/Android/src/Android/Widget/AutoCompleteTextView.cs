@@ -1,0 +1,23 @@
+// Stand-in for Android.Widget.AutoCompleteTextView (Android host): a text field offering completions.
+using System;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+
+namespace Android.Widget
+{
+	public class AutoCompleteTextView : EditText
+	{
+		public AutoCompleteTextView (Context context) : base (context)
+		{
+		}
+
+		public AutoCompleteTextView (Context context, IAttributeSet attrs) : base (context, attrs)
+		{
+		}
+
+		protected AutoCompleteTextView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+	}
+}

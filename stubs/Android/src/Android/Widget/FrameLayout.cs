@@ -1,0 +1,58 @@
+// Stand-in for Android.Widget.FrameLayout (Android host): children stacked on each other; keeps a foreground.
+using System;
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+	public class FrameLayout : ViewGroup
+	{
+		public new class LayoutParams : ViewGroup.MarginLayoutParams
+		{
+			public LayoutParams (int width, int height) : base (width, height)
+			{
+			}
+
+			public LayoutParams (ViewGroup.LayoutParams source) : base (source)
+			{
+			}
+
+			public GravityFlags Gravity { get; set; }
+		}
+
+		public FrameLayout (Context context) : base (context)
+		{
+		}
+
+		public FrameLayout (Context context, IAttributeSet attrs) : base (context, attrs)
+		{
+		}
+
+		public FrameLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle)
+		{
+		}
+
+		protected FrameLayout (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+
+		public Drawable Foreground { get; set; }
+
+		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams ()
+		{
+			return new LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
+		}
+
+		public override ViewGroup.LayoutParams GenerateLayoutParams (IAttributeSet attrs)
+		{
+			int width, height;
+			ReadSize (attrs, out width, out height);
+			var lp = new LayoutParams (width, height);
+			ReadMargins (attrs, lp);
+			return lp;
+		}
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for Android.Widget.ImageButton (Android host): a clickable image.
+using System;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+
+namespace Android.Widget
+{
+	public class ImageButton : ImageView
+	{
+		public ImageButton (Context context) : base (context)
+		{
+			Clickable = true;
+		}
+
+		public ImageButton (Context context, IAttributeSet attrs) : base (context, attrs)
+		{
+			Clickable = true;
+		}
+
+		protected ImageButton (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+	}
+}
