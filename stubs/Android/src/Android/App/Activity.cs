@@ -5,7 +5,8 @@
 // menu built), PerformPause, PerformStop, PerformRestart, PerformDestroy (window detached); PerformNewIntent,
 // PerformActivityResult, PerformBackPressed, PerformConfigurationChanged, PerformSaveInstanceState, and the
 // options menu through PerformCreateOptionsMenu / PerformOptionsItemSelected (OnCreatePanelMenu and
-// OnMenuItemSelected, which the Support library's activities extend for their fragments). StartActivity(ForResult),
+// OnMenuItemSelected, which the Support library's activities extend for their fragments); the platform fragments
+// (FragmentManager) follow the lifecycle. StartActivity(ForResult),
 // Finish and FinishActivity go to the ContextHost, where the device keeps its back stack.
 using System;
 using Android.Content;
@@ -74,6 +75,19 @@ namespace Android.App
 		}
 
 		public virtual ScreenOrientation RequestedOrientation { get; set; }
+
+		FragmentManager _fragmentManager;
+
+		// The platform fragments (Android.App.Fragment); the Support library's have their own manager.
+		public FragmentManager FragmentManager {
+			get { return _fragmentManager ?? (_fragmentManager = new FragmentManager (this)); }
+		}
+
+		void DispatchFragments (int state)
+		{
+			if (_fragmentManager != null)
+				_fragmentManager.Dispatch (state);
+		}
 
 		public string Title { get; set; }
 
@@ -285,6 +299,7 @@ namespace Android.App
 		{
 			OnCreate (savedInstanceState);
 			State = ActivityState.Created;
+			DispatchFragments (Fragment.ActivityCreated);
 			_savedState = savedInstanceState;
 			_postCreatePending = true;
 		}
@@ -296,6 +311,7 @@ namespace Android.App
 		{
 			OnStart ();
 			State = ActivityState.Started;
+			DispatchFragments (Fragment.Started);
 			if (_postCreatePending) {
 				_postCreatePending = false;
 				OnPostCreate (_savedState);
@@ -313,6 +329,7 @@ namespace Android.App
 			OnResume ();
 			State = ActivityState.Resumed;
 			OnPostResume ();
+			DispatchFragments (Fragment.Resumed);
 			Window.DecorView.DispatchAttachedToWindow ();
 			if (OptionsMenu == null)
 				InvalidateOptionsMenu ();
@@ -320,18 +337,21 @@ namespace Android.App
 
 		public virtual void PerformPause ()
 		{
+			DispatchFragments (Fragment.Started);
 			OnPause ();
 			State = ActivityState.Paused;
 		}
 
 		public virtual void PerformStop ()
 		{
+			DispatchFragments (Fragment.ActivityCreated);
 			OnStop ();
 			State = ActivityState.Stopped;
 		}
 
 		public virtual void PerformDestroy ()
 		{
+			DispatchFragments (Fragment.Initializing);
 			OnDestroy ();
 			State = ActivityState.Destroyed;
 			Window.DecorView.DispatchDetachedFromWindow ();

@@ -1,6 +1,7 @@
 // Stand-in for Android.App.AlertDialog (Android host): a dialog with a title, a message and up to three buttons
-// (positive, negative, neutral). Shown, it has a Button view per button (GetButton); the device clicks one with
-// Click(which) or Click(text): the handler runs and the dialog is dismissed.
+// (positive, negative, neutral), or a list of items. Shown, it has a Button view per button (GetButton); the
+// device clicks one with Click(which) or Click(text), or an item with ClickItem: the handler runs and the dialog
+// is dismissed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +32,31 @@ namespace Android.App
 		}
 
 		public string Message { get; private set; }
+
+		EventHandler<DialogClickEventArgs> _itemHandler;
+
+		// The choices of a list dialog (a ListPreference's) and the checked one (-1 for none).
+		public string[] Items { get; private set; }
+		public int CheckedItem { get; private set; }
+
+		internal void SetItems (string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+		{
+			Items = items;
+			CheckedItem = checkedItem;
+			_itemHandler = handler;
+		}
+
+		// Chooses item N of a list dialog: its handler runs and the dialog is dismissed.
+		public bool ClickItem (int which)
+		{
+			if (Items == null || which < 0 || which >= Items.Length)
+				return false;
+			CheckedItem = which;
+			if (_itemHandler != null)
+				_itemHandler (this, new DialogClickEventArgs (which));
+			Dismiss ();
+			return true;
+		}
 
 		public virtual void SetMessage (string message)
 		{

@@ -22,6 +22,16 @@ namespace Android.Views
 		public ISurfaceTextureListener SurfaceTextureListener { get; set; }
 		public SurfaceTexture SurfaceTexture { get; private set; }
 
+		public bool IsAvailable {
+			get { return SurfaceTexture != null; }
+		}
+
+		// The current image, copied into the bitmap; the device shows no preview image, so it stays as it is.
+		public Bitmap GetBitmap (Bitmap bitmap)
+		{
+			return bitmap;
+		}
+
 		internal override void DispatchAttachedToWindow ()
 		{
 			base.DispatchAttachedToWindow ();

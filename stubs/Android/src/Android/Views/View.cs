@@ -1,8 +1,9 @@
 // Stand-in for Android.Views.View (Android host): a widget of a screen. Keeps its context, id, visibility, tag,
 // parent, layout params, background, padding, alpha/scale/position, animation, enabled/clickable state and its
 // click and touch handlers; attached to a window when its root is an activity's decor view. The device taps a
-// view with PerformClick and touches it with DispatchTouchEvent. Sizes come from the layout params: exact pixels,
-// the parent's size for match_parent (the screen's at the root), the measured size for wrap_content.
+// view with PerformClick and touches it with DispatchTouchEvent. Until a parent places it (Layout), its size comes
+// from the layout params: exact pixels, the parent's size for match_parent (the screen's at the root), the
+// measured size for wrap_content.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -225,13 +226,32 @@ namespace Android.Views
 		#region Size and drawing
 
 		int _measuredWidth, _measuredHeight;
+		bool _laidOut;
+
+		public int Left { get; private set; }
+		public int Top { get; private set; }
+		public int Right { get; private set; }
+		public int Bottom { get; private set; }
+
+		// Places the view in its parent; from then on its size is the one given.
+		public void Layout (int l, int t, int r, int b)
+		{
+			int oldWidth = Width, oldHeight = Height;
+			Left = l;
+			Top = t;
+			Right = r;
+			Bottom = b;
+			_laidOut = true;
+			if (oldWidth != Width || oldHeight != Height)
+				OnSizeChanged (Width, Height, oldWidth, oldHeight);
+		}
 
 		public int Width {
-			get { return Size (true); }
+			get { return _laidOut ? Right - Left : Size (true); }
 		}
 
 		public int Height {
-			get { return Size (false); }
+			get { return _laidOut ? Bottom - Top : Size (false); }
 		}
 
 		int Size (bool width)

@@ -127,6 +127,11 @@ namespace Android.Views
 				_children.Insert (index, child);
 			if (IsAttachedToWindow)
 				child.DispatchAttachedToWindow ();
+			OnViewAdded (child);
+		}
+
+		protected virtual void OnViewAdded (View child)
+		{
 		}
 
 		public virtual void RemoveView (View view)

@@ -1,0 +1,163 @@
+// Stand-in for Android.App.FragmentManager and FragmentTransaction (Android host, the platform fragments): the
+// fragments of an activity, each in a container view, kept at the activity's state. A transaction's Add /
+// Replace / Remove run when committed: later on the main thread, as Android does (at once when there is none).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.OS;
+using Android.Views;
+
+namespace Android.App
+{
+	public class FragmentManager : Java.Lang.Object
+	{
+		readonly Activity _activity;
+		readonly List<Fragment> _fragments = new List<Fragment> ();
+		int _state;
+
+		internal FragmentManager (Activity activity)
+		{
+			_activity = activity;
+		}
+
+		public IList<Fragment> Fragments {
+			get { return _fragments.ToList (); }
+		}
+
+		public FragmentTransaction BeginTransaction ()
+		{
+			return new FragmentTransaction (this);
+		}
+
+		public Fragment FindFragmentById (int id)
+		{
+			return _fragments.LastOrDefault (f => f.ContainerId == id);
+		}
+
+		internal void Dispatch (int state)
+		{
+			_state = state;
+			foreach (var fragment in _fragments.ToArray ())
+				MoveTo (fragment, state);
+		}
+
+		internal void Add (Fragment fragment, int containerId, string tag)
+		{
+			fragment.ContainerId = containerId;
+			fragment.Tag = tag;
+			_fragments.Add (fragment);
+			MoveTo (fragment, _state);
+		}
+
+		internal void Remove (Fragment fragment)
+		{
+			if (_fragments.Remove (fragment))
+				MoveTo (fragment, Fragment.Initializing);
+		}
+
+		internal void RemoveIn (int containerId)
+		{
+			foreach (var fragment in _fragments.Where (f => f.ContainerId == containerId).ToArray ())
+				Remove (fragment);
+		}
+
+		void MoveTo (Fragment f, int state)
+		{
+			while (f.State < state) {
+				switch (f.State) {
+				case Fragment.Initializing:
+					f.Activity = _activity;
+					f.OnAttach (_activity);
+					f.OnCreate (null);
+					break;
+				case Fragment.Created:
+					var container = f.ContainerId == 0 ? null : _activity.FindViewById (f.ContainerId) as ViewGroup;
+					f.View = f.OnCreateView (_activity.LayoutInflater, container, null);
+					if (f.View != null && container != null)
+						container.AddView (f.View);
+					f.OnActivityCreated (null);
+					break;
+				case Fragment.ActivityCreated:
+					f.OnStart ();
+					break;
+				case Fragment.Started:
+					f.OnResume ();
+					break;
+				}
+				f.State++;
+			}
+			while (f.State > state) {
+				switch (f.State) {
+				case Fragment.Resumed:
+					f.OnPause ();
+					break;
+				case Fragment.Started:
+					f.OnStop ();
+					break;
+				case Fragment.ActivityCreated:
+					f.OnDestroyView ();
+					if (f.View != null && f.View.Parent is ViewGroup)
+						((ViewGroup)f.View.Parent).RemoveView (f.View);
+					f.View = null;
+					break;
+				case Fragment.Created:
+					f.OnDestroy ();
+					f.OnDetach ();
+					f.Activity = null;
+					break;
+				}
+				f.State--;
+			}
+		}
+	}
+
+	public class FragmentTransaction : Java.Lang.Object
+	{
+		readonly FragmentManager _manager;
+		readonly List<Action> _operations = new List<Action> ();
+		bool _committed;
+
+		internal FragmentTransaction (FragmentManager manager)
+		{
+			_manager = manager;
+		}
+
+		public FragmentTransaction Add (int containerViewId, Fragment fragment)
+		{
+			_operations.Add (() => _manager.Add (fragment, containerViewId, null));
+			return this;
+		}
+
+		public FragmentTransaction Replace (int containerViewId, Fragment fragment)
+		{
+			_operations.Add (() => {
+				_manager.RemoveIn (containerViewId);
+				_manager.Add (fragment, containerViewId, null);
+			});
+			return this;
+		}
+
+		public FragmentTransaction Remove (Fragment fragment)
+		{
+			_operations.Add (() => _manager.Remove (fragment));
+			return this;
+		}
+
+		// Like Android, a transaction commits once.
+		public int Commit ()
+		{
+			if (_committed)
+				throw new InvalidOperationException ("commit already called");
+			_committed = true;
+			Action run = () => {
+				foreach (var operation in _operations)
+					operation ();
+			};
+			if (Looper.MainLooper == null)
+				run ();
+			else
+				Looper.MainLooper.Post (run);
+			return 0;
+		}
+	}
+}
