@@ -6,16 +6,16 @@ namespace Android.Gms.Maps
 {
 	public class CameraUpdate : Java.Lang.Object
 	{
-		readonly Func<CameraPosition, CameraPosition> _move;
+		readonly Func<GoogleMap, CameraPosition> _move;
 
-		internal CameraUpdate (Func<CameraPosition, CameraPosition> move)
+		internal CameraUpdate (Func<GoogleMap, CameraPosition> move)
 		{
 			_move = move;
 		}
 
-		internal CameraPosition Apply (CameraPosition current)
+		internal CameraPosition Apply (GoogleMap map)
 		{
-			return _move (current);
+			return _move (map);
 		}
 	}
 }

@@ -1,0 +1,38 @@
+// Stand-in for Android.Gms.Gcm.GoogleCloudMessaging (Google Play Services GCM): registers the app for push
+// messages. The registration id is computed from the sender ids and the app's package on this device, so
+// one device gets the same id again and another device another id.
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using Android.Content;
+
+namespace Android.Gms.Gcm
+{
+	public class GoogleCloudMessaging : Java.Lang.Object
+	{
+		readonly Context _context;
+
+		GoogleCloudMessaging (Context context)
+		{
+			_context = context;
+		}
+
+		public static GoogleCloudMessaging GetInstance (Context context)
+		{
+			return new GoogleCloudMessaging (context);
+		}
+
+		public string Register (params string[] senderIds)
+		{
+			if (senderIds == null || senderIds.Length == 0)
+				throw new ArgumentException ("No sender id");
+			var key = string.Join (",", senderIds) + "/" + _context.PackageName;
+			var hash = SHA256.HashData (Encoding.UTF8.GetBytes (key));
+			return "APA91b" + Convert.ToBase64String (hash).TrimEnd ('=').Replace ('+', '-').Replace ('/', '_');
+		}
+
+		public void Unregister ()
+		{
+		}
+	}
+}

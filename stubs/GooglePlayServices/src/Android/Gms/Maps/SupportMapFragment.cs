@@ -1,0 +1,46 @@
+// Stand-in for Android.Gms.Maps.SupportMapFragment (Google Play Services): a Support fragment showing a
+// map. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
+// map raises its first camera change, on the main thread, as on a phone.
+using System.Collections.Generic;
+
+namespace Android.Gms.Maps
+{
+	public class SupportMapFragment : Android.Support.V4.App.Fragment
+	{
+		readonly List<IOnMapReadyCallback> _waiting = new List<IOnMapReadyCallback> ();
+		bool _laidOut;
+
+		public SupportMapFragment ()
+		{
+			Map = new GoogleMap ();
+		}
+
+		public static SupportMapFragment NewInstance ()
+		{
+			return new SupportMapFragment ();
+		}
+
+		public GoogleMap Map { get; private set; }
+
+		public void GetMapAsync (IOnMapReadyCallback callback)
+		{
+			if (_laidOut)
+				MainThread.Post (() => callback.OnMapReady (Map));
+			else
+				_waiting.Add (callback);
+		}
+
+		public override void OnResume ()
+		{
+			base.OnResume ();
+			if (!_laidOut)
+				MainThread.Post (() => {
+					_laidOut = true;
+					foreach (var callback in _waiting)
+						callback.OnMapReady (Map);
+					_waiting.Clear ();
+					Map.RaiseCameraChange ();
+				});
+		}
+	}
+}
