@@ -41,7 +41,7 @@ namespace Mirivan.Mobile.Toolkit
 		}
 	}
 
-	class MediaPlayerCompletionListener : Java.Lang.Object, MediaPlayer.IOnCompletionListener
+	public class MediaPlayerCompletionListener : Java.Lang.Object, MediaPlayer.IOnCompletionListener
 	{
 		public void OnCompletion(MediaPlayer mp)
 		{
