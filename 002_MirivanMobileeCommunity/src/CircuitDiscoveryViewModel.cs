@@ -396,6 +396,21 @@ public partial class CircuitDiscoveryViewModel : BaseViewModel
 			
 		}));
 	}
+	void SetupAreaAndDistanceFromUser(string area, IObservable<CVLocation> userPositionObs)
+	{
+		// The area alone until the user's position is known, then the area and the distance to the
+		// circuit, formatted like the circuits list's distances.
+		Area = area;
+		AreaAndDistanceFromUser = area ?? "";
+		var showDistance = userPositionObs != null && _circuit.Coordinate.IsValid;
+		ShowAreaAndDistanceFromUser = !String.IsNullOrWhiteSpace(area) || showDistance;
+		if (showDistance) {
+			RegisterDisposable(userPositionObs.WhereNotNull().Subscribe(location => {
+				var distance = CVDistanceFormatter.DefaultMetricWithPrepositionFormatter.StringFromDistance(_circuit.DistanceFromLocation(location));
+				AreaAndDistanceFromUser = string.Format("{0} {1}", area, distance).Trim();
+			}));
+		}
+	}
     void SetupLogoUrl(string logoUrl)
     {
         LogoUrl = logoUrl;

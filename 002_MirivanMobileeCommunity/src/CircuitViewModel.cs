@@ -385,6 +385,36 @@ namespace Mirivan.Mobile.eCommunity
 			}
 		}
 
+		/// <summary>
+		/// Discovery, steps and map, with the discovery selected; the current step is added later.
+		/// A segment chosen by the user is reported to analytics; choosing the selected one again
+		/// does nothing.
+		/// </summary>
+		private void SetupSegments() {
+			this.SegmentBackgroundImage = EnDurResources.Images.CircuitTab;
+			this.SegmentSelectedBackgroundImage = EnDurResources.Images.CircuitTabSelected.CreateTintedImageWithColor(SegmentsSelectedColor);
+			this.Segments = new ReactiveList<CircuitSegmentViewModel> {
+				new CircuitSegmentViewModel(CircuitSegmentType.Discovery, "circuit_tab_discovery".Translate()),
+				new CircuitSegmentViewModel(CircuitSegmentType.Steps, "circuit_tab_steps".Translate()),
+				new CircuitSegmentViewModel(CircuitSegmentType.Map, "circuit_tab_map".Translate())
+			};
+			this.SelectedSegmentViewModel = this.Segments.First();
+
+			this.SelectSegmentCommand = new ReactiveCommand();
+			this.RegisterDisposable(this.SelectSegmentCommand);
+			this.RegisterDisposable(this.SelectSegmentCommand.OfType<CircuitSegmentViewModel>().Where(segment => segment != this.SelectedSegmentViewModel).Subscribe(segment => {
+				this.SelectedSegmentViewModel = segment;
+				if (segment.AnalyticsEvent != null)
+				{
+					_analytics.SendEvent(segment.AnalyticsEvent);
+				}
+			}));
+			this.SelectSegmentAtIndexCommand = new ReactiveCommand();
+			this.RegisterDisposable(this.SelectSegmentAtIndexCommand);
+			this.RegisterDisposable(this.SelectSegmentAtIndexCommand.OfType<int>().Where(index => index >= 0 && index < this.Segments.Count)
+				.Subscribe(index => this.SelectSegmentCommand.Execute(this.Segments[index])));
+		}
+
 		#endregion
 
 		#region Discovery

@@ -110,6 +110,42 @@ namespace Mirivan.Mobile.eCommunity
 			SegmentBackgroundImage = EnDurResources.Images.CircuitTab;
 		}
 
+		/// <summary>
+		/// Each load cancels the one before it; a forced refresh skips the refresh delay, as
+		/// LoadAllData does. Loaded circuits become the segments, the search and the map.
+		/// </summary>
+		void SetupCircuitsLoading(ICircuitsViewModels circuitsRepository, ITourRouter router)
+		{
+			var loadingVM = new LoadingViewModel {
+				StatusText = CircuitsLoadingStatusText,
+				ShowLoader = false,
+				ShowStatus = false
+			};
+			LoadingStatus = loadingVM;
+
+			var loadCommand = ReactiveCommand.CreateAsyncObservable (arg => {
+				var options = LoadingViewModelLoadDataOptions.FromObjectElseDefault (arg);
+				PrepareForLoadingCircuits ();
+				return circuitsRepository.GetAll (ct: _cts.Token, refreshDelay: options.ForceRefresh ? TimeSpan.FromSeconds (-1) : default(TimeSpan));
+			});
+			RegisterDisposable (loadCommand);
+			RegisterDisposable (loadCommand.IsExecuting.Subscribe (loading => loadingVM.ShowLoader = loading));
+			RegisterDisposable (loadCommand.ThrownExceptions.Subscribe (ex => CVLog.Warning ("[CIRCUITS] loading failed: " + ex.Message)));
+			RegisterDisposable (loadCommand.Subscribe (circuitViewModels => {
+				_allCircuits = circuitViewModels;
+				CircuitsLoaded (circuitViewModels, router);
+			}));
+			LoadCircuits = ((System.Windows.Input.ICommand)loadCommand).Decorate<LoadingViewModelLoadDataOptions> ();
+
+			var cancelCommand = ReactiveCommand.Create ();
+			RegisterDisposable (cancelCommand);
+			RegisterDisposable (cancelCommand.Subscribe (_ => CancelIfNeeded ()));
+			CancelCircuitsLoading = cancelCommand;
+
+			loadingVM.StartLoadingDataHandler = options => LoadCircuits.Execute (options);
+			loadingVM.CancelDataLoadingHandler = CancelIfNeeded;
+		}
+
 		void SetupMapListButton()
 		{
 			_mapIcon = EnDurResources.Images.AroundMeMapIcon;

@@ -347,6 +347,32 @@ namespace Mirivan.Mobile.eCommunity
 			           .BindTo (this, self => self.CommentShort));
 		}
 
+		/// <summary>
+		/// As in LocationViewModel: one listener at a time, ended by the first fix of the last
+		/// minute, which becomes Location and is described by its coordinates.
+		/// </summary>
+		void SetupLocationMonitoring ()
+		{
+			LocateUserCommand = ReactiveCommand.Create (_ => _geolocationToken == null, _ => {
+				LocationDescription = "locating_user".Translate ();
+				_geolocationToken = _geolocator.Listen (0, _geolocator.DesiredAccuracy, false)
+					.Where (position => position.Timestamp.Subtract (DateTimeOffset.Now).Duration ().TotalMinutes <= 1)
+					.Select (position => CVLocation.FromPosition (position))
+					.Subscribe (location => {
+						Location = location;
+						if (_geolocationToken != null) {
+							_geolocationToken.Dispose ();
+							_geolocationToken = null;
+						}
+					}, ex => CVLog.Warning (ex));
+			});
+			RegisterDisposable (LocateUserCommand);
+			RegisterDisposable (this.WhenAnyValue (self => self.Location).WhereNotNull ()
+				.Subscribe (location => {
+					LocationDescription = string.Format ("{0:##.###}  {1:##.###}", location.Latitude, location.Longitude);
+					LocationVerboseDescription = LocationDescription;
+				}));
+		}
 		void SetupAudioRecording()
 		{
 			// Each existing recorded file becomes a numbered sound attachment; the counter only

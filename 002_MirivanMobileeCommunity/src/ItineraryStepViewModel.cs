@@ -18,7 +18,7 @@ namespace Mirivan.Mobile.eCommunity
                 new CVLocation(step.Latitude, step.Longitude),
                 step.Title,
                 step.InstructionToNextStep,
-                StepViewModel.PinImageForStepType(step.Type, true),
+                StepViewModel.PinImageForStepType(step.Type, true, false, CVColor.DarkGreyColor, step.Circuit.BackgroundColor),
                 step.Circuit.BackgroundColor,
                 step.AlertRadius
             );

@@ -8,7 +8,7 @@ namespace Mirivan.Mobile.eCommunity
 {
     #region ServiceViewModel
    
-    public partial class ServiceViewModel : DisposableViewModel, IGeolocalizableItem
+    public partial class ServiceViewModel : DisposableViewModel, IGeolocalizableItem, IRoutableService
     {
         #region "Interface Favouritable"
     

@@ -180,7 +180,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			// The index passed to the designer is the position after filtering, so colours follow
 			// the visible order, not the raw loaded order.
-			sequence = sequence.Select (services => services.Select ((service, index) => {
+			var serviceViewModels = sequence.Select (services => services.Select ((service, index) => {
 				var designInfo = _serviceDesigner.DesignForService(service, index);
 
 				return new ServiceViewModel(service) {
@@ -191,7 +191,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			// Rows whose title is missing or translates to blank text are dropped, so the list can
 			// be shorter than what the filterer returned.
-			RegisterDisposable(sequence.Subscribe(services => {
+			RegisterDisposable(serviceViewModels.Subscribe(services => {
 				var servicesToAdd = services.Where (service => 
 					service.Title != null && 
 					!String.IsNullOrWhiteSpace (service.Title.Translate ())
