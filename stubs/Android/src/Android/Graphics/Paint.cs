@@ -1,5 +1,6 @@
 // Stand-in for Android.Graphics.Paint (Android host): how shapes and text are drawn: colour, style, stroke
-// width, text size, typeface. Text is measured at 0.55 em per character (the device has no fonts).
+// width, text size, typeface. Text is measured at 0.55 em per character, 0.8 em above the baseline and 0.2 below
+// (the device has no fonts).
 namespace Android.Graphics
 {
 	public class Paint : Java.Lang.Object
@@ -44,6 +45,17 @@ namespace Android.Graphics
 		{
 			Typeface = typeface;
 			return typeface;
+		}
+
+		// The font's extent above (negative) and below the baseline: 0.8 and 0.2 em.
+		public float Ascent ()
+		{
+			return -0.8f * TextSize;
+		}
+
+		public float Descent ()
+		{
+			return 0.2f * TextSize;
 		}
 
 		public float MeasureText (string text)

@@ -46,6 +46,14 @@ namespace Android.Media
 			_playing = true;
 		}
 
+		// Like Android, stopping a released player throws.
+		public void Stop ()
+		{
+			if (_released)
+				throw new InvalidOperationException ("The player was released.");
+			_playing = false;
+		}
+
 		public void Release ()
 		{
 			_playing = false;

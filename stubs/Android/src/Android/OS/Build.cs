@@ -1,8 +1,10 @@
-// Stand-in for Android.OS.Build (Android host): the device's system version, set by the device.
+// Stand-in for Android.OS.Build (Android host): the device's model and system version, set by the device.
 namespace Android.OS
 {
 	public static class Build
 	{
+		public static string Model { get; set; } = "Device";
+
 		public static class VERSION
 		{
 			static BuildVersionCodes _sdkInt = BuildVersionCodes.Lollipop;

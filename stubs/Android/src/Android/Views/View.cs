@@ -180,6 +180,8 @@ namespace Android.Views
 			PaddingBottom = bottom;
 		}
 
+		public bool HorizontalScrollBarEnabled { get; set; }
+
 		public int MinimumHeight { get; private set; }
 
 		public void SetMinimumHeight (int minHeight)
@@ -349,6 +351,12 @@ namespace Android.Views
 		#endregion
 
 		#region Finding views
+
+		// Inflates a layout resource into root (attached), as Android's View.inflate.
+		public static View Inflate (Context context, int resource, ViewGroup root)
+		{
+			return LayoutInflater.From (context).Inflate (resource, root);
+		}
 
 		public View FindViewById (int id)
 		{

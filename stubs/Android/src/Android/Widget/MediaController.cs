@@ -23,5 +23,11 @@ namespace Android.Widget
 		{
 			IsShowing = true;
 		}
+
+		// Shows the controls; the device has no clock for the timeout, so they stay.
+		public void Show (int timeout)
+		{
+			Show ();
+		}
 	}
 }

@@ -11,6 +11,8 @@ namespace Android.Widget
 {
 	public class RelativeLayout : ViewGroup
 	{
+		public const int True = -1;
+
 		public new class LayoutParams : ViewGroup.MarginLayoutParams
 		{
 			readonly Dictionary<LayoutRules, int> _rules = new Dictionary<LayoutRules, int> ();
@@ -29,7 +31,7 @@ namespace Android.Widget
 
 			public void AddRule (LayoutRules verb)
 			{
-				_rules [verb] = -1;
+				_rules [verb] = True;
 			}
 
 			public void AddRule (LayoutRules verb, int anchor)

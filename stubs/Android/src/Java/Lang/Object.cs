@@ -1,5 +1,6 @@
 // Stand-in for Java.Lang.Object (Android host): the base of the Java-side objects. Like Xamarin it converts
-// to and from the .NET primitives (an int becomes a Java.Lang.Integer, a string a Java.Lang.String).
+// to and from the .NET primitives (an int becomes a Java.Lang.Integer, a string a Java.Lang.String) and from
+// arrays of objects.
 using System;
 using Android.Runtime;
 
@@ -39,6 +40,11 @@ namespace Java.Lang
 		public static implicit operator Object (string value)
 		{
 			return value == null ? null : new String (value);
+		}
+
+		public static implicit operator Object (Object[] value)
+		{
+			return value == null ? null : new JavaArray<Object> (value);
 		}
 
 		public static explicit operator int (Object value)
