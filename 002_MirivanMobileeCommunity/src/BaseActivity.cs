@@ -6,7 +6,6 @@ namespace Mirivan.Mobile.eCommunity
 	using Android.OS;
 	using ReactiveUI;
 	using System.Linq;
-	using Com.Google.Android.Gms.Analytics;
 	using Android.Support.V7.App;
 	using System.Reactive.Disposables;
 	using Android.Content;

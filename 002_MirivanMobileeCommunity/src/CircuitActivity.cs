@@ -16,7 +16,6 @@ using System.Reactive.Disposables;
 using ReactiveUI;
 using ActiveRecord.Mobile;
 using Android.Support.V4.App;
-using UniversalImageLoaderCross.Core;
 using Android.Support.V4.View;
 using i18nNet;
 

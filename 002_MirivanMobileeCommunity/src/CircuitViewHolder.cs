@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Mirivan.Mobile.Toolkit;
 using ReactiveUI;
-using UniversalImageLoader.Core;
 
 namespace Mirivan.Mobile.eCommunity
 {

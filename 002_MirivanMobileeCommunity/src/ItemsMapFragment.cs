@@ -14,7 +14,6 @@ using Android.Widget;
 using Android.Support.V4.View;
 using Android.Support.V7.Widget;
 using Com.Nostra13.Universalimageloader.Core;
-using UniversalImage.Droid;
 using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity

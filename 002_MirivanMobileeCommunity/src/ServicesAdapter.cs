@@ -8,7 +8,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Com.Nostra13.Universalimageloader.Core;
-using Com.Nostra13.Universalimageloader.Core.Assist;
 using i18nNet;
 using ReactiveUI;
 using Mirivan.Mobile.Toolkit;

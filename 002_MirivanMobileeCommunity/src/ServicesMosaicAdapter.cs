@@ -7,7 +7,6 @@ using Android.Widget;
 using Com.Nostra13.Universalimageloader.Core;
 using i18nNet;
 using ReactiveUI;
-using UniversalImageLoader.Utils;
 using Mirivan.Mobile.Toolkit;
 using System.IO;
 
