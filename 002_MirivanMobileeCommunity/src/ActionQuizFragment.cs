@@ -4,8 +4,6 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Support.V4.Content;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Text;
 using Android.Text.Style;
 using Android.Views;

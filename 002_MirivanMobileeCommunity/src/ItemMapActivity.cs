@@ -8,8 +8,6 @@ using System.Reactive.Linq;
 using ReactiveUI;
 using System.Collections.Generic;
 using Android.Graphics.Drawables;
-using Android.Support.V4.Content;
-using Android.Support.V7.Widget.Helper;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;

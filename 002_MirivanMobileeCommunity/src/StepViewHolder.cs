@@ -12,7 +12,6 @@ using ReactiveUI;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Mirivan.Mobile.Toolkit;
-using Android.Support.V4.Content;
 using Android.Graphics;
 using Android.Text.Method;
 
