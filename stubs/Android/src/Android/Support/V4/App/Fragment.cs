@@ -16,6 +16,7 @@ namespace Android.Support.V4.App
 		internal int ContainerId;
 		FragmentManager _children;
 		bool _hasOptionsMenu;
+		bool _menuVisible = true;
 
 		public Android.Views.View View { get; internal set; }
 
@@ -38,6 +39,18 @@ namespace Android.Support.V4.App
 					return;
 				_hasOptionsMenu = value;
 				if (IsAdded)
+					Activity.InvalidateOptionsMenu ();
+			}
+		}
+
+		// Whether its options menu shows (a pager shows only its current page's).
+		internal bool MenuVisible {
+			get { return _menuVisible; }
+			set {
+				if (_menuVisible == value)
+					return;
+				_menuVisible = value;
+				if (_hasOptionsMenu && IsAdded)
 					Activity.InvalidateOptionsMenu ();
 			}
 		}

@@ -146,7 +146,7 @@ namespace Android.Support.V4.App
 		{
 			var show = false;
 			foreach (var f in Added.ToArray ()) {
-				if (f.HasOptionsMenu) {
+				if (f.HasOptionsMenu && f.MenuVisible) {
 					show = true;
 					f.OnCreateOptionsMenu (menu, inflater);
 				}
@@ -159,7 +159,7 @@ namespace Android.Support.V4.App
 		internal bool DispatchOptionsItemSelected (IMenuItem item)
 		{
 			foreach (var f in Added.ToArray ()) {
-				if (f.HasOptionsMenu && f.OnOptionsItemSelected (item))
+				if (f.HasOptionsMenu && f.MenuVisible && f.OnOptionsItemSelected (item))
 					return true;
 				if (f.Children != null && f.Children.DispatchOptionsItemSelected (item))
 					return true;

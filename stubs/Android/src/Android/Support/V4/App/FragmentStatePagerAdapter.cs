@@ -1,6 +1,7 @@
 // Stand-in for Android.Support.V4.App.FragmentStatePagerAdapter (Android Support library v4): pages that
 // are fragments from GetItem, added to the pager (as their container) and removed when the pager drops
-// them, through transactions run at the end of each pager update.
+// them, through transactions run at the end of each pager update; only the current page's fragment
+// shows its options menu.
 using System.Collections.Generic;
 using Android.Support.V4.View;
 using Android.Views;
@@ -12,6 +13,7 @@ namespace Android.Support.V4.App
 		readonly FragmentManager _manager;
 		readonly List<Fragment> _fragments = new List<Fragment> ();
 		FragmentTransaction _transaction;
+		Fragment _primary;
 
 		protected FragmentStatePagerAdapter (FragmentManager fm)
 		{
@@ -28,6 +30,7 @@ namespace Android.Support.V4.App
 			while (_fragments.Count <= position)
 				_fragments.Add (null);
 			_fragments [position] = fragment;
+			fragment.MenuVisible = false;
 			(_transaction ?? (_transaction = _manager.BeginTransaction ())).Add (container.Id, fragment);
 			return fragment;
 		}
@@ -42,6 +45,18 @@ namespace Android.Support.V4.App
 		public override bool IsViewFromObject (Android.Views.View view, Java.Lang.Object @object)
 		{
 			return ((Fragment)@object).View == view;
+		}
+
+		internal override void SetPrimaryItem (ViewGroup container, int position, Java.Lang.Object @object)
+		{
+			var fragment = (Fragment)@object;
+			if (fragment == _primary)
+				return;
+			if (_primary != null)
+				_primary.MenuVisible = false;
+			if (fragment != null)
+				fragment.MenuVisible = true;
+			_primary = fragment;
 		}
 
 		internal override void FinishUpdate (ViewGroup container)

@@ -37,6 +37,10 @@ namespace Android.Support.V4.View
 			return null;
 		}
 
+		internal virtual void SetPrimaryItem (ViewGroup container, int position, Java.Lang.Object @object)
+		{
+		}
+
 		internal virtual void FinishUpdate (ViewGroup container)
 		{
 		}

@@ -139,6 +139,9 @@ namespace Android.Support.V4.View
 				if (!_pages.Any (p => p.Position == position))
 					_pages.Add (new Page { Position = position, Object = _adapter.InstantiateItem (this, position) });
 			}
+			var current = _pages.FirstOrDefault (p => p.Position == _current);
+			if (current != null)
+				_adapter.SetPrimaryItem (this, _current, current.Object);
 			_adapter.FinishUpdate (this);
 			LayoutPages ();
 			_listener?.OnPageScrolled (_current, 0, 0);
