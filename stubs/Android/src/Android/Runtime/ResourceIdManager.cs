@@ -30,7 +30,7 @@ namespace Android.Runtime
 			if (assembly == typeof (ResourceIdManager).Assembly || !assembly.GetReferencedAssemblies ().Any (r => r.Name == typeof (ResourceIdManager).Assembly.GetName ().Name))
 				return false;
 			try {
-				return assembly.GetTypes ().Any (t => t.IsDefined (typeof (global::Android.App.ApplicationAttribute), false));
+				return assembly.GetTypes ().Any (t => t.IsSubclassOf (typeof (global::Android.App.Application)) && t.IsDefined (typeof (global::Android.App.ApplicationAttribute), false));
 			} catch (ReflectionTypeLoadException) {
 				return false;
 			}
