@@ -47,6 +47,7 @@ namespace Android.Support.V4.View
 						_adapter.DestroyItem (this, page.Position, page.Object);
 					_adapter.FinishUpdate (this);
 					_pages.Clear ();
+					RemoveAllViews ();
 				}
 				_adapter = value;
 				_current = 0;
