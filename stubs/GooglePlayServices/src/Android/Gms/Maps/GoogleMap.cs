@@ -1,6 +1,7 @@
 // Stand-in for Android.Gms.Maps.GoogleMap (Google Play Services): a map on the device's screen; keeps its
 // markers, polylines, tile overlays, camera, padding and settings, raises its events (the camera change
-// after each move, on the main thread), and lets the device tap a marker, an info window or the map.
+// after each move, on the main thread), and lets the device tap a marker, an info window or the map and
+// report the user's location.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -37,6 +38,9 @@ namespace Android.Gms.Maps
 		public event EventHandler<CameraChangeEventArgs> CameraChange;
 		public event EventHandler<InfoWindowClickEventArgs> InfoWindowClick;
 		public event EventHandler<MapClickEventArgs> MapClick;
+		public event EventHandler<MyLocationChangeEventArgs> MyLocationChange;
+		// The last location reported while the my-location layer was on.
+		public Android.Locations.Location MyLocation { get; private set; }
 
 		IOnInfoWindowClickListener _infoWindowClickListener;
 		IOnMarkerClickListener _markerClickListener;
@@ -63,7 +67,7 @@ namespace Android.Gms.Maps
 
 		public Polyline AddPolyline (PolylineOptions options)
 		{
-			var polyline = new Polyline (options);
+			var polyline = new Polyline (this, options);
 			Polylines.Add (polyline);
 			return polyline;
 		}
@@ -140,6 +144,17 @@ namespace Android.Gms.Maps
 				handler (this, new MapClickEventArgs (point));
 		}
 
+		// The device reports where the user is; the map shows it only with the my-location layer on.
+		public void UpdateMyLocation (Android.Locations.Location location)
+		{
+			if (!MyLocationEnabled)
+				return;
+			MyLocation = location;
+			var handler = MyLocationChange;
+			if (handler != null)
+				handler (this, new MyLocationChangeEventArgs (location));
+		}
+
 		public interface IOnInfoWindowClickListener
 		{
 			void OnInfoWindowClick (Marker marker);
@@ -168,6 +183,16 @@ namespace Android.Gms.Maps
 			}
 
 			public Marker Marker { get; private set; }
+		}
+
+		public class MyLocationChangeEventArgs : EventArgs
+		{
+			public MyLocationChangeEventArgs (Android.Locations.Location location)
+			{
+				Location = location;
+			}
+
+			public Android.Locations.Location Location { get; private set; }
 		}
 
 		public class MapClickEventArgs : EventArgs

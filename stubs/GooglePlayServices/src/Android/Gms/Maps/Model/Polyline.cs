@@ -1,4 +1,4 @@
-// Stand-in for Android.Gms.Maps.Model.Polyline (Google Play Services): a line drawn on a map.
+// Stand-in for Android.Gms.Maps.Model.Polyline (Google Play Services): a line drawn on a map, until removed.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,8 +6,11 @@ namespace Android.Gms.Maps.Model
 {
 	public class Polyline : Java.Lang.Object
 	{
-		internal Polyline (PolylineOptions options)
+		readonly GoogleMap _map;
+
+		internal Polyline (GoogleMap map, PolylineOptions options)
 		{
+			_map = map;
 			Points = options.Points.ToList ();
 			Color = options.Color;
 			Width = options.Width;
@@ -18,5 +21,10 @@ namespace Android.Gms.Maps.Model
 		public int Color { get; set; }
 		public float Width { get; set; }
 		public float ZIndex { get; set; }
+
+		public void Remove ()
+		{
+			_map.Polylines.Remove (this);
+		}
 	}
 }
