@@ -10,6 +10,7 @@ using Android.Support.V4.App;
 using Android.Util;
 using Android.Support.V7.Widget;
 using Android.Support.V7.App;
+using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -394,7 +394,7 @@ namespace Mirivan.Mobile.eCommunity
 		public StepFragment CurrentStepFragment { get; protected set; }
 		public CircuitStepsFragment CurrentStepsFragment { get; protected set; }
 
-		public CircuitTabsPagerAdapter (FragmentManager fm, CircuitViewModel circuitVM)
+		public CircuitTabsPagerAdapter (Android.Support.V4.App.FragmentManager fm, CircuitViewModel circuitVM)
 			: base (fm)
 		{
 			CircuitVM = circuitVM;
@@ -403,9 +403,9 @@ namespace Mirivan.Mobile.eCommunity
 
 		#region implemented abstract members of PagerAdapter
 
-		public override Fragment GetItem (int position)
+		public override Android.Support.V4.App.Fragment GetItem (int position)
 		{
-			Fragment f = null;
+			Android.Support.V4.App.Fragment f = null;
 			switch (CircuitVM.Segments [position].SegmentType) {
 			case CircuitSegmentType.Discovery:
 				f = CircuitDiscoveryFragment.NewInstance(CircuitVM);

@@ -119,7 +119,7 @@ namespace Mirivan.Mobile.eCommunity
 
 		#endregion
 		#region Pin and map interaction
-		public bool OnMarkerClick(Marker marker)
+		public bool OnMarkerClick(Android.Gms.Maps.Model.Marker marker)
 		{
 			var pin = _pinsForMarker[marker.Id];
 			ViewModel.SelectPin.Execute(pin);

@@ -9,13 +9,13 @@ namespace Mirivan.Mobile.eCommunity
 {
 	public static class Drawable_Extensions
 	{
-		public static global::Android.Graphics.Drawables.Drawable SelectorDrawableFromColors (Android.Graphics.Color color, Android.Graphics.Color selectedColor)
+		public static global::Android.Graphics.Drawables.Drawable SelectorDrawableFromColors (this Android.Graphics.Color color, Android.Graphics.Color selectedColor)
 		{
 			// Default ripple is black at alpha 40.
 			return Drawable_Extensions.SelectorDrawableFromColors (color, selectedColor, CVColor.BlackColor.ColorWithAlpha (40).ToAndroidColor());
 		}
 
-		public static global::Android.Graphics.Drawables.Drawable SelectorDrawableFromColors (Android.Graphics.Color color, Android.Graphics.Color selectedColor, Android.Graphics.Color rippleColor)
+		public static global::Android.Graphics.Drawables.Drawable SelectorDrawableFromColors (this Android.Graphics.Color color, Android.Graphics.Color selectedColor, Android.Graphics.Color rippleColor)
 		{
 			if (Device.RunLollipopOrHigher ()) {
 				int[][] states = { 

@@ -1,6 +1,5 @@
 using Android.Views;
 using Android.Widget;
-using Android.Text.Method;
 using Android.Support.V7.Widget;
 using Mirivan.Mobile.Toolkit;
 

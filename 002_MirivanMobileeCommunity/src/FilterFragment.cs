@@ -10,7 +10,6 @@ using System.Reactive.Linq;
 using Android.App;
 using Android.Graphics;
 using Android.Hardware;
-using Android.Media.Tv;
 using Mirivan.Mobile.Toolkit;
 using Android.Runtime;
 

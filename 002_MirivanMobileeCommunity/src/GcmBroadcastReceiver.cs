@@ -4,6 +4,7 @@ using Android.Content;
 using System.Collections.Generic;
 using Android.Support.V4.App;
 using Newtonsoft.Json;
+using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity
 {

@@ -3,7 +3,6 @@ using System;
 using Android.Widget;
 using Android.Views;
 using Android.Views.Animations;
-using Android.Animation;
 
 using Mirivan.Mobile.Toolkit;
 

@@ -138,11 +138,11 @@ namespace Mirivan.Mobile.eCommunity
 				switch(_designVM.HomeServicesDisplayMode)
 				{
                 case DisplayMode.List : 
-                        fragment = TopServicesListFragment.NewInstance();
+                        fragment = TopServicesListFragment.NewInstance(null);
                         ((TopServicesListFragment)fragment).HasBackgroundImage = hasImage;
 						break;
 				case DisplayMode.Mosaic:
-						fragment = TopServicesMosaicFragment.NewInstance();
+						fragment = TopServicesMosaicFragment.NewInstance(null);
 						break;
 				case DisplayMode.Tabs:
 						fragment = HomeTabsFragment.NewInstance(ViewModel);

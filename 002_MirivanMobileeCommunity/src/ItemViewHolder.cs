@@ -9,7 +9,6 @@ using Android.Widget;
 using Android.Graphics;
 using Android.Util;
 using Java.IO;
-using Java.Net;
 using Android.Net;
 using Android.Graphics.Drawables;
 using System.Reactive.Linq;

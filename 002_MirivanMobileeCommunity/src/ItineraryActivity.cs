@@ -37,7 +37,7 @@ namespace Mirivan.Mobile.eCommunity
 
     	private ItineraryViewModel _viewmodel;
 
-    	private Dictionary<ItineraryStepViewModel, Marker> _markerForStep;
+    	private Dictionary<ItineraryStepViewModel, Android.Gms.Maps.Model.Marker> _markerForStep;
 
     	private ViewPager _pager;
     	private TextView _nextTextview;
@@ -166,7 +166,7 @@ namespace Mirivan.Mobile.eCommunity
 
             // Every step gets exactly one marker. The icon subscription below looks its marker up
             // in this dictionary.
-            _markerForStep = new Dictionary<ItineraryStepViewModel, Marker>();
+            _markerForStep = new Dictionary<ItineraryStepViewModel, Android.Gms.Maps.Model.Marker>();
             foreach (var step in _viewmodel.Steps) {
                 var markerOptions = new MarkerOptions();
                 markerOptions.SetPosition(new LatLng(step.Location.Latitude, step.Location.Longitude));

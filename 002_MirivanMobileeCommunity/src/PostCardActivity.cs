@@ -33,7 +33,7 @@ namespace Mirivan.Mobile.eCommunity
 			SupportActionBar.SetHomeButtonEnabled(true);
 			SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
-			DisplayFragment (PostCardFragment.NewInstance (viewModel), AResource.Id.FragmentContainer);
+			this.DisplayFragment (PostCardFragment.NewInstance (viewModel), AResource.Id.FragmentContainer);
 		}
 
 		/// <summary>

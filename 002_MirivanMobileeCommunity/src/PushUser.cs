@@ -67,7 +67,7 @@ namespace Mirivan.Mobile.eCommunity
 		{
 			UserId = -1;
 			Platform = DevicePlatform.Android;
-			DeviceId = Settings.Secure.GetString (CVAndroidApp.AppContext.ContentResolver, Settings.Secure.AndroidId);
+			DeviceId = Android.Provider.Settings.Secure.GetString (CVAndroidApp.AppContext.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
 			IsSandbox = CVAppSettings.App.PushIsSandbox; 
 		}
 

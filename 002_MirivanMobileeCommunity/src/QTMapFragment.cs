@@ -22,7 +22,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// <summary>
 		/// Both maps change together, so a marker and its bucket can be found from either side.
 		/// </summary>
-		Dictionary<QTBucket, Marker> _markerForBucket;
+		Dictionary<QTBucket, Android.Gms.Maps.Model.Marker> _markerForBucket;
 		Dictionary<string, QTBucket> _bucketForMarker;
 
 		IEnumerable<Geolocalizable> _items;
@@ -45,7 +45,7 @@ namespace Mirivan.Mobile.eCommunity
 			ZoomOnUser = true;
 			base.OnCreate (savedInstanceState);
 			_buckets = new List<QTBucket> ();
-			_markerForBucket = new Dictionary<QTBucket, Marker> ();
+			_markerForBucket = new Dictionary<QTBucket, Android.Gms.Maps.Model.Marker> ();
 			_bucketForMarker = new Dictionary<string, QTBucket> ();
 			_mapIsReady = false;
 		}
@@ -203,7 +203,7 @@ namespace Mirivan.Mobile.eCommunity
 
 		#region implemented abstract members of GoogleMap.OnInfoWindowClickListener
 
-		public void OnInfoWindowClick (Marker m)
+		public void OnInfoWindowClick (Android.Gms.Maps.Model.Marker m)
 		{
 			var bucket = _bucketForMarker [m.Id];
 			OnBucketClick (bucket);

@@ -117,7 +117,7 @@ namespace Mirivan.Mobile.eCommunity
 						ECommunityUriInfo infos = url.ECommunityInfo ();
 
 						if (infos.FormId != null) {
-							fragment = FormEntryPageFragment.NewInstance (new FormEntryPageViewModel (infos.FormId));
+							fragment = FormEntryPageFragment.NewInstance (new FormEntryPageViewModel (infos.FormId, false, null));
 						}
 					}
 				} catch (Exception) {

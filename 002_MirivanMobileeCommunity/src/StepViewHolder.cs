@@ -13,7 +13,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Mirivan.Mobile.Toolkit;
 using Android.Graphics;
-using Android.Text.Method;
 
 namespace Mirivan.Mobile.eCommunity
 {

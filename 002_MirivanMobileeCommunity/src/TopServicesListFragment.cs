@@ -161,7 +161,7 @@ namespace Mirivan.Mobile.eCommunity
 			_indicator.SetColors(this._designVM.HomeCarouselBubbleForegroundColor, this._designVM.HomeCarouselBubbleBackgroundColor);
 			_indicator.AttachViewPager (_pager);
 
-			_indicator.LayoutParameters = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.MatchParent);
+			_indicator.LayoutParameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent);
 			this._indicatorContainer = view.FindViewById<RelativeLayout> (Resource.Id.pager_indicator_container);
 			this._indicatorContainer.AddView (_indicator);
 
@@ -185,7 +185,7 @@ namespace Mirivan.Mobile.eCommunity
 			// Dip to pixels, e.g. 180 dp at a density of 2.0 gives 360 px, or 280 dp gives 560 px
 			// on a pad.
 			int heightInPx = (int) TypedValue.ApplyDimension (ComplexUnitType.Dip, heightInDp, this.Resources.DisplayMetrics);
-			RelativeLayout.LayoutParams parameters = new RelativeLayout.LayoutParams(LayoutParams.MatchParent, heightInPx);
+			RelativeLayout.LayoutParams parameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, heightInPx);
 			_pager.LayoutParameters = parameters;
 
 			_carouselProgressBar.Visibility = ViewStates.Gone;
