@@ -14,8 +14,9 @@ namespace Android.Gms.Maps
 			var world = 256 * Math.Pow (2, camera.Zoom);
 			var x = (camera.Target.Longitude + 180) / 360 * world;
 			var y = CameraUpdateFactory.MercatorY (camera.Target.Latitude) * world;
-			var west = (x - width / 2.0) / world * 360 - 180;
-			var east = Math.Min (west + 360, (x + width / 2.0) / world * 360 - 180);
+			// A view wider than the world shows all of it, from -180 to (just short of) 180.
+			var west = width >= world ? -180 : (x - width / 2.0) / world * 360 - 180;
+			var east = width >= world ? 180 - 1e-9 : (x + width / 2.0) / world * 360 - 180;
 			VisibleRegion = new VisibleRegion (new LatLngBounds (
 				new LatLng (Latitude ((y + height / 2.0) / world), west),
 				new LatLng (Latitude ((y - height / 2.0) / world), east)));
