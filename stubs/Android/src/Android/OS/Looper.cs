@@ -125,6 +125,19 @@ namespace Android.OS
 			get { lock (_queue) return _queue.Count; }
 		}
 
+		// When the earliest pending work is due (null when there is none).
+		public DateTime? NextDueTime {
+			get {
+				lock (_queue) {
+					DateTime? next = null;
+					foreach (var item in _queue)
+						if (next == null || item.Item1 < next)
+							next = item.Item1;
+					return next;
+				}
+			}
+		}
+
 		// Runs the queue until Quit.
 		public static void Loop ()
 		{

@@ -39,9 +39,9 @@ namespace Android.Content.PM
 					return e.Types.Where (t => t != null).ToArray ();
 				}
 			}).Where (t => typeof (Activity).IsAssignableFrom (t))
-				.SelectMany (t => t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ())
-				.Select (f => new IntentFilter (f));
-			return own.Concat (ExternalActivities).Where (f => f.Matches (intent)).Select (f => new ResolveInfo (f)).ToList ();
+				.SelectMany (t => t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ()
+					.Select (f => new ResolveInfo (new IntentFilter (f), t)));
+			return own.Concat (ExternalActivities.Select (f => new ResolveInfo (f, null))).Where (r => r.Filter.Matches (intent)).ToList ();
 		}
 
 		public class NameNotFoundException : System.Exception

@@ -1,7 +1,8 @@
 // Stand-in for Android.Content.Res.Resources (Android host): the screen's metrics and configuration and the
 // app's resources, looked up in the loaded assemblies' Resource classes and embedded Resources/ files
 // (ResourceTable): strings and dimensions from values/*.xml; drawables from drawable/<name>.png (a blank
-// placeholder when the art is missing) or drawable/<name>.xml (<animation-list>, <selector>, <shape>).
+// placeholder when the art is missing) or drawable/<name>.xml (<animation-list>, <selector>, <shape>), or the
+// framework's transparent colour as a ColorDrawable.
 // Like Android, an id that names no resource throws NotFoundException.
 using System;
 using System.Globalization;
@@ -80,6 +81,8 @@ namespace Android.Content.Res
 
 		public Drawable GetDrawable (int id)
 		{
+			if (id == Android.Resource.Color.Transparent)
+				return new ColorDrawable (Android.Graphics.Color.Transparent) { ResourceId = id };
 			var name = Name ("drawable", id);
 			Assembly assembly;
 			Drawable drawable;

@@ -25,6 +25,10 @@ namespace Android.Support.V4.App
 			_hostState = hostState;
 		}
 
+		public IList<Fragment> Fragments {
+			get { return Added.ToArray (); }
+		}
+
 		public FragmentTransaction BeginTransaction ()
 		{
 			return new FragmentTransaction (this);
