@@ -1,0 +1,266 @@
+// Stand-in for the Android phone's user: the typed commands of the device (DESIGN.md "The start"), one a line:
+// a name and its arguments. Each command runs on the main thread (except `wait`) and gives the text it prints
+// (empty when there is nothing to say); a command is added with one entry in Commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Support.Design.Widget;
+using Android.Support.V4.View;
+using Android.Support.V7.App;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidDevice
+{
+	public partial class Device
+	{
+		// A command: the device, the words after its name, the rest of the line after its name; gives what it prints.
+		public delegate string Command (Device device, string[] args, string rest);
+
+		// The commands that run on the caller's thread rather than the main thread.
+		static readonly HashSet<string> OffMain = new HashSet<string> { "wait", "scan", "photo", "location", "beacon", "nfc" };
+
+		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
+			{ "screen", (d, a, r) => d.Screen () },
+			{ "tap", (d, a, r) => d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
+			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
+			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
+			{ "menu", (d, a, r) => d.Menu (r) },
+			{ "dialog", (d, a, r) => d.DialogButton (r) },
+			{ "back", (d, a, r) => d.Back () },
+			{ "wait", (d, a, r) => d.Wait (a.Length > 0 ? TimeSpan.FromSeconds (Int (a [0])) : (TimeSpan?)null) ? "" : "still busy after " + (a.Length > 0 ? a [0] : d.Timeout.TotalSeconds.ToString ()) + " s" },
+			{ "launch", (d, a, r) => { d.Launch (); return ""; } },
+			{ "open", (d, a, r) => d.Open (Arg (a, 0)) },
+			{ "scan", (d, a, r) => d.Scan (r) },
+			{ "photo", (d, a, r) => d.Photo () },
+			{ "location", (d, a, r) => d.Location (Double (Arg (a, 0)), Double (Arg (a, 1))) },
+			{ "beacon", (d, a, r) => d.Beacon (Arg (a, 0), Int (Arg (a, 1)), Int (Arg (a, 2))) },
+			{ "nfc", (d, a, r) => d.Nfc (r) },
+			{ "push", (d, a, r) => d.Push (r) },
+		};
+
+		static string Arg (string[] args, int index)
+		{
+			if (index >= args.Length)
+				throw new DeviceException ("missing argument " + (index + 1));
+			return args [index];
+		}
+
+		static int Int (string text)
+		{
+			int value;
+			if (!int.TryParse (text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+				throw new DeviceException ("not a number: " + text);
+			return value;
+		}
+
+		static double Double (string text)
+		{
+			double value;
+			if (!double.TryParse (text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				throw new DeviceException ("not a number: " + text);
+			return value;
+		}
+
+		// Runs one command line and gives what it prints (an error as "error: ...").
+		public string Run (string line)
+		{
+			line = line.Trim ();
+			if (line.Length == 0 || line.StartsWith ("#", StringComparison.Ordinal))
+				return "";
+			var space = line.IndexOf (' ');
+			var name = space < 0 ? line : line.Substring (0, space);
+			var rest = space < 0 ? "" : line.Substring (space + 1).Trim ();
+			var args = rest.Split (new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			Command command;
+			if (!Commands.TryGetValue (name, out command))
+				return "error: unknown command " + name;
+			try {
+				return OffMain.Contains (name) ? command (this, args, rest) : OnMain (() => command (this, args, rest));
+			} catch (DeviceException e) {
+				return "error: " + e.Message;
+			}
+		}
+
+		// The current activity's view with this id name, shown.
+		View Find (string name)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			var view = Views (activity.Window.DecorView).FirstOrDefault (v => v.Id != View.NoId && IdName (v.Id) == name);
+			return view ?? throw new DeviceException ("no view " + name);
+		}
+
+		// The shown views of a tree, in tree order.
+		static IEnumerable<View> Views (View view)
+		{
+			if (view.Visibility != ViewStates.Visible)
+				yield break;
+			yield return view;
+			var group = view as ViewGroup;
+			if (group == null)
+				yield break;
+			foreach (var child in Children (group))
+				foreach (var v in Views (child))
+					yield return v;
+		}
+
+		static IEnumerable<View> Children (ViewGroup group)
+		{
+			var pager = group as ViewPager;
+			for (var i = 0; i < group.ChildCount; i++) {
+				var child = group.GetChildAt (i);
+				if (pager == null || child.Left == 0)
+					yield return child;
+			}
+		}
+
+		string Tap (string name, int? item)
+		{
+			if (name == "notification")
+				return TapNotification (item ?? 0);
+			var view = Find (name);
+			if (item == null) {
+				Click (view);
+				return "";
+			}
+			var n = item.Value;
+			if (view is RecyclerView) {
+				var child = ((ViewGroup)view).GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n);
+				Touch (view, (child.Left + child.Right) / 2f, (child.Top + child.Bottom) / 2f);
+			} else if (view is ListView) {
+				var list = (ListView)view;
+				if (!list.PerformRowClick (n - list.HeaderViewsCount))
+					list.PerformItemClick (list.GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n), n, -1);
+			} else if (view is Spinner) {
+				((Spinner)view).SetSelection (n);
+			} else if (view is TabLayout) {
+				(((TabLayout)view).GetTabAt (n) ?? throw new DeviceException (name + " has no tab " + n)).Select ();
+			} else if (view is ViewPager) {
+				Swipe (name, n);
+				Touch (view, view.Width / 2f, view.Height / 2f);
+			} else if (view is AdapterView) {
+				var list = (AdapterView)view;
+				list.PerformItemClick (list.GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n), n, -1);
+			} else {
+				throw new DeviceException (name + " is not a list");
+			}
+			return "";
+		}
+
+		// A tap on a view: the first view from it up that takes clicks handles it, as the touch would reach it (the
+		// view itself, for its touch listener, when none does).
+		static void Click (View view)
+		{
+			for (var v = view; v != null; v = v.Parent as View) {
+				if (v.HasOnClickListeners || v.Clickable) {
+					if (!v.Enabled)
+						throw new DeviceException (Name (v) + " is disabled");
+					view = v;
+					break;
+				}
+			}
+			Touch (view, view.Width / 2f, view.Height / 2f);
+		}
+
+		static void Touch (View view, float x, float y)
+		{
+			view.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Down, x, y, 0));
+			view.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Up, x, y, 0));
+		}
+
+		string Swipe (string name, int page)
+		{
+			var pager = Find (name) as ViewPager ?? throw new DeviceException (name + " is not a pager");
+			pager.SetCurrentItem (page, true);
+			return "";
+		}
+
+		string TapNotification (int n)
+		{
+			var manager = (NotificationManager)Host.GetSystemService (Application, Context.NotificationService);
+			var ids = manager.Notifications.Keys.ToList ();
+			if (n < 0 || n >= ids.Count)
+				throw new DeviceException ("no notification " + n);
+			manager.Tap (ids [n]);
+			return "";
+		}
+
+		string Type (string name, string text)
+		{
+			var edit = Find (name) as TextView ?? throw new DeviceException (name + " takes no text");
+			edit.Text = text;
+			return "";
+		}
+
+		string Menu (string which)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			if (which == "home") {
+				var home = new Android.Views.Menu (activity).Add (0, Android.Resource.Id.Home, 0, "home");
+				activity.PerformOptionsItemSelected (home);
+				return "";
+			}
+			var menu = activity.OptionsMenu ?? throw new DeviceException ("no menu");
+			for (var i = 0; i < menu.Size (); i++) {
+				var item = menu.GetItem (i);
+				if (item.IsVisible && (IdName (item.ItemId) == which || item.Title == which)) {
+					activity.PerformOptionsItemSelected (item);
+					return "";
+				}
+			}
+			throw new DeviceException ("no menu item " + which);
+		}
+
+		string DialogButton (string which)
+		{
+			Dialog top;
+			lock (Host.Dialogs)
+				top = Host.Dialogs.LastOrDefault ();
+			var dialog = top as AlertDialog ?? throw new DeviceException ("no dialog");
+			int n;
+			var number = int.TryParse (which, out n);
+			if (dialog.Items != null) {
+				var index = number ? n : Array.IndexOf (dialog.Items, which);
+				if (dialog.ClickItem (index))
+					return "";
+			}
+			if (dialog.Click (which))
+				return "";
+			var buttons = dialog.Buttons.ToList ();
+			if (number && n >= 0 && n < buttons.Count && dialog.Click (buttons [n]))
+				return "";
+			throw new DeviceException ("no dialog button " + which);
+		}
+
+		string Back ()
+		{
+			Dialog top;
+			lock (Host.Dialogs)
+				top = Host.Dialogs.LastOrDefault ();
+			if (top != null) {
+				top.Cancel ();
+				return "";
+			}
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			activity.PerformBackPressed ();
+			return "";
+		}
+
+		// A VIEW intent from outside (a browser, another app), to the app's activity whose filter takes it.
+		string Open (string uri)
+		{
+			var intent = new Intent (Intent.ActionView, Android.Net.Uri.Parse (uri));
+			intent.AddCategory (Intent.CategoryBrowsable);
+			intent.AddFlags (ActivityFlags.NewTask);
+			if (Host.Resolve (intent) == null)
+				throw new DeviceException ("no activity of the app opens " + uri);
+			Host.StartActivity (Application, intent);
+			return "";
+		}
+	}
+}
