@@ -18,18 +18,15 @@ using Assert = Xunit.Assert;
 /// <summary>Items and services as the eCommunity clients store them, filtered and listed.</summary>
 public class ModelTests
 {
-	static readonly string DbPath = Path.Combine (Directory.CreateTempSubdirectory ().FullName, "eCommunity.db3");
-	static bool _created;
+	static readonly string DbPath = Phone.DatabasePath;
 
 	public ModelTests ()
 	{
 		AndroidContext.SharedContext = AndroidContext.SharedContext ?? new Context ();
 		i18n.Context = new Context ();
 		i18n.WorkingDirectory = null;
-		if (!_created) {
+		if (!File.Exists (DbPath))
 			ECommunityDatabase.Create (DbPath);
-			_created = true;
-		}
 		ActiveModel<Service>.DeleteAll ();
 		ActiveModel<Item>.DeleteAll ();
 		ActiveModel<Schedule>.DeleteAll ();
