@@ -129,6 +129,13 @@ namespace Mirivan.Mobile.eCommunity
                     break;
                 }
                 
+                case FormEntryPageAdapter.VIEW_TYPE_FIELD_LABEL:
+                {
+                    var vh = (DescriptionViewHolder)holder;
+                    vh.TextView.Text = _viewmodel.FieldEntries [GetFieldPositionWithAbsolutePosition(position)].Label;
+                    break;
+                }
+
                 case FormEntryPageAdapter.VIEW_TYPE_FIELD_DATE:
                 {
                     var vh = (FieldDateViewHolder)holder;
@@ -204,8 +211,8 @@ namespace Mirivan.Mobile.eCommunity
                     break;
                 }
 
-                // Label, separator and unknown field types fall back to a plain text row. Their
-                // binding does nothing, so the row stays empty.
+                // Label, separator and unknown field types fall back to a plain text row; only a
+                // label's binding fills it.
                 default:
                 {
                     var tv = new TextView (parent.Context);

@@ -110,10 +110,8 @@ namespace Mirivan.Mobile.eCommunity
                     }, ex => CVLog.Warning (ex));
             });
 
-            // Location starts null and WhenAnyValue emits the current value at once, so this
-            // formatting reads Latitude on null. The format "##.###" gives up to three decimals,
-            // so 48.85661 becomes "48.857".
-            this.WhenAnyValue (x => x.Location).Select (location => location)
+            // The format "##.###" gives up to three decimals, so 48.85661 becomes "48.857".
+            this.WhenAnyValue (x => x.Location).Where (location => location != null)
                 .Subscribe (location => LocationDescription = string.Format ("{0:##.###}  {1:##.###}",
                     location.Latitude, location.Longitude));
             // The verbose text copies whatever LocationDescription holds when Location changes, so

@@ -27,7 +27,7 @@ namespace AndroidDevice
 
 		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
 			{ "screen", (d, a, r) => d.Screen () },
-			{ "tap", (d, a, r) => d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
+			{ "tap", (d, a, r) => d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
@@ -119,7 +119,15 @@ namespace AndroidDevice
 			}
 		}
 
-		string Tap (string name, int? item)
+		// An item's view in a list, as `screen` numbers them.
+		static View Item (View list, int n)
+		{
+			if (!(list is RecyclerView || list is AdapterView))
+				throw new DeviceException (Name (list) + " is not a list");
+			return ((ViewGroup)list).GetChildAt (n) ?? throw new DeviceException (Name (list) + " has no item " + n);
+		}
+
+		string Tap (string name, int? item, string inner)
 		{
 			if (name == "notification")
 				return TapNotification (item ?? 0);
@@ -129,6 +137,10 @@ namespace AndroidDevice
 				return "";
 			}
 			var n = item.Value;
+			if (inner != null) {
+				Click (Views (Item (view, n)).FirstOrDefault (v => Name (v) == inner) ?? throw new DeviceException ("item " + n + " has no view " + inner));
+				return "";
+			}
 			if (view is RecyclerView) {
 				var child = ((ViewGroup)view).GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n);
 				Touch (view, (child.Left + child.Right) / 2f, (child.Top + child.Bottom) / 2f);
@@ -192,7 +204,14 @@ namespace AndroidDevice
 
 		string Type (string name, string text)
 		{
-			var edit = Find (name) as TextView ?? throw new DeviceException (name + " takes no text");
+			var view = Find (name);
+			var words = text.Split (new[] { ' ' }, 2);
+			int n;
+			if (!(view is TextView) && int.TryParse (words [0], out n)) {
+				view = Views (Item (view, n)).OfType<EditText> ().FirstOrDefault ();
+				text = words.Length > 1 ? words [1] : "";
+			}
+			var edit = view as TextView ?? throw new DeviceException (name + " takes no text");
 			edit.Text = text;
 			return "";
 		}
@@ -206,6 +225,8 @@ namespace AndroidDevice
 				return "";
 			}
 			var menu = activity.OptionsMenu ?? throw new DeviceException ("no menu");
+			if (which.Length > 1 && which [0] == '"' && which [which.Length - 1] == '"')
+				which = which.Substring (1, which.Length - 2);
 			for (var i = 0; i < menu.Size (); i++) {
 				var item = menu.GetItem (i);
 				if (item.IsVisible && (IdName (item.ItemId) == which || item.Title == which)) {
@@ -222,6 +243,12 @@ namespace AndroidDevice
 			lock (Host.Dialogs)
 				top = Host.Dialogs.LastOrDefault ();
 			var dialog = top as AlertDialog ?? throw new DeviceException ("no dialog");
+			DateTime date;
+			if (dialog is DatePickerDialog && DateTime.TryParseExact (which, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
+				((DatePickerDialog)dialog).UpdateDate (date.Year, date.Month - 1, date.Day);
+				dialog.Click ((int)DialogButtonType.Positive);
+				return "";
+			}
 			int n;
 			var number = int.TryParse (which, out n);
 			if (dialog.Items != null) {

@@ -1,7 +1,8 @@
 // Stand-in for Android.App.AlertDialog (Android host): a dialog with a title, a message and up to three buttons
-// (positive, negative, neutral), or a list of items. Shown, it has a Button view per button (GetButton); the
-// device clicks one with Click(which) or Click(text), or an item with ClickItem: the handler runs and the dialog
-// is dismissed.
+// (positive, negative, neutral), or a list of items. Shown, it has a Button view per button (GetButton) whose
+// click listener runs the handler and dismisses the dialog, unless the app replaced it (a Click handler, as
+// Xamarin sets it); the device clicks one with Click(which) or Click(text) (through its view once shown), or
+// an item with ClickItem: the handler runs and the dialog is dismissed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,23 @@ namespace Android.App
 			public EventHandler<DialogClickEventArgs> Handler;
 			public IDialogInterfaceOnClickListener Listener;
 			public Button View;
+		}
+
+		class ButtonListener : Java.Lang.Object, View.IOnClickListener
+		{
+			readonly AlertDialog _dialog;
+			readonly int _which;
+
+			public ButtonListener (AlertDialog dialog, int which)
+			{
+				_dialog = dialog;
+				_which = which;
+			}
+
+			public void OnClick (View v)
+			{
+				_dialog.Press (_which);
+			}
 		}
 
 		readonly SortedDictionary<int, ButtonInfo> _buttons = new SortedDictionary<int, ButtonInfo> ();
@@ -85,8 +103,7 @@ namespace Android.App
 			foreach (var button in _buttons) {
 				if (button.Value.View == null) {
 					var view = new Button (Context) { Text = button.Value.Text };
-					var which = button.Key;
-					view.Click += (sender, e) => Click (which);
+					view.SetOnClickListener (new ButtonListener (this, button.Key));
 					button.Value.View = view;
 				}
 			}
@@ -110,12 +127,21 @@ namespace Android.App
 			ButtonInfo button;
 			if (!_buttons.TryGetValue (whichButton, out button) || (button.View != null && button.View.Visibility != ViewStates.Visible))
 				return false;
+			if (button.View != null)
+				button.View.PerformClick ();
+			else
+				Press (whichButton);
+			return true;
+		}
+
+		void Press (int whichButton)
+		{
+			var button = _buttons [whichButton];
 			if (button.Handler != null)
 				button.Handler (this, new DialogClickEventArgs (whichButton));
 			if (button.Listener != null)
 				button.Listener.OnClick (this, whichButton);
 			Dismiss ();
-			return true;
 		}
 
 		public bool Click (string text)

@@ -1,6 +1,6 @@
 // Stand-in for Android.Widget.Spinner (Android host): a drop-down choice showing the selected adapter row.
 // A change of selection raises ItemSelected afterwards (on the main thread when there is one), as on Android;
-// the device picks row N with SetSelection.
+// the device picks row N with SetSelection, or taps it and picks an item of the dialog it shows (dialog mode).
 using System;
 using Android.Content;
 using Android.OS;
@@ -17,10 +17,12 @@ namespace Android.Widget
 
 		public Spinner (Context context) : base (context)
 		{
+			Clickable = true;
 		}
 
 		public Spinner (Context context, IAttributeSet attrs) : base (context, attrs)
 		{
+			Clickable = true;
 		}
 
 		protected Spinner (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
@@ -61,6 +63,20 @@ namespace Android.Widget
 				report ();
 			else
 				Looper.MainLooper.Post (report);
+		}
+
+		// A tap shows the rows as a list dialog; choosing one selects it.
+		public override bool PerformClick ()
+		{
+			if (!Enabled || Count == 0)
+				return false;
+			var rows = new string[Count];
+			for (var i = 0; i < rows.Length; i++)
+				rows [i] = RawAdapter.GetItem (i)?.ToString ();
+			var dialog = new Android.App.AlertDialog (Context);
+			dialog.SetItems (rows, _selected, (sender, e) => SetSelection (e.Which));
+			dialog.Show ();
+			return true;
 		}
 
 		protected override void LayoutChildren ()
