@@ -1,5 +1,6 @@
 // Stand-in for Android.Views.TextureView (Android host): a view showing a stream of images (a camera preview).
-// Attached to the window it makes its SurfaceTexture and tells its listener it is available; detached, destroyed.
+// Attached to the window it is laid out (a side its parent leaves open takes the space offered higher up, as a
+// plain view's measure gives it), makes its SurfaceTexture and tells its listener it is available; detached, destroyed.
 using Android.Content;
 using Android.Graphics;
 
@@ -38,6 +39,13 @@ namespace Android.Views
 			if (SurfaceTexture != null)
 				return;
 			SurfaceTexture = new SurfaceTexture (0);
+			int width = Width, height = Height;
+			for (var view = Parent as View; view != null && (width == 0 || height == 0); view = view.Parent as View) {
+				width = width == 0 ? view.Width : width;
+				height = height == 0 ? view.Height : height;
+			}
+			var metrics = Context.Resources.DisplayMetrics;
+			Layout (0, 0, width == 0 ? metrics.WidthPixels : width, height == 0 ? metrics.HeightPixels : height);
 			if (SurfaceTextureListener != null)
 				SurfaceTextureListener.OnSurfaceTextureAvailable (SurfaceTexture, Width, Height);
 		}
