@@ -20,7 +20,7 @@ public sealed class Phone : IDisposable
 	public static readonly string Root = Directory.CreateTempSubdirectory ("phone-").FullName;
 	public static readonly string DatabasePath = Path.Combine (Root, "data", "files", "eCommunity.db3");
 	static readonly int Port = FreePort ();
-	static readonly string Received = Directory.CreateTempSubdirectory ("received-").FullName;
+	public static readonly string Received = Directory.CreateTempSubdirectory ("received-").FullName;
 	static AggregatorServer _server;
 
 	[ModuleInitializer]

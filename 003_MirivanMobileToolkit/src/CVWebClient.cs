@@ -93,8 +93,9 @@ namespace Mirivan.Mobile.Toolkit
             token.Register(() => _webClient.CancelAsync());
 
             // The upload is already started before anyone subscribes, so early progress events may
-            // be missed.
-            var uploadProgress = UploadProgressObs.Where(p => p.Identifier == uri);
+            // be missed. Started off the main thread, its events come on pool threads, one at a time
+            // here so that none passes the finish.
+            var uploadProgress = UploadProgressObs.Where(p => p.Identifier == uri).Synchronize();
             return Observable.Create<CVWebClientProgressInformation>(observer => {
                 return uploadProgress.Subscribe(p => {
                     if (p.Error != null) observer.OnError(p.Error);
