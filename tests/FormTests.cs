@@ -57,6 +57,7 @@ public class FormTests
 		Assert.Equal ("Éclairage", Answer (response, "f_category"));
 		Assert.Equal ("2027-01-04T00:00:00Z", Answer (response, "f_callback"));
 		Assert.Equal ("06 12 34 56 78", Answer (response, "f_phone"));
+		Assert.Equal ("app mobile", Answer (response, "source"));
 		Assert.StartsWith ("HomeActivity", phone.Run ("dialog Terminé", "wait", "screen"));
 	}
 
@@ -65,20 +66,20 @@ public class FormTests
 	{
 		using var phone = new Phone ();
 		var before = Received ("forms/report");
-		var saved = phone.Run ("wait", "menu home", "tap left_drawer 9", "wait", "type recyclerview 8 Banc cassé",
+		var saved = phone.Run ("wait", "menu home", "tap left_drawer 9", "wait", "type recyclerview 8 Banc 1/2",
 			"type recyclerview 9 Le banc du square.", "type recyclerview 14 jean@example.org", "type recyclerview 15 0612345678", Send, "wait", "screen");
 		Assert.Contains ("dialog \"\" \"Formulaire enregistré\"", saved);
 		Assert.Equal (before, Received ("forms/report"));
 		Assert.Single (Directory.GetFiles (MobileDirectory.AppOfflineFormsDirectory));
 
 		var list = phone.Run ("dialog Terminé", "wait", "tap left_drawer 10", "wait", "screen");
-		Assert.Contains ("\"Formulaire Banc cassé\"", list);
+		Assert.Contains ("\"Formulaire Banc 1_2\"", list);
 		var sent = phone.Run ("tap recyclerview 0 checked_imageview", "menu Envoyer", "wait", "screen");
 		Assert.Contains ("empty_textview \"Aucun formulaire enregistré\"", sent);
 		Assert.Contains ("dialog \"\" \"Formulaire envoyé\"", sent);
 		var (zip, response) = NewResponse (before);
 		zip.Dispose ();
-		Assert.Equal ("Banc cassé", Answer (response, "f_subject"));
+		Assert.Equal ("Banc 1/2", Answer (response, "f_subject"));
 		Assert.Empty (Directory.GetFiles (MobileDirectory.AppOfflineFormsDirectory));
 	}
 
