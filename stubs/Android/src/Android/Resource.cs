@@ -18,6 +18,7 @@ namespace Android
 		{
 			public const int Content = 16908290;
 			public const int Home = 16908332;
+			public const int List = 16908298;
 		}
 	}
 }

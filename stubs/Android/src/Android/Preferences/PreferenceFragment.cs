@@ -1,6 +1,6 @@
 // Stand-in for Android.Preferences.PreferenceFragment (Android host): a settings screen built from an XML
 // resource (Resources/xml/<name>.xml: PreferenceScreen, PreferenceCategory, Preference, ListPreference with
-// android:key / android:title / android:summary / android:enabled). Its view is a ListView with a row per
+// android:key / android:title / android:summary / android:enabled). Its view is a ListView (android:id/list) with a row per
 // preference (categories included: a title and a summary TextView), refreshed when one changes; tapping a row
 // (the device's tap on the list) taps the preference.
 using System.Collections.Generic;
@@ -73,7 +73,7 @@ namespace Android.Preferences
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var list = new ListView (Activity);
+			var list = new ListView (Activity) { Id = Android.Resource.Id.List };
 			_rows = new Rows (this);
 			list.Adapter = _rows;
 			list.ItemClick += (sender, e) => _rows.Preferences [e.Position].PerformClick ();
