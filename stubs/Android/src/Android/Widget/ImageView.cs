@@ -71,8 +71,14 @@ namespace Android.Widget
 
 		public virtual void SetImageResource (int resId)
 		{
-			SetImageDrawable (resId == 0 ? null : Resources.GetDrawable (resId));
-			ImageResource = resId;
+			// As Android's ImageView: an unknown resource is logged and shows nothing.
+			try {
+				SetImageDrawable (resId == 0 ? null : Resources.GetDrawable (resId));
+				ImageResource = resId;
+			} catch (Android.Content.Res.Resources.NotFoundException) {
+				Android.Util.Log.Debug ("ImageView", "Unable to find resource: {0}", resId);
+				SetImageDrawable (null);
+			}
 		}
 
 		public virtual void SetImageBitmap (Bitmap bm)
