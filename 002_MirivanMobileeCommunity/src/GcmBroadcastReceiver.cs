@@ -13,9 +13,9 @@ namespace Mirivan.Mobile.eCommunity
 	/// registration and retry actions for the app's category.
 	/// </summary>
 	[BroadcastReceiver (Permission = "com.google.android.c2dm.permission.SEND")]
-	[IntentFilter (new string[]{ GcmService.ACTION_RECEIVE }, Categories = new string[]{ "com.mirivan.cyvonixperfusions" })]
-	[IntentFilter (new string[]{ GcmService.ACTION_REGISTRATION }, Categories = new string[]{ "com.mirivan.cyvonixperfusions" })]
-	[IntentFilter (new string[]{ GcmService.ACTION_RETRY }, Categories = new string[]{ "com.mirivan.cyvonixperfusions" })]
+	[IntentFilter (new string[]{ GcmService.ACTION_RECEIVE }, Categories = new string[]{ "@PACKAGE_NAME@" })]
+	[IntentFilter (new string[]{ GcmService.ACTION_REGISTRATION }, Categories = new string[]{ "@PACKAGE_NAME@" })]
+	[IntentFilter (new string[]{ GcmService.ACTION_RETRY }, Categories = new string[]{ "@PACKAGE_NAME@" })]
 	public class GcmBroadcastReceiver : BroadcastReceiver
 	{
 		public override void OnReceive (Context context, Intent intent)

@@ -4,8 +4,8 @@
 // started activities, results, finishes, services and broadcasts go. The device sets Current before it creates
 // the app and overrides StartActivity / StartActivityForResult / Finish / FinishActivity with its back stack;
 // without a device (plain unit tests) Current is a phone-sized host in a temporary folder that records the
-// intents. SendBroadcast delivers an intent to the app's [BroadcastReceiver] classes whose [IntentFilter]
-// names its action, on the main thread when there is one.
+// intents. SendBroadcast delivers an intent to the app's [BroadcastReceiver] classes with an [IntentFilter]
+// that matches it (action and categories, as Android), on the main thread when there is one.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -96,7 +96,7 @@ namespace Android.Content
 			var context = (Context)Application ?? new Context ();
 			foreach (var type in ResourceTable.Assemblies.SelectMany (Types).Where (t => typeof (BroadcastReceiver).IsAssignableFrom (t) && !t.IsAbstract
 				&& t.IsDefined (typeof (BroadcastReceiverAttribute), false)
-				&& t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ().Any (f => f.Actions.Contains (intent.Action)))) {
+				&& t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ().Any (f => new IntentFilter (f).Matches (intent)))) {
 				var receiver = (BroadcastReceiver)Activator.CreateInstance (type);
 				Action deliver = () => receiver.OnReceive (context, intent);
 				if (Looper.MainLooper == null)

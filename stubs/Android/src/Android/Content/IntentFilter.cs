@@ -21,8 +21,9 @@ namespace Android.Content
 		internal IntentFilter (App.IntentFilterAttribute attribute)
 		{
 			_actions.AddRange (attribute.Actions);
+			// The build writes the app's package for @PACKAGE_NAME@ in the manifest.
 			if (attribute.Categories != null)
-				_categories.AddRange (attribute.Categories);
+				_categories.AddRange (attribute.Categories.Select (c => c.Replace ("@PACKAGE_NAME@", ContextHost.Current.PackageName)));
 			if (attribute.DataScheme != null)
 				_schemes.Add (attribute.DataScheme);
 			if (attribute.DataHost != null)
