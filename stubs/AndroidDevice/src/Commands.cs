@@ -35,6 +35,9 @@ namespace AndroidDevice
 			{ "back", (d, a, r) => d.Back () },
 			{ "wait", (d, a, r) => d.Wait (a.Length > 0 ? TimeSpan.FromSeconds (Int (a [0])) : (TimeSpan?)null) ? "" : "still busy after " + (a.Length > 0 ? a [0] : d.Timeout.TotalSeconds.ToString ()) + " s" },
 			{ "launch", (d, a, r) => { d.Launch (); return ""; } },
+			{ "link", (d, a, r) => d.Link (Arg (a, 0), Arg (a, 1)) },
+			{ "home", (d, a, r) => { d.Home (); return ""; } },
+			{ "lowmemory", (d, a, r) => { d.LowMemory (); return ""; } },
 			{ "open", (d, a, r) => d.Open (Arg (a, 0)) },
 			{ "scan", (d, a, r) => d.Scan (r) },
 			{ "photo", (d, a, r) => d.Photo () },
@@ -187,6 +190,14 @@ namespace AndroidDevice
 			if (n < 0 || n >= ids.Count)
 				throw new DeviceException ("no notification " + n);
 			manager.Tap (ids [n]);
+			return "";
+		}
+
+		// A link of a web view's page tapped.
+		string Link (string name, string url)
+		{
+			var web = Find (name) as Android.Webkit.WebView ?? throw new DeviceException (name + " is not a web view");
+			web.FollowLink (url);
 			return "";
 		}
 

@@ -160,17 +160,38 @@ namespace AndroidDevice
 			Launch ();
 		}
 
-		// The launcher icon tapped: the MainLauncher activity starts in a new task (nothing happens while the app shows).
+		// The launcher icon tapped: the MainLauncher activity starts in a new task; an app in the background comes back
+		// to its top activity (nothing happens while the app shows).
 		public void Launch ()
 		{
 			var launcher = App.GetTypes ().Single (t => t.GetCustomAttributes (typeof (ActivityAttribute), false).Cast<ActivityAttribute> ().Any (a => a.MainLauncher));
 			OnMain (() => {
-				if (Host.Top != null)
+				if (Host.Top != null) {
+					Host.Foreground ();
 					return;
+				}
 				var intent = new Intent ("android.intent.action.MAIN") { ComponentType = launcher };
 				intent.AddCategory ("android.intent.category.LAUNCHER");
 				intent.AddFlags (ActivityFlags.NewTask);
 				Host.StartActivity (Application, intent);
+			});
+		}
+
+		// The home button: the app goes to the background, and Android tells it its UI is hidden.
+		public void Home ()
+		{
+			OnMain (() => {
+				Host.Background ();
+				Application.OnTrimMemory (TrimMemory.UiHidden);
+			});
+		}
+
+		// The system short of memory while the app is in the background.
+		public void LowMemory ()
+		{
+			OnMain (() => {
+				Application.OnTrimMemory (TrimMemory.Moderate);
+				Application.OnLowMemory ();
 			});
 		}
 

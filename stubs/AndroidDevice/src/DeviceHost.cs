@@ -131,6 +131,21 @@ namespace AndroidDevice
 				previous.PerformStop ();
 		}
 
+		// The home button: the top activity is paused and stopped and stays on the stack; Foreground brings it back.
+		public void Background ()
+		{
+			if (Top != null && Top.State == ActivityState.Resumed)
+				Top.PerformPause ();
+			if (Top != null && Top.State == ActivityState.Paused)
+				Top.PerformStop ();
+		}
+
+		public void Foreground ()
+		{
+			if (Top != null)
+				Bring (Top);
+		}
+
 		// An intent for a running activity: it is paused, told, and resumed.
 		static void Deliver (Activity activity, Intent intent)
 		{

@@ -30,8 +30,8 @@ namespace AndroidDevice
 			return OnMain (() => {
 				var text = new StringBuilder ();
 				var activity = Host.Top;
-				if (activity == null) {
-					text.AppendLine ("no activity");
+				if (activity == null || activity.State == ActivityState.Stopped) {
+					text.AppendLine (activity == null ? "no activity" : "the launcher (the app is in the background)");
 				} else {
 					var title = activity is AppCompatActivity ? ((AppCompatActivity)activity).SupportActionBar.Title : activity.Title;
 					text.AppendLine (activity.GetType ().Name + (string.IsNullOrEmpty (title) ? "" : " " + Quote (title)));
@@ -107,7 +107,7 @@ namespace AndroidDevice
 			}
 			var web = view as WebView;
 			if (web != null)
-				return "url=" + web.Url;
+				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (System.Text.RegularExpressions.Regex.Replace (web.Data, "(\\s|<[^>]*>)+", " ").Trim ()));
 			return null;
 		}
 
