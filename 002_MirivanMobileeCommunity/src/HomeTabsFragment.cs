@@ -61,8 +61,7 @@ namespace Mirivan.Mobile.eCommunity
 					// Setup recreates the tabs from the adapter, so the listener and the icons are
 					// set after it.
 					_tabLayout.SetupWithViewPager (_pager);
-					_tabLayout.SetOnTabSelectedListener(new TabSelectionChangedListener(_pager,
-					                                                                    (AWidget.TabLayout.Tab tab) => {
+					Action<AWidget.TabLayout.Tab> onTabSelected = (AWidget.TabLayout.Tab tab) => {
 						var shouldDoDefaultAction = true;
 						// A custom handler can return false to skip the default loading below.
 						if (Customize.OnTabSelected != null) shouldDoDefaultAction = Customize.OnTabSelected(_tabLayout, tab, ViewModel);
@@ -79,7 +78,10 @@ namespace Mirivan.Mobile.eCommunity
 								}
 							}
 						} 
-					}));
+					};
+					_tabLayout.SetOnTabSelectedListener(new TabSelectionChangedListener(_pager, onTabSelected));
+					// The pager's tab is already selected by SetupWithViewPager, before this listener.
+					if (_tabLayout.SelectedTabPosition >= 0) onTabSelected(_tabLayout.GetTabAt(_tabLayout.SelectedTabPosition));
 
 					// Tab index matches the order of the services; services without a thumbnail
 					// image keep a text-only tab.
