@@ -369,7 +369,8 @@ namespace Android.App
 
 		public virtual void PerformBackPressed ()
 		{
-			OnBackPressed ();
+			if (!Window.CollapseActionView ())
+				OnBackPressed ();
 		}
 
 		public virtual void PerformConfigurationChanged (Configuration newConfig)
@@ -393,9 +394,15 @@ namespace Android.App
 			return OptionsMenu;
 		}
 
+		// As Android's menu does, an item with a collapsible action view also expands it into the bar.
 		public virtual bool PerformOptionsItemSelected (IMenuItem item)
 		{
-			return item.IsEnabled && OnMenuItemSelected (0, item);
+			if (!item.IsEnabled)
+				return false;
+			var invoked = OnMenuItemSelected (0, item);
+			if (item.ActionView != null && (item.ShowAsAction & ShowAsAction.CollapseActionView) != 0)
+				invoked |= Window.ExpandActionView (item.ActionView);
+			return invoked;
 		}
 
 		#endregion

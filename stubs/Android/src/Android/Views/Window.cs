@@ -1,5 +1,6 @@
 // Stand-in for Android.Views.Window (Android host): an activity's window: the decor view (a FrameLayout) holding
-// the content view (id Android.Resource.Id.Content), the requested features, the status bar colour.
+// the content view (id Android.Resource.Id.Content) and, above it, a menu item's expanded action view; the
+// requested features, the status bar colour.
 using System.Collections.Generic;
 using Android.App;
 using Android.Graphics;
@@ -40,6 +41,32 @@ namespace Android.Views
 				InstallDecor ();
 				return _content;
 			}
+		}
+
+		View _actionView;
+
+		// Shows a menu item's action view in the bar, expanded (SearchView: its text field); false if one already is.
+		internal bool ExpandActionView (View view)
+		{
+			if (_actionView != null)
+				return false;
+			InstallDecor ();
+			_actionView = view;
+			_decor.AddView (view, 0);
+			(view as ICollapsibleActionView)?.OnActionViewExpanded ();
+			return true;
+		}
+
+		// Collapses the expanded action view (what Back does first); false if none is.
+		internal bool CollapseActionView ()
+		{
+			if (_actionView == null)
+				return false;
+			var view = _actionView;
+			_actionView = null;
+			_decor.RemoveView (view);
+			(view as ICollapsibleActionView)?.OnActionViewCollapsed ();
+			return true;
 		}
 
 		public IWindowManager WindowManager {

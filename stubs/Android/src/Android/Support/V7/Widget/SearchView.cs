@@ -2,7 +2,8 @@
 // the child views the app looks up by the ids of its Resource classes: the search button (search_button),
 // the plate (search_plate, with a background) holding the text field (search_src_text) and the close
 // button (search_close_btn). Iconified shows only the search button; typing in the field or submitting
-// it (its editor action) calls the query text listener; the close button clears the field.
+// it (its editor action) calls the query text listener; the close button clears the field. Expanded as a menu
+// item's action view it shows the field; collapsed it clears the query and is iconified again.
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -11,7 +12,7 @@ using Android.Widget;
 
 namespace Android.Support.V7.Widget
 {
-	public class SearchView : LinearLayout
+	public class SearchView : LinearLayout, ICollapsibleActionView
 	{
 		readonly ImageView _searchButton;
 		readonly LinearLayout _plate;
@@ -55,6 +56,17 @@ namespace Android.Support.V7.Widget
 				_searchButton.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
 				_plate.Visibility = value ? ViewStates.Gone : ViewStates.Visible;
 			}
+		}
+
+		public void OnActionViewExpanded ()
+		{
+			Iconified = false;
+		}
+
+		public void OnActionViewCollapsed ()
+		{
+			_text.Text = "";
+			Iconified = true;
 		}
 
 		public void SetOnQueryTextListener (IOnQueryTextListener listener)
