@@ -1,8 +1,8 @@
 // Stand-in for the Android phone's display, as text (the `screen` command): the current activity and its title,
 // its shown views in tree order (a view by its id name, or its class name when it has none, with its text, image
-// or URL; a list's items numbered as `tap ID N` counts them; a pager's current page), the options menu, the maps'
-// markers, the dialogs, and what came up since the last screen: toasts, intents to other apps, crashes; then the
-// notifications in the tray.
+// or URL; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a pager's current
+// page), the options menu, the maps' markers, the dialogs, and what came up since the last screen: toasts, intents
+// to other apps, crashes; then the notifications in the tray.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,7 +119,8 @@ namespace AndroidDevice
 			if (view is RecyclerView || view is AdapterView || view is TabLayout) {
 				var items = Items (view);
 				var spinner = view as Spinner;
-				text.AppendLine (indent + name + (spinner == null ? "" : " " + (items.FirstOrDefault () ?? "-")));
+				var first = ((view as RecyclerView)?.GetLayoutManager () as LinearLayoutManager)?.FindFirstVisibleItemPosition () ?? 0;
+				text.AppendLine (indent + name + (spinner == null ? "" : " " + (items.FirstOrDefault () ?? "-")) + (first > 0 ? " scrolled to " + first : ""));
 				if (spinner == null)
 					for (var i = 0; i < items.Count; i++)
 						text.AppendLine (indent + "  " + i + ": " + items [i]);

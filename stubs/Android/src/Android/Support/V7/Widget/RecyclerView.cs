@@ -101,8 +101,10 @@ namespace Android.Support.V7.Widget
 
 		public void ScrollToPosition (int position)
 		{
-			if (_layout != null)
-				_layout.ScrolledPosition = position;
+			if (_layout == null)
+				return;
+			_layout.ScrolledPosition = position;
+			Relayout ();
 		}
 
 		public override bool DispatchTouchEvent (MotionEvent e)
