@@ -27,8 +27,9 @@ namespace AndroidDevice
 
 		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
 			{ "screen", (d, a, r) => d.Screen () },
-			{ "tap", (d, a, r) => d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
+			{ "tap", (d, a, r) => r.StartsWith ("\"") ? d.TapText (r.Trim ('"')) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
+			{ "marker", (d, a, r) => d.TapMarker (r) },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
 			{ "dialog", (d, a, r) => d.DialogButton (r) },
@@ -152,6 +153,14 @@ namespace AndroidDevice
 			return "";
 		}
 
+		// A tap on the first shown text view showing this text.
+		string TapText (string text)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			Click (Views (activity.Window.DecorView).OfType<TextView> ().FirstOrDefault (v => v.Text == text) ?? throw new DeviceException ("no text \"" + text + "\""));
+			return "";
+		}
+
 		// A tap on a view: the first view from it up that takes clicks handles it, as the touch would reach it (the
 		// view itself, for its touch listener, when none does).
 		static void Click (View view)
@@ -177,6 +186,18 @@ namespace AndroidDevice
 		{
 			var pager = Find (name) as ViewPager ?? throw new DeviceException (name + " is not a pager");
 			pager.SetCurrentItem (page, true);
+			return "";
+		}
+
+		// A tap on the shown map's marker with this title; on its open info window, a tap on that.
+		string TapMarker (string title)
+		{
+			var map = ShownMaps (Host.Top ?? throw new DeviceException ("no activity")).FirstOrDefault ()?.Map ?? throw new DeviceException ("no map");
+			var marker = map.Markers.FirstOrDefault (m => m.Title == title) ?? throw new DeviceException ("no marker " + title);
+			if (map.InfoWindowMarker == marker)
+				map.TapInfoWindow (marker);
+			else
+				map.TapMarker (marker);
 			return "";
 		}
 

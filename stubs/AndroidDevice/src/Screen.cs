@@ -107,7 +107,7 @@ namespace AndroidDevice
 			}
 			var web = view as WebView;
 			if (web != null)
-				return "url=" + web.Url;
+				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (System.Text.RegularExpressions.Regex.Replace (web.Data, "(<(style|script)[^>]*>.*?</\\2>|<[^>]*>|\\s)+", " ", System.Text.RegularExpressions.RegexOptions.Singleline).Trim ()));
 			return null;
 		}
 
@@ -169,18 +169,26 @@ namespace AndroidDevice
 				text.AppendLine ("menu: " + string.Join (" | ", items));
 		}
 
-		static void WriteMaps (StringBuilder text, Activity activity)
+		// The maps on the screen: their fragment's view is among the shown views (a pager shows its current page).
+		static IEnumerable<SupportMapFragment> ShownMaps (Activity activity)
 		{
 			var fragments = activity as Android.Support.V4.App.FragmentActivity;
 			if (fragments == null)
-				return;
-			foreach (var map in Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ()) {
-				if (map.View == null || !map.View.IsShown || map.Map == null)
-					continue;
+				return Enumerable.Empty<SupportMapFragment> ();
+			var shown = Views (activity.Window.DecorView).ToHashSet ();
+			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ().Where (m => m.View != null && shown.Contains (m.View) && m.Map != null);
+		}
+
+		static void WriteMaps (StringBuilder text, Activity activity)
+		{
+			foreach (var map in ShownMaps (activity)) {
 				text.AppendLine ("map");
 				foreach (var marker in map.Map.Markers.ToArray ())
 					text.AppendLine ("  marker " + Quote (marker.Title) + " " + marker.Position.Latitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
-						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture));
+						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
+						+ (map.Map.InfoWindowMarker == marker ? " (info window)" : ""));
+				foreach (var line in map.Map.Polylines.ToArray ())
+					text.AppendLine ("  line of " + line.Points.Count + " points");
 			}
 		}
 

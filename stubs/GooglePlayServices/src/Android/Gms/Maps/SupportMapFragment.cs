@@ -1,7 +1,10 @@
 // Stand-in for Android.Gms.Maps.SupportMapFragment (Google Play Services): a Support fragment showing a
 // map. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
-// map raises its first camera change, on the main thread, as on a phone.
+// map raises its first camera change, on the main thread, as on a phone. Its view is the map's surface.
 using System.Collections.Generic;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
 
 namespace Android.Gms.Maps
 {
@@ -28,6 +31,11 @@ namespace Android.Gms.Maps
 				MainThread.Post (() => callback.OnMapReady (Map));
 			else
 				_waiting.Add (callback);
+		}
+
+		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			return new FrameLayout (Activity);
 		}
 
 		public override void OnResume ()
