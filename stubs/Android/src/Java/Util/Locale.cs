@@ -14,7 +14,8 @@ namespace Java.Util
 
 		static Locale _default;
 		public static Locale Default {
-			get { return _default ?? (_default = new Locale (CultureInfo.CurrentCulture.TwoLetterISOLanguageName)); }
+			// The process's culture; a phone is never without a language, so the invariant culture is Android's en.
+			get { return _default ?? (_default = new Locale (CultureInfo.CurrentCulture.Name == "" ? "en" : CultureInfo.CurrentCulture.TwoLetterISOLanguageName)); }
 			set { _default = value; }
 		}
 	}
