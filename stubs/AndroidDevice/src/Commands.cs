@@ -27,14 +27,19 @@ namespace AndroidDevice
 
 		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
 			{ "screen", (d, a, r) => d.Screen () },
-			{ "tap", (d, a, r) => d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
+			{ "tap", (d, a, r) => r.StartsWith ("\"") ? d.TapText (r.Trim ('"')) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
+			{ "pull", (d, a, r) => { var v = d.Find (Arg (a, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Down, v.Width / 2f, 0, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Up, v.Width / 2f, 400, 0)); return ""; } },
+			{ "marker", (d, a, r) => d.TapMarker (r) },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
 			{ "dialog", (d, a, r) => d.DialogButton (r) },
 			{ "back", (d, a, r) => d.Back () },
 			{ "wait", (d, a, r) => d.Wait (a.Length > 0 ? TimeSpan.FromSeconds (Int (a [0])) : (TimeSpan?)null) ? "" : "still busy after " + (a.Length > 0 ? a [0] : d.Timeout.TotalSeconds.ToString ()) + " s" },
 			{ "launch", (d, a, r) => { d.Launch (); return ""; } },
+			{ "link", (d, a, r) => d.Link (Arg (a, 0), Arg (a, 1)) },
+			{ "home", (d, a, r) => { d.Home (); return ""; } },
+			{ "lowmemory", (d, a, r) => { d.LowMemory (); return ""; } },
 			{ "open", (d, a, r) => d.Open (Arg (a, 0)) },
 			{ "scan", (d, a, r) => d.Scan (r) },
 			{ "photo", (d, a, r) => d.Photo () },
@@ -119,7 +124,15 @@ namespace AndroidDevice
 			}
 		}
 
-		string Tap (string name, int? item)
+		// An item's view in a list, as `screen` numbers them.
+		static View Item (View list, int n)
+		{
+			if (!(list is RecyclerView || list is AdapterView))
+				throw new DeviceException (Name (list) + " is not a list");
+			return ((ViewGroup)list).GetChildAt (n) ?? throw new DeviceException (Name (list) + " has no item " + n);
+		}
+
+		string Tap (string name, int? item, string inner)
 		{
 			if (name == "notification")
 				return TapNotification (item ?? 0);
@@ -129,6 +142,10 @@ namespace AndroidDevice
 				return "";
 			}
 			var n = item.Value;
+			if (inner != null) {
+				Click (Views (Item (view, n)).FirstOrDefault (v => Name (v) == inner) ?? throw new DeviceException ("item " + n + " has no view " + inner));
+				return "";
+			}
 			if (view is RecyclerView) {
 				var child = ((ViewGroup)view).GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n);
 				Touch (view, (child.Left + child.Right) / 2f, (child.Top + child.Bottom) / 2f);
@@ -149,6 +166,14 @@ namespace AndroidDevice
 			} else {
 				throw new DeviceException (name + " is not a list");
 			}
+			return "";
+		}
+
+		// A tap on the first shown text view showing this text.
+		string TapText (string text)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			Click (Views (activity.Window.DecorView).OfType<TextView> ().FirstOrDefault (v => v.Text == text) ?? throw new DeviceException ("no text \"" + text + "\""));
 			return "";
 		}
 
@@ -180,6 +205,18 @@ namespace AndroidDevice
 			return "";
 		}
 
+		// A tap on the shown map's marker with this title; on its open info window, a tap on that.
+		string TapMarker (string title)
+		{
+			var map = ShownMaps (Host.Top ?? throw new DeviceException ("no activity")).FirstOrDefault ()?.Map ?? throw new DeviceException ("no map");
+			var marker = map.Markers.FirstOrDefault (m => m.Title == title) ?? throw new DeviceException ("no marker " + title);
+			if (map.InfoWindowMarker == marker)
+				map.TapInfoWindow (marker);
+			else
+				map.TapMarker (marker);
+			return "";
+		}
+
 		string TapNotification (int n)
 		{
 			var manager = (NotificationManager)Host.GetSystemService (Application, Context.NotificationService);
@@ -190,9 +227,24 @@ namespace AndroidDevice
 			return "";
 		}
 
+		// A link of a web view's page tapped.
+		string Link (string name, string url)
+		{
+			var web = Find (name) as Android.Webkit.WebView ?? throw new DeviceException (name + " is not a web view");
+			web.FollowLink (url);
+			return "";
+		}
+
 		string Type (string name, string text)
 		{
-			var edit = Find (name) as TextView ?? throw new DeviceException (name + " takes no text");
+			var view = Find (name);
+			var words = text.Split (new[] { ' ' }, 2);
+			int n;
+			if (!(view is TextView) && int.TryParse (words [0], out n)) {
+				view = Views (Item (view, n)).OfType<EditText> ().FirstOrDefault ();
+				text = words.Length > 1 ? words [1] : "";
+			}
+			var edit = view as TextView ?? throw new DeviceException (name + " takes no text");
 			edit.Text = text;
 			return "";
 		}
@@ -206,6 +258,8 @@ namespace AndroidDevice
 				return "";
 			}
 			var menu = activity.OptionsMenu ?? throw new DeviceException ("no menu");
+			if (which.Length > 1 && which [0] == '"' && which [which.Length - 1] == '"')
+				which = which.Substring (1, which.Length - 2);
 			for (var i = 0; i < menu.Size (); i++) {
 				var item = menu.GetItem (i);
 				if (item.IsVisible && (IdName (item.ItemId) == which || item.Title == which)) {
@@ -222,6 +276,12 @@ namespace AndroidDevice
 			lock (Host.Dialogs)
 				top = Host.Dialogs.LastOrDefault ();
 			var dialog = top as AlertDialog ?? throw new DeviceException ("no dialog");
+			DateTime date;
+			if (dialog is DatePickerDialog && DateTime.TryParseExact (which, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
+				((DatePickerDialog)dialog).UpdateDate (date.Year, date.Month - 1, date.Day);
+				dialog.Click ((int)DialogButtonType.Positive);
+				return "";
+			}
 			int n;
 			var number = int.TryParse (which, out n);
 			if (dialog.Items != null) {

@@ -1,8 +1,8 @@
 // Stand-in for the Android phone's display, as text (the `screen` command): the current activity and its title,
 // its shown views in tree order (a view by its id name, or its class name when it has none, with its text, image
-// or URL; a list's items numbered as `tap ID N` counts them; a pager's current page), the options menu, the maps'
-// markers, the dialogs, and what came up since the last screen: toasts, intents to other apps, crashes; then the
-// notifications in the tray.
+// or URL; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a pager's current
+// page), the options menu, the maps' markers, the dialogs, and what came up since the last screen: toasts, intents
+// to other apps, crashes; then the notifications in the tray.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,8 +30,8 @@ namespace AndroidDevice
 			return OnMain (() => {
 				var text = new StringBuilder ();
 				var activity = Host.Top;
-				if (activity == null) {
-					text.AppendLine ("no activity");
+				if (activity == null || activity.State == ActivityState.Stopped) {
+					text.AppendLine (activity == null ? "no activity" : "the launcher (the app is in the background)");
 				} else {
 					var title = activity is AppCompatActivity ? ((AppCompatActivity)activity).SupportActionBar.Title : activity.Title;
 					text.AppendLine (activity.GetType ().Name + (string.IsNullOrEmpty (title) ? "" : " " + Quote (title)));
@@ -107,7 +107,7 @@ namespace AndroidDevice
 			}
 			var web = view as WebView;
 			if (web != null)
-				return "url=" + web.Url;
+				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (System.Text.RegularExpressions.Regex.Replace (web.Data, "(<(style|script)[^>]*>.*?</\\2>|<[^>]*>|\\s)+", " ", System.Text.RegularExpressions.RegexOptions.Singleline).Trim ()));
 			return null;
 		}
 
@@ -119,7 +119,8 @@ namespace AndroidDevice
 			if (view is RecyclerView || view is AdapterView || view is TabLayout) {
 				var items = Items (view);
 				var spinner = view as Spinner;
-				text.AppendLine (indent + name + (spinner == null ? "" : " " + (items.FirstOrDefault () ?? "-")));
+				var first = ((view as RecyclerView)?.GetLayoutManager () as LinearLayoutManager)?.FindFirstVisibleItemPosition () ?? 0;
+				text.AppendLine (indent + name + (spinner == null ? "" : " " + (items.FirstOrDefault () ?? "-")) + (first > 0 ? " scrolled to " + first : ""));
 				if (spinner == null)
 					for (var i = 0; i < items.Count; i++)
 						text.AppendLine (indent + "  " + i + ": " + items [i]);
@@ -169,18 +170,26 @@ namespace AndroidDevice
 				text.AppendLine ("menu: " + string.Join (" | ", items));
 		}
 
-		static void WriteMaps (StringBuilder text, Activity activity)
+		// The maps on the screen: their fragment's view is among the shown views (a pager shows its current page).
+		static IEnumerable<SupportMapFragment> ShownMaps (Activity activity)
 		{
 			var fragments = activity as Android.Support.V4.App.FragmentActivity;
 			if (fragments == null)
-				return;
-			foreach (var map in Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ()) {
-				if (map.View == null || !map.View.IsShown || map.Map == null)
-					continue;
+				return Enumerable.Empty<SupportMapFragment> ();
+			var shown = Views (activity.Window.DecorView).ToHashSet ();
+			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ().Where (m => m.View != null && shown.Contains (m.View) && m.Map != null);
+		}
+
+		static void WriteMaps (StringBuilder text, Activity activity)
+		{
+			foreach (var map in ShownMaps (activity)) {
 				text.AppendLine ("map");
 				foreach (var marker in map.Map.Markers.ToArray ())
 					text.AppendLine ("  marker " + Quote (marker.Title) + " " + marker.Position.Latitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
-						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture));
+						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
+						+ (map.Map.InfoWindowMarker == marker ? " (info window)" : ""));
+				foreach (var line in map.Map.Polylines.ToArray ())
+					text.AppendLine ("  line of " + line.Points.Count + " points");
 			}
 		}
 
