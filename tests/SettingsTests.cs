@@ -51,6 +51,6 @@ public class SettingsTests
 
 		var credits = phone.Run ("menu home", "tap left_drawer 13", "wait", "screen");
 		Assert.StartsWith ("CreditsActivity \"Crédits\"\n", credits);
-		Assert.Contains ("ImageView img:@drawable/credits\n", credits);
+		Assert.DoesNotContain ("img:", credits); // AResource.Drawable.Credits is never set by the app
 	}
 }

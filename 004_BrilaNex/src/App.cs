@@ -34,7 +34,6 @@ namespace BrilaNex
 			#region BaseApp-specific
 
 			AResource.Drawable.Placeholder = Resource.Drawable.placeholder;
-			AResource.Drawable.Credits = Resource.Drawable.credits;
 
 			#endregion
 
