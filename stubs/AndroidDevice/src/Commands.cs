@@ -27,14 +27,19 @@ namespace AndroidDevice
 
 		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
 			{ "screen", (d, a, r) => d.Screen () },
-			{ "tap", (d, a, r) => d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
+			{ "tap", (d, a, r) => r.StartsWith ("\"") ? d.TapText (r.Trim ('"')) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
+			{ "pull", (d, a, r) => { var v = d.Find (Arg (a, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Down, v.Width / 2f, 0, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Up, v.Width / 2f, 400, 0)); return ""; } },
+			{ "marker", (d, a, r) => d.TapMarker (r) },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
 			{ "dialog", (d, a, r) => d.DialogButton (r) },
 			{ "back", (d, a, r) => d.Back () },
 			{ "wait", (d, a, r) => d.Wait (a.Length > 0 ? TimeSpan.FromSeconds (Int (a [0])) : (TimeSpan?)null) ? "" : "still busy after " + (a.Length > 0 ? a [0] : d.Timeout.TotalSeconds.ToString ()) + " s" },
 			{ "launch", (d, a, r) => { d.Launch (); return ""; } },
+			{ "link", (d, a, r) => d.Link (Arg (a, 0), Arg (a, 1)) },
+			{ "home", (d, a, r) => { d.Home (); return ""; } },
+			{ "lowmemory", (d, a, r) => { d.LowMemory (); return ""; } },
 			{ "open", (d, a, r) => d.Open (Arg (a, 0)) },
 			{ "scan", (d, a, r) => d.Scan (r) },
 			{ "photo", (d, a, r) => d.Photo () },
@@ -164,6 +169,14 @@ namespace AndroidDevice
 			return "";
 		}
 
+		// A tap on the first shown text view showing this text.
+		string TapText (string text)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			Click (Views (activity.Window.DecorView).OfType<TextView> ().FirstOrDefault (v => v.Text == text) ?? throw new DeviceException ("no text \"" + text + "\""));
+			return "";
+		}
+
 		// A tap on a view: the first view from it up that takes clicks handles it, as the touch would reach it (the
 		// view itself, for its touch listener, when none does).
 		static void Click (View view)
@@ -192,6 +205,18 @@ namespace AndroidDevice
 			return "";
 		}
 
+		// A tap on the shown map's marker with this title; on its open info window, a tap on that.
+		string TapMarker (string title)
+		{
+			var map = ShownMaps (Host.Top ?? throw new DeviceException ("no activity")).FirstOrDefault ()?.Map ?? throw new DeviceException ("no map");
+			var marker = map.Markers.FirstOrDefault (m => m.Title == title) ?? throw new DeviceException ("no marker " + title);
+			if (map.InfoWindowMarker == marker)
+				map.TapInfoWindow (marker);
+			else
+				map.TapMarker (marker);
+			return "";
+		}
+
 		string TapNotification (int n)
 		{
 			var manager = (NotificationManager)Host.GetSystemService (Application, Context.NotificationService);
@@ -199,6 +224,14 @@ namespace AndroidDevice
 			if (n < 0 || n >= ids.Count)
 				throw new DeviceException ("no notification " + n);
 			manager.Tap (ids [n]);
+			return "";
+		}
+
+		// A link of a web view's page tapped.
+		string Link (string name, string url)
+		{
+			var web = Find (name) as Android.Webkit.WebView ?? throw new DeviceException (name + " is not a web view");
+			web.FollowLink (url);
 			return "";
 		}
 
