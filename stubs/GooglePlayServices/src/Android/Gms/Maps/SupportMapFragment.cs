@@ -1,5 +1,5 @@
 // Stand-in for Android.Gms.Maps.SupportMapFragment (Google Play Services): a Support fragment showing a
-// map. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
+// map in its view. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
 // map raises its first camera change, on the main thread, as on a phone.
 using System.Collections.Generic;
 
@@ -21,6 +21,11 @@ namespace Android.Gms.Maps
 		}
 
 		public GoogleMap Map { get; private set; }
+
+		public override Android.Views.View OnCreateView (Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
+		{
+			return new Android.Widget.FrameLayout (inflater.Context);
+		}
 
 		public void GetMapAsync (IOnMapReadyCallback callback)
 		{
