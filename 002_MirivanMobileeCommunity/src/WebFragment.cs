@@ -66,7 +66,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// <summary>
 		/// Settings live in Arguments so they survive when Android recreates the fragment.
 		/// </summary>
-		public static WebFragment NewInstance (string html, string baseUrl, string url, bool showMenu = false, IECommunityContextualActionHandler handler = null, bool useRouterToRedirect = false)
+		public static WebFragment NewInstance (string html, string baseUrl, string url, bool showMenu = false, IECommunityContextualActionHandler handler = null, bool useRouterToRedirect = true)
 		{
 			var fragment = new WebFragment ();
 			var args = new Bundle ();
