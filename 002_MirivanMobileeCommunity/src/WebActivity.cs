@@ -29,6 +29,8 @@ namespace Mirivan.Mobile.eCommunity
 
         protected override void OnCreate (Bundle savedInstanceState)
         {
+            // Read before base.OnCreate, which takes the action bar title from it.
+            _url = Intent.GetStringExtra (ExtraUrl);
             base.OnCreate (savedInstanceState);
 
             //If we're restoring instance state, the fragment will already be restored, we don't need to set up
@@ -44,7 +46,6 @@ namespace Mirivan.Mobile.eCommunity
             // false.
             string html = Intent.GetStringExtra (ExtraHtml);
             string baseUrl = Intent.GetStringExtra (ExtraBaseUrl);
-            _url = Intent.GetStringExtra (ExtraUrl);
             bool showMenu = Intent.GetBooleanExtra (ExtraShowMenu, false);
 
             WebFragment wf = WebFragment.NewInstance (html, baseUrl, _url, showMenu);
