@@ -37,6 +37,7 @@ namespace AndroidDevice
 			{ "wait", (d, a, r) => d.Wait (a.Length > 0 ? TimeSpan.FromSeconds (Int (a [0])) : (TimeSpan?)null) ? "" : "still busy after " + (a.Length > 0 ? a [0] : d.Timeout.TotalSeconds.ToString ()) + " s" },
 			{ "launch", (d, a, r) => { d.Launch (); return ""; } },
 			{ "open", (d, a, r) => d.Open (Arg (a, 0)) },
+			{ "link", (d, a, r) => d.Link (Arg (a, 0)) },
 			{ "scan", (d, a, r) => d.Scan (r) },
 			{ "photo", (d, a, r) => d.Photo () },
 			{ "location", (d, a, r) => d.Location (Double (Arg (a, 0)), Double (Arg (a, 1))) },
@@ -124,6 +125,8 @@ namespace AndroidDevice
 		{
 			if (name == "notification")
 				return TapNotification (item ?? 0);
+			if (name == "marker" || name == "infowindow")
+				return TapMarker (name == "infowindow", item ?? 0);
 			var view = Find (name);
 			if (item == null) {
 				Click (view);
@@ -191,6 +194,20 @@ namespace AndroidDevice
 			return "";
 		}
 
+		// Marker N of the shown maps, as screen lists them: the marker itself, or its info window.
+		string TapMarker (bool infoWindow, int n)
+		{
+			var markers = ShownMaps (Host.Top ?? throw new DeviceException ("no activity"))
+				.SelectMany (map => map.Markers.Select (marker => Tuple.Create (map, marker))).ToList ();
+			if (n < 0 || n >= markers.Count)
+				throw new DeviceException ("no marker " + n);
+			if (infoWindow)
+				markers [n].Item1.TapInfoWindow (markers [n].Item2);
+			else
+				markers [n].Item1.TapMarker (markers [n].Item2);
+			return "";
+		}
+
 		string Type (string name, string text)
 		{
 			var edit = Find (name) as TextView ?? throw new DeviceException (name + " takes no text");
@@ -249,6 +266,15 @@ namespace AndroidDevice
 			}
 			var activity = Host.Top ?? throw new DeviceException ("no activity");
 			activity.PerformBackPressed ();
+			return "";
+		}
+
+		// A link of the shown web page, followed by the user.
+		string Link (string url)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			var web = Views (activity.Window.DecorView).OfType<Android.Webkit.WebView> ().FirstOrDefault () ?? throw new DeviceException ("no web page");
+			web.FollowLink (url);
 			return "";
 		}
 

@@ -1,12 +1,13 @@
 // Stand-in for the Android phone's display, as text (the `screen` command): the current activity and its title,
 // its shown views in tree order (a view by its id name, or its class name when it has none, with its text, image
-// or URL; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a pager's current
-// page), the options menu, the maps' markers, the dialogs, and what came up since the last screen: toasts, intents
-// to other apps, crashes; then the notifications in the tray.
+// or URL and page text; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a
+// pager's current page), the options menu, the maps' markers, the dialogs, and what came up since the last
+// screen: toasts, intents to other apps, crashes; then the notifications in the tray.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Gms.Maps;
 using Android.Runtime;
@@ -88,6 +89,13 @@ namespace AndroidDevice
 			return view.ImageBitmap != null || view.Drawable != null ? "img:bitmap" : null;
 		}
 
+		// The text of an HTML page, on one line, at most 100 characters.
+		static string PageText (string html)
+		{
+			var text = System.Net.WebUtility.HtmlDecode (Regex.Replace (Regex.Replace (html, "<(style|script)[^>]*>.*?</\\1>|<[^>]+>", " ", RegexOptions.Singleline), "\\s+", " ")).Trim ();
+			return text.Length > 100 ? text.Substring (0, 100) + "…" : text;
+		}
+
 		// A view on one line (null when it shows nothing of itself).
 		static string Describe (View view)
 		{
@@ -107,7 +115,7 @@ namespace AndroidDevice
 			}
 			var web = view as WebView;
 			if (web != null)
-				return "url=" + web.Url;
+				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (PageText (web.Data)));
 			return null;
 		}
 
@@ -172,17 +180,21 @@ namespace AndroidDevice
 
 		static void WriteMaps (StringBuilder text, Activity activity)
 		{
-			var fragments = activity as Android.Support.V4.App.FragmentActivity;
-			if (fragments == null)
-				return;
-			foreach (var map in Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ()) {
-				if (map.View == null || !map.View.IsShown || map.Map == null)
-					continue;
+			foreach (var map in ShownMaps (activity)) {
 				text.AppendLine ("map");
-				foreach (var marker in map.Map.Markers.ToArray ())
+				foreach (var marker in map.Markers.ToArray ())
 					text.AppendLine ("  marker " + Quote (marker.Title) + " " + marker.Position.Latitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
 						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture));
 			}
+		}
+
+		static IEnumerable<GoogleMap> ShownMaps (Activity activity)
+		{
+			var fragments = activity as Android.Support.V4.App.FragmentActivity;
+			if (fragments == null)
+				return Enumerable.Empty<GoogleMap> ();
+			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ()
+				.Where (map => map.View != null && map.View.IsShown && map.Map != null).Select (map => map.Map);
 		}
 
 		static IEnumerable<Android.Support.V4.App.Fragment> Fragments (Android.Support.V4.App.FragmentManager manager)
