@@ -240,6 +240,12 @@ namespace AndroidDevice
 			lock (Host.Dialogs)
 				top = Host.Dialogs.LastOrDefault ();
 			var dialog = top as AlertDialog ?? throw new DeviceException ("no dialog");
+			DateTime date;
+			if (dialog is DatePickerDialog && DateTime.TryParseExact (which, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
+				((DatePickerDialog)dialog).UpdateDate (date.Year, date.Month - 1, date.Day);
+				dialog.Click ((int)DialogButtonType.Positive);
+				return "";
+			}
 			int n;
 			var number = int.TryParse (which, out n);
 			if (dialog.Items != null) {
