@@ -1,7 +1,10 @@
 // Stand-in for Android.Gms.Maps.SupportMapFragment (Google Play Services): a Support fragment showing a
-// map in its view. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
-// map raises its first camera change, on the main thread, as on a phone.
+// map. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
+// map raises its first camera change, on the main thread, as on a phone. Its view is the map's surface.
 using System.Collections.Generic;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
 
 namespace Android.Gms.Maps
 {
@@ -22,17 +25,17 @@ namespace Android.Gms.Maps
 
 		public GoogleMap Map { get; private set; }
 
-		public override Android.Views.View OnCreateView (Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
-		{
-			return new Android.Widget.FrameLayout (inflater.Context);
-		}
-
 		public void GetMapAsync (IOnMapReadyCallback callback)
 		{
 			if (_laidOut)
 				MainThread.Post (() => callback.OnMapReady (Map));
 			else
 				_waiting.Add (callback);
+		}
+
+		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			return new FrameLayout (Activity);
 		}
 
 		public override void OnResume ()
