@@ -115,9 +115,9 @@ namespace Mirivan.Mobile.eCommunity
 
 
 		/// <summary>
-		/// Returns a Uri only when the item carries an ActionUrl; a Uri is built from it if it
-		/// parses, and null is returned when the item is missing, the url is blank or it is not a
-		/// valid absolute Uri.
+		/// Returns a Uri when the item carries an ActionUrl, or a permalink and no content; a Uri is
+		/// built from it if it parses, and null is returned when the item is missing, the url is
+		/// blank or it is not a valid absolute Uri.
 		/// </summary>
 		protected virtual Uri ItemUriIfOnlyContainsPermalink(ItemViewModel itemViewModel)
 		{
@@ -132,7 +132,7 @@ namespace Mirivan.Mobile.eCommunity
 				{
 					permalink = item.ActionUrl;
 				}
-				else if (item.Permalink != null && string.IsNullOrWhiteSpace(content) && !string.IsNullOrEmpty(permalink))
+				else if (item.Permalink != null && string.IsNullOrWhiteSpace(content) && !string.IsNullOrEmpty(item.Permalink))
 				{
 					permalink = item.Permalink;
 				}
