@@ -22,6 +22,7 @@ public sealed class Phone : IDisposable
 	static readonly int Port = FreePort ();
 	static readonly string Received = Directory.CreateTempSubdirectory ("received-").FullName;
 	static AggregatorServer _server;
+	static string _data;
 
 	[ModuleInitializer]
 	internal static void UseThePhonesStorage ()
@@ -40,11 +41,13 @@ public sealed class Phone : IDisposable
 		return port;
 	}
 
-	public static void StartServer ()
+	/// <summary>Starts the server on the repository's data, or on another data folder (restarting it for a change).</summary>
+	public static void StartServer (string data = null)
 	{
-		if (_server != null)
+		if (_server != null && _data == data)
 			return;
-		_server = AggregatorServer.Start (Port, null, Received);
+		StopServer ();
+		_server = AggregatorServer.Start (Port, _data = data, Received);
 		using var store = new X509Store (StoreName.Root, StoreLocation.CurrentUser);
 		store.Open (OpenFlags.ReadWrite);
 		if (store.Certificates.Find (X509FindType.FindByThumbprint, _server.Ca.Thumbprint, false).Count == 0) {
@@ -63,10 +66,10 @@ public sealed class Phone : IDisposable
 		_server = null;
 	}
 
-	public Phone (bool serverUp = true)
+	public Phone (bool serverUp = true, string data = null)
 	{
 		if (serverUp)
-			StartServer ();
+			StartServer (data);
 		else
 			StopServer ();
 		HttpClient.DefaultProxy = new WebProxy ("http://127.0.0.1:" + Port);
