@@ -17,7 +17,7 @@ namespace Mirivan.Mobile.eCommunity
 	/// <summary>
 	/// The QR code scanner the router opens with a scan service: the camera previews into the
 	/// screen, each preview frame (NV21, its first plane the luminance) is decoded with ZXing, and
-	/// the first code read goes to the scan service as a QR code scan before the screen closes.
+	/// the screen closes on the first code read, which then goes to the scan service as a QR code scan.
 	/// </summary>
 	[Activity (Theme = "@style/AppTheme", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.KeyboardHidden | ConfigChanges.ScreenSize)]
 	public class QRCodeActivity : BaseActivity, TextureView.ISurfaceTextureListener, Camera.IPreviewCallback
@@ -92,11 +92,14 @@ namespace Mirivan.Mobile.eCommunity
 			if (result == null || _camera == null)
 				return;
 			StopCamera ();
-			if (_scanService != null)
-				_scanService.ScanUrl (result.Text, TechnologyType.QRCode);
-			else
-				CVLog.Warning ("[QRCODE] No scan service for " + result.Text);
 			Finish ();
+			// Handed on once the screen has closed, so the dialogs and screens the scan brings come over the one below.
+			new Handler (Looper.MainLooper).Post (() => {
+				if (_scanService != null)
+					_scanService.ScanUrl (result.Text, TechnologyType.QRCode);
+				else
+					CVLog.Warning ("[QRCODE] No scan service for " + result.Text);
+			});
 		}
 
 		public void OnSurfaceTextureAvailable (SurfaceTexture surface, int width, int height)

@@ -92,14 +92,15 @@ namespace Mirivan.Mobile.Toolkit
 		}
 
 		/// <summary>
-		/// Every interval, gives the continuation the locations received during it, newest first (none when
-		/// no position came), until the returned token is disposed.
+		/// Every interval in which positions came, gives the continuation those locations, newest first, until
+		/// the returned token is disposed.
 		/// </summary>
 		public IDisposable MonitorPositionWithContinuation (TimeSpan interval, Action<IEnumerable<CVLocation>> continuation)
 		{
 			return Listen (0, 0)
 				.Select (CVLocation.FromPosition)
 				.Buffer (interval)
+				.Where (locations => locations.Count > 0)
 				.Subscribe (locations => continuation (locations.Reverse ()));
 		}
 	}

@@ -27,7 +27,7 @@ namespace Mirivan.Mobile.Toolkit
         /// </summary>
         IObservable<Position> Listen(int minUpdateTime, double minUpdateDist, bool includeHeading = false);
         /// <summary>
-        /// Calls the continuation every interval with the locations received meanwhile, until disposed.
+        /// Calls the continuation every interval with the locations received meanwhile (when some came), until disposed.
         /// </summary>
         IDisposable MonitorPositionWithContinuation(TimeSpan interval, Action<IEnumerable<CVLocation>> continuation);
     }

@@ -7,7 +7,7 @@ namespace BrilaNex
 	{
 
 		public const string AGGREGATOR_URL = "http://aggregator.example/";
-		public const string TOUR_URL = "http://tour.example/";
+		public const string TOUR_URL = "http://tour.example";
 
 		public const string ANALYTICS_TRACKING_ID = "UAUAUAU";
 

@@ -27,9 +27,10 @@ namespace AndroidDevice
 
 		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
 			{ "screen", (d, a, r) => d.Screen () },
-			{ "tap", (d, a, r) => r.StartsWith ("\"") ? d.TapText (r.Trim ('"')) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
+			{ "tap", (d, a, r) => r.StartsWith ("\"") || r.StartsWith ("img:") ? d.TapShown (r) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
 			{ "marker", (d, a, r) => d.TapMarker (r) },
+			{ "js", (d, a, r) => d.Script (Arg (a, 0), Arg (a, 1)) },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
 			{ "dialog", (d, a, r) => d.DialogButton (r) },
@@ -88,11 +89,11 @@ namespace AndroidDevice
 			}
 		}
 
-		// The current activity's view with this id name, shown.
+		// The current activity's view with this id name (or class name, when it has no id), shown.
 		View Find (string name)
 		{
 			var activity = Host.Top ?? throw new DeviceException ("no activity");
-			var view = Views (activity.Window.DecorView).FirstOrDefault (v => v.Id != View.NoId && IdName (v.Id) == name);
+			var view = Views (activity.Window.DecorView).FirstOrDefault (v => Name (v) == name);
 			return view ?? throw new DeviceException ("no view " + name);
 		}
 
@@ -153,11 +154,11 @@ namespace AndroidDevice
 			return "";
 		}
 
-		// A tap on the first shown text view showing this text.
-		string TapText (string text)
+		// A tap on the first shown view showing this, as the screen writes it ("text" or img:...).
+		string TapShown (string shown)
 		{
 			var activity = Host.Top ?? throw new DeviceException ("no activity");
-			Click (Views (activity.Window.DecorView).OfType<TextView> ().FirstOrDefault (v => v.Text == text) ?? throw new DeviceException ("no text \"" + text + "\""));
+			Click (Views (activity.Window.DecorView).FirstOrDefault (v => Describe (v) == shown) ?? throw new DeviceException ("nothing shows " + shown));
 			return "";
 		}
 
@@ -198,6 +199,17 @@ namespace AndroidDevice
 				map.TapInfoWindow (marker);
 			else
 				map.TapMarker (marker);
+			return "";
+		}
+
+		// The page of the web view calls a method of a JavaScript interface of the app, as its script does: NAME.METHOD().
+		string Script (string name, string call)
+		{
+			var web = Find (name) as Android.Webkit.WebView ?? throw new DeviceException (name + " is no web view");
+			var parts = call.TrimEnd ('(', ')').Split ('.');
+			if (parts.Length != 2)
+				throw new DeviceException ("not NAME.METHOD(): " + call);
+			web.InvokeJavascriptInterface (parts [0], parts [1]);
 			return "";
 		}
 

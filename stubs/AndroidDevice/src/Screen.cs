@@ -83,8 +83,9 @@ namespace AndroidDevice
 			var uri = ImageLoader.Instance.GetLoadingUriForView (view);
 			if (!string.IsNullOrEmpty (uri))
 				return "img:" + uri.Split ('?') [0].TrimEnd ('/').Split ('/').Last ();
-			if (view.ImageResource != 0)
-				return "img:@drawable/" + ResourceTable.GetName ("drawable", view.ImageResource);
+			var resource = view.ImageResource != 0 ? view.ImageResource : view.Drawable?.ResourceId ?? 0;
+			if (resource != 0)
+				return "img:@drawable/" + ResourceTable.GetName ("drawable", resource);
 			return view.ImageBitmap != null || view.Drawable != null ? "img:bitmap" : null;
 		}
 
@@ -105,6 +106,9 @@ namespace AndroidDevice
 				var shown = Image (image);
 				return view.Id != View.NoId || shown != "img:bitmap" ? shown : null;
 			}
+			var video = view as VideoView;
+			if (video != null)
+				return "video=" + video.VideoUri + (video.IsPlaying ? " playing" : "");
 			var web = view as WebView;
 			if (web != null)
 				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (System.Text.RegularExpressions.Regex.Replace (web.Data, "(<(style|script)[^>]*>.*?</\\2>|<[^>]*>|\\s)+", " ", System.Text.RegularExpressions.RegexOptions.Singleline).Trim ()));
