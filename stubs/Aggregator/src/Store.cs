@@ -168,12 +168,12 @@ namespace Aggregator
 		}
 
 		/// <summary>
-		/// The file name an image cache keeps a URL under: the lower-case hex MD5 of the URL. Zips
+		/// The file name an image cache keeps a URL under: the lower-case hex MD5 of the URL and the extension of its path. Zips
 		/// of item and circuit resources name their entries this way.
 		/// </summary>
 		public static string CacheName (string url)
 		{
-			return Convert.ToHexStringLower (MD5.HashData (Encoding.UTF8.GetBytes (url)));
+			return Convert.ToHexStringLower (MD5.HashData (Encoding.UTF8.GetBytes (url))) + Path.GetExtension (new Uri (url).AbsolutePath);
 		}
 
 		/// <summary>Zip entries for the URLs that point to data files, named by CacheName.</summary>
