@@ -32,7 +32,7 @@ public class CircuitTests
 	{
 		using var phone = new Phone ();
 		var list = Go (phone, "menu home|tap left_drawer 7|wait|screen");
-		Assert.StartsWith ("CircuitsSummaryActivity\n", list);
+		Assert.StartsWith ("CircuitsSummaryActivity\n  tabs: \"Parcours\" *\n", list);
 		Assert.Contains ("\"Le vieux bourg\" \"Par Office de tourisme\" \"Patrimoine\"", list);
 		Assert.Contains ("\"Les bords de rivière\"", list);
 		Assert.DoesNotContain ("Sentier des vignes", list);

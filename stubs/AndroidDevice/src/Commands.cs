@@ -32,6 +32,7 @@ namespace AndroidDevice
 			{ "pull", (d, a, r) => { var v = d.Find (Arg (a, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Down, v.Width / 2f, 0, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Up, v.Width / 2f, 400, 0)); return ""; } },
 			{ "marker", (d, a, r) => d.TapMarker (r) },
 			{ "js", (d, a, r) => d.Script (Arg (a, 0), Arg (a, 1)) },
+			{ "tab", (d, a, r) => { var bar = (d.Host.Top as AppCompatActivity)?.SupportActionBar; var n = Int (Arg (a, 0)); if (bar == null || n < 0 || n >= bar.TabCount) throw new DeviceException ("no tab " + n); bar.GetTabAt (n).Select (); return ""; } },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
 			{ "dialog", (d, a, r) => d.DialogButton (r) },

@@ -35,6 +35,9 @@ namespace AndroidDevice
 				} else {
 					var title = activity is AppCompatActivity ? ((AppCompatActivity)activity).SupportActionBar.Title : activity.Title;
 					text.AppendLine (activity.GetType ().Name + (string.IsNullOrEmpty (title) ? "" : " " + Quote (title)));
+					var bar = (activity as AppCompatActivity)?.SupportActionBar;
+					if (bar != null && bar.NavigationMode == ActionBar.NavigationModeTabs && bar.TabCount > 0)
+						text.AppendLine ("  tabs: " + string.Join (" | ", Enumerable.Range (0, bar.TabCount).Select (i => Quote (bar.GetTabAt (i).Text) + (bar.GetTabAt (i) == bar.SelectedTab ? " *" : ""))));
 					Write (text, activity.Window.DecorView, "  ");
 					WriteMenu (text, activity);
 					WriteMaps (text, activity);
