@@ -1,3 +1,4 @@
+using ActiveRecord.Mobile;
 using Mirivan.Mobile.eCommunity;
 using Xunit;
 using static CircuitTests;
@@ -37,5 +38,8 @@ public class ScanTests
 		Assert.Contains ("title_textview \"Place de l'Église\"", phone.Run ("nfc http://tour.example/t/v/502?l=fr", "wait", "screen"));
 		Assert.StartsWith ("ItemActivity\n  status_textview \"Aucun résultat\"\n", phone.Run ("nfc http://tour.example/t/v/501?l=fr", "wait", "screen"));
 		Assert.Equal ("st1", Circuit.Find ("c_old_town").CurrentStepId);
+		Assert.Contains (ActiveModel<Step>.All (), s => s.Locked);
+		Assert.StartsWith ("CircuitActivity\n", phone.Run ("nfc http://tour.example/unlock/vieux-bourg", "wait", "screen"));
+		Assert.DoesNotContain (ActiveModel<Step>.All (), s => s.CircuitId == "c_old_town" && s.Locked);
 	}
 }
