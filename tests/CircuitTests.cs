@@ -40,9 +40,9 @@ public class CircuitTests
 		Assert.Contains ("  marker \"Le vieux bourg\" 46.2051,5.2258\n  marker \"Les bords de rivière\" 46.2021,5.2302\n", map);
 		Assert.DoesNotContain ("line of", map);
 		Assert.Contains ("\"Le vieux bourg\" 46.2051,5.2258 (info window)\n  marker \"Les bords de rivière\" 46.2021,5.2302\n  line of 4 points\n",
-			phone.Run ("marker Le vieux bourg", "wait", "screen"));
+			phone.Run ("tap marker 0", "wait", "screen"));
 
-		var circuit = phone.Run ("marker Le vieux bourg", "wait", "screen");
+		var circuit = phone.Run ("tap infowindow 0", "wait", "screen");
 		Assert.StartsWith ("CircuitActivity\n  tab_layout\n    0: \"Découverte\" *\n    1: \"Étapes\"\n    2: \"Carte\"\n", circuit);
 		Assert.Contains ("title_textview \"LE VIEUX BOURG\"", circuit);
 		Assert.Contains ("length_textview \"1.2 km\"", circuit);
@@ -96,7 +96,7 @@ public class CircuitTests
 		var current = phone.Run ("back", "wait", "menu Flasher un QR code", "wait", "scan http://tour.example/t/v/501?l=fr", "wait", "screen");
 		Assert.Contains ("    3: \"En cours\" *\n  pager page 3 of 4\n", current);
 		Assert.Contains ("title_textview \"Place de l'Église\"", current);
-		Assert.Contains ("\"Le parcours commence devant le portail roman. Informations pratiques Toilettes publiques sur la place.\"", current);
+		Assert.Contains ("url=about:blank \"Le parcours commence devant le portail roman. Informations pratiques Toilettes", current);
 		Assert.Contains ("textview \"Jeux\"", current);
 		phone.Run ("location 46.2051 5.2258");
 		Until (phone, "distance_textview \"à 0 m\"");

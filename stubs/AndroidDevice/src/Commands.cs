@@ -30,7 +30,6 @@ namespace AndroidDevice
 			{ "tap", (d, a, r) => r.StartsWith ("\"") || r.StartsWith ("img:") ? d.TapShown (r) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
 			{ "pull", (d, a, r) => { var v = d.Find (Arg (a, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Down, v.Width / 2f, 0, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Up, v.Width / 2f, 400, 0)); return ""; } },
-			{ "marker", (d, a, r) => d.TapMarker (r) },
 			{ "js", (d, a, r) => d.Script (Arg (a, 0), Arg (a, 1)) },
 			{ "tab", (d, a, r) => { var bar = (d.Host.Top as AppCompatActivity)?.SupportActionBar; var n = Int (Arg (a, 0)); if (bar == null || n < 0 || n >= bar.TabCount) throw new DeviceException ("no tab " + n); bar.GetTabAt (n).Select (); return ""; } },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
@@ -39,7 +38,7 @@ namespace AndroidDevice
 			{ "back", (d, a, r) => d.Back () },
 			{ "wait", (d, a, r) => d.Wait (a.Length > 0 ? TimeSpan.FromSeconds (Int (a [0])) : (TimeSpan?)null) ? "" : "still busy after " + (a.Length > 0 ? a [0] : d.Timeout.TotalSeconds.ToString ()) + " s" },
 			{ "launch", (d, a, r) => { d.Launch (); return ""; } },
-			{ "link", (d, a, r) => d.Link (Arg (a, 0), Arg (a, 1)) },
+			{ "link", (d, a, r) => a.Length > 1 ? d.Link (a [0], a [1]) : d.Link (Arg (a, 0)) },
 			{ "home", (d, a, r) => { d.Home (); return ""; } },
 			{ "lowmemory", (d, a, r) => { d.LowMemory (); return ""; } },
 			{ "open", (d, a, r) => d.Open (Arg (a, 0)) },
@@ -138,6 +137,8 @@ namespace AndroidDevice
 		{
 			if (name == "notification")
 				return TapNotification (item ?? 0);
+			if (name == "marker" || name == "infowindow")
+				return TapMarker (name == "infowindow", item ?? 0);
 			var view = Find (name);
 			if (item == null) {
 				Click (view);
@@ -207,18 +208,6 @@ namespace AndroidDevice
 			return "";
 		}
 
-		// A tap on the shown map's marker with this title; on its open info window, a tap on that.
-		string TapMarker (string title)
-		{
-			var map = ShownMaps (Host.Top ?? throw new DeviceException ("no activity")).FirstOrDefault ()?.Map ?? throw new DeviceException ("no map");
-			var marker = map.Markers.FirstOrDefault (m => m.Title == title) ?? throw new DeviceException ("no marker " + title);
-			if (map.InfoWindowMarker == marker)
-				map.TapInfoWindow (marker);
-			else
-				map.TapMarker (marker);
-			return "";
-		}
-
 		// The page of the web view calls a method of a JavaScript interface of the app, as its script does: NAME.METHOD().
 		string Script (string name, string call)
 		{
@@ -245,6 +234,20 @@ namespace AndroidDevice
 		{
 			var web = Find (name) as Android.Webkit.WebView ?? throw new DeviceException (name + " is not a web view");
 			web.FollowLink (url);
+			return "";
+		}
+
+		// Marker N of the shown maps, as screen lists them: the marker itself, or its info window.
+		string TapMarker (bool infoWindow, int n)
+		{
+			var markers = ShownMaps (Host.Top ?? throw new DeviceException ("no activity"))
+				.SelectMany (map => map.Markers.Select (marker => Tuple.Create (map, marker))).ToList ();
+			if (n < 0 || n >= markers.Count)
+				throw new DeviceException ("no marker " + n);
+			if (infoWindow)
+				markers [n].Item1.TapInfoWindow (markers [n].Item2);
+			else
+				markers [n].Item1.TapMarker (markers [n].Item2);
 			return "";
 		}
 
@@ -321,6 +324,15 @@ namespace AndroidDevice
 			}
 			var activity = Host.Top ?? throw new DeviceException ("no activity");
 			activity.PerformBackPressed ();
+			return "";
+		}
+
+		// A link of the shown web page, followed by the user.
+		string Link (string url)
+		{
+			var activity = Host.Top ?? throw new DeviceException ("no activity");
+			var web = Views (activity.Window.DecorView).OfType<Android.Webkit.WebView> ().FirstOrDefault () ?? throw new DeviceException ("no web page");
+			web.FollowLink (url);
 			return "";
 		}
 
