@@ -1,12 +1,13 @@
 // Stand-in for the Android phone's display, as text (the `screen` command): the current activity and its title,
 // its shown views in tree order (a view by its id name, or its class name when it has none, with its text, image
-// or URL; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a pager's current
-// page), the options menu, the maps' markers, the dialogs, and what came up since the last screen: toasts, intents
-// to other apps, crashes; then the notifications in the tray.
+// or URL and page text; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a
+// pager's current page), the options menu, the maps' markers, the dialogs, and what came up since the last
+// screen: toasts, intents to other apps, crashes; then the notifications in the tray.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Gms.Maps;
 using Android.Runtime;
@@ -35,6 +36,9 @@ namespace AndroidDevice
 				} else {
 					var title = activity is AppCompatActivity ? ((AppCompatActivity)activity).SupportActionBar.Title : activity.Title;
 					text.AppendLine (activity.GetType ().Name + (string.IsNullOrEmpty (title) ? "" : " " + Quote (title)));
+					var bar = (activity as AppCompatActivity)?.SupportActionBar;
+					if (bar != null && bar.NavigationMode == ActionBar.NavigationModeTabs && bar.TabCount > 0)
+						text.AppendLine ("  tabs: " + string.Join (" | ", Enumerable.Range (0, bar.TabCount).Select (i => Quote (bar.GetTabAt (i).Text) + (bar.GetTabAt (i) == bar.SelectedTab ? " *" : ""))));
 					Write (text, activity.Window.DecorView, "  ");
 					WriteMenu (text, activity);
 					WriteMaps (text, activity);
@@ -83,9 +87,17 @@ namespace AndroidDevice
 			var uri = ImageLoader.Instance.GetLoadingUriForView (view);
 			if (!string.IsNullOrEmpty (uri))
 				return "img:" + uri.Split ('?') [0].TrimEnd ('/').Split ('/').Last ();
-			if (view.ImageResource != 0)
-				return "img:@drawable/" + ResourceTable.GetName ("drawable", view.ImageResource);
+			var resource = view.ImageResource != 0 ? view.ImageResource : view.Drawable?.ResourceId ?? 0;
+			if (resource != 0)
+				return "img:@drawable/" + ResourceTable.GetName ("drawable", resource);
 			return view.ImageBitmap != null || view.Drawable != null ? "img:bitmap" : null;
+		}
+
+		// The text of an HTML page, on one line, at most 100 characters.
+		static string PageText (string html)
+		{
+			var text = System.Net.WebUtility.HtmlDecode (Regex.Replace (Regex.Replace (html, "<(style|script)[^>]*>.*?</\\1>|<[^>]+>", " ", RegexOptions.Singleline), "\\s+", " ")).Trim ();
+			return text.Length > 100 ? text.Substring (0, 100) + "…" : text;
 		}
 
 		// A view on one line (null when it shows nothing of itself).
@@ -105,9 +117,12 @@ namespace AndroidDevice
 				var shown = Image (image);
 				return view.Id != View.NoId || shown != "img:bitmap" ? shown : null;
 			}
+			var video = view as VideoView;
+			if (video != null)
+				return "video=" + video.VideoUri + (video.IsPlaying ? " playing" : "");
 			var web = view as WebView;
 			if (web != null)
-				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (System.Text.RegularExpressions.Regex.Replace (web.Data, "(<(style|script)[^>]*>.*?</\\2>|<[^>]*>|\\s)+", " ", System.Text.RegularExpressions.RegexOptions.Singleline).Trim ()));
+				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (PageText (web.Data)));
 			return null;
 		}
 
@@ -171,24 +186,25 @@ namespace AndroidDevice
 		}
 
 		// The maps on the screen: their fragment's view is among the shown views (a pager shows its current page).
-		static IEnumerable<SupportMapFragment> ShownMaps (Activity activity)
+		static IEnumerable<GoogleMap> ShownMaps (Activity activity)
 		{
 			var fragments = activity as Android.Support.V4.App.FragmentActivity;
 			if (fragments == null)
-				return Enumerable.Empty<SupportMapFragment> ();
+				return Enumerable.Empty<GoogleMap> ();
 			var shown = Views (activity.Window.DecorView).ToHashSet ();
-			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ().Where (m => m.View != null && shown.Contains (m.View) && m.Map != null);
+			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ()
+				.Where (map => map.View != null && shown.Contains (map.View) && map.Map != null).Select (map => map.Map);
 		}
 
 		static void WriteMaps (StringBuilder text, Activity activity)
 		{
 			foreach (var map in ShownMaps (activity)) {
 				text.AppendLine ("map");
-				foreach (var marker in map.Map.Markers.ToArray ())
+				foreach (var marker in map.Markers.ToArray ())
 					text.AppendLine ("  marker " + Quote (marker.Title) + " " + marker.Position.Latitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
 						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
-						+ (map.Map.InfoWindowMarker == marker ? " (info window)" : ""));
-				foreach (var line in map.Map.Polylines.ToArray ())
+						+ (map.InfoWindowMarker == marker ? " (info window)" : ""));
+				foreach (var line in map.Polylines.ToArray ())
 					text.AppendLine ("  line of " + line.Points.Count + " points");
 			}
 		}
