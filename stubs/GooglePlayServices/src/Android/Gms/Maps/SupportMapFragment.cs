@@ -1,6 +1,7 @@
 // Stand-in for Android.Gms.Maps.SupportMapFragment (Google Play Services): a Support fragment showing a
 // map. The map is laid out when the fragment first resumes: then the GetMapAsync callbacks run and the
-// map raises its first camera change, on the main thread, as on a phone. Its view is the map's surface.
+// map raises its first camera change, on the main thread, as on a phone. Its view is the map's surface: a view
+// made again (the fragment shown again) holds a new, empty map, laid out on the next resume.
 using System.Collections.Generic;
 using Android.OS;
 using Android.Views;
@@ -11,7 +12,7 @@ namespace Android.Gms.Maps
 	public class SupportMapFragment : Android.Support.V4.App.Fragment
 	{
 		readonly List<IOnMapReadyCallback> _waiting = new List<IOnMapReadyCallback> ();
-		bool _laidOut;
+		bool _laidOut, _viewMade;
 
 		public SupportMapFragment ()
 		{
@@ -35,6 +36,11 @@ namespace Android.Gms.Maps
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if (_viewMade) {
+				Map = new GoogleMap ();
+				_laidOut = false;
+			}
+			_viewMade = true;
 			return new FrameLayout (Activity);
 		}
 
