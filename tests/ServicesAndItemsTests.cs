@@ -113,7 +113,8 @@ public class ServicesAndItemsTests
 		Assert.Contains ("menu: \"Rechercher\" | \"Liste\" | \"Affiner\"\n", map);
 		Assert.Contains ("map\n  marker \"2 points d'intérêt\" 46.20655,5.22535\n  marker \"2 points d'intérêt\" 46.2049,5.2264\n  marker \"Le Moulin\" 46.2021,5.2302\n", map);
 
-		var bucket = phone.Run ("marker 2 points d'intérêt", "marker 2 points d'intérêt", "wait", "screen");
+		Assert.Contains ("    5: img:park.png \"Jardin public\"", phone.Run ("menu Liste", "wait", "screen"));
+		var bucket = phone.Run ("menu Carte", "wait", "marker 2 points d'intérêt", "marker 2 points d'intérêt", "wait", "screen");
 		Assert.Contains ("  recyclerview\n    0: -\n    1: img:museum.png \"Musée de la Vallée\"", bucket);
 		Assert.Contains ("    2: img:park.png \"Jardin public\"", bucket);
 		Assert.DoesNotContain ("Église", bucket);
@@ -180,6 +181,10 @@ public class ServicesAndItemsTests
 		Assert.Contains ("begin_button \"" + shown (5) + "\"\n  end_textview \"Au\"\n  end_button \"" + shown (6) + "\"\n", earlier);
 		var period = phone.Run ("back", "wait", "tap validate_view", "wait", "screen");
 		Assert.Contains ("    1: \"Marché de Noël\"\n    2: -\n", period);
+
+		var news = Run (phone, "back|wait|menu home|tap recyclerview 0|wait|menu Affiner|wait|tap listview 3|tap validate_view|wait|screen");
+		Assert.Contains ("    2: img:townhall.png \"Nouveaux horaires de la mairie\"", news);
+		Assert.Contains ("    3: -\n", news);
 	}
 
 	[Fact]
