@@ -40,9 +40,9 @@ public class CircuitTests
 		Assert.Contains ("  marker \"Le vieux bourg\" 46.2051,5.2258\n  marker \"Les bords de rivière\" 46.2021,5.2302\n", map);
 		Assert.DoesNotContain ("line of", map);
 		Assert.Contains ("\"Le vieux bourg\" 46.2051,5.2258 (info window)\n  marker \"Les bords de rivière\" 46.2021,5.2302\n  line of 4 points\n",
-			phone.Run ("tap marker 0", "wait", "screen"));
+			phone.Run ("marker Le vieux bourg", "wait", "screen"));
 
-		var circuit = phone.Run ("tap infowindow 0", "wait", "screen");
+		var circuit = phone.Run ("marker Le vieux bourg", "wait", "screen");
 		Assert.StartsWith ("CircuitActivity\n  tab_layout\n    0: \"Découverte\" *\n    1: \"Étapes\"\n    2: \"Carte\"\n", circuit);
 		Assert.Contains ("title_textview \"LE VIEUX BOURG\"", circuit);
 		Assert.Contains ("length_textview \"1.2 km\"", circuit);
