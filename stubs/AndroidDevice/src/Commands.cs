@@ -27,10 +27,12 @@ namespace AndroidDevice
 
 		public static readonly Dictionary<string, Command> Commands = new Dictionary<string, Command> {
 			{ "screen", (d, a, r) => d.Screen () },
-			{ "tap", (d, a, r) => r.StartsWith ("\"") ? d.TapText (r.Trim ('"')) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
+			{ "tap", (d, a, r) => r.StartsWith ("\"") || r.StartsWith ("img:") ? d.TapShown (r) : d.Tap (Arg (a, 0), a.Length > 1 ? Int (a [1]) : (int?)null, a.Length > 2 ? a [2] : null) },
 			{ "swipe", (d, a, r) => d.Swipe (Arg (a, 0), Int (Arg (a, 1))) },
 			{ "pull", (d, a, r) => { var v = d.Find (Arg (a, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Down, v.Width / 2f, 0, 0)); v.DispatchTouchEvent (MotionEvent.Obtain (0, 0, MotionEventActions.Up, v.Width / 2f, 400, 0)); return ""; } },
 			{ "marker", (d, a, r) => d.TapMarker (r) },
+			{ "js", (d, a, r) => d.Script (Arg (a, 0), Arg (a, 1)) },
+			{ "tab", (d, a, r) => { var bar = (d.Host.Top as AppCompatActivity)?.SupportActionBar; var n = Int (Arg (a, 0)); if (bar == null || n < 0 || n >= bar.TabCount) throw new DeviceException ("no tab " + n); bar.GetTabAt (n).Select (); return ""; } },
 			{ "type", (d, a, r) => d.Type (Arg (a, 0), r.Substring (Math.Min (r.Length, Arg (a, 0).Length)).Trim ()) },
 			{ "menu", (d, a, r) => d.Menu (r) },
 			{ "dialog", (d, a, r) => d.DialogButton (r) },
@@ -92,11 +94,11 @@ namespace AndroidDevice
 			}
 		}
 
-		// The current activity's view with this id name, shown.
+		// The current activity's view with this id name (or class name, when it has no id), shown.
 		View Find (string name)
 		{
 			var activity = Host.Top ?? throw new DeviceException ("no activity");
-			var view = Views (activity.Window.DecorView).FirstOrDefault (v => v.Id != View.NoId && IdName (v.Id) == name);
+			var view = Views (activity.Window.DecorView).FirstOrDefault (v => Name (v) == name);
 			return view ?? throw new DeviceException ("no view " + name);
 		}
 
@@ -169,11 +171,11 @@ namespace AndroidDevice
 			return "";
 		}
 
-		// A tap on the first shown text view showing this text.
-		string TapText (string text)
+		// A tap on the first shown view showing this, as the screen writes it ("text" or img:...), or a text view with this "text".
+		string TapShown (string shown)
 		{
 			var activity = Host.Top ?? throw new DeviceException ("no activity");
-			Click (Views (activity.Window.DecorView).OfType<TextView> ().FirstOrDefault (v => v.Text == text) ?? throw new DeviceException ("no text \"" + text + "\""));
+			Click (Views (activity.Window.DecorView).FirstOrDefault (v => Describe (v) == shown || v is TextView && Quote (((TextView)v).Text) == shown) ?? throw new DeviceException ("nothing shows " + shown));
 			return "";
 		}
 
@@ -214,6 +216,17 @@ namespace AndroidDevice
 				map.TapInfoWindow (marker);
 			else
 				map.TapMarker (marker);
+			return "";
+		}
+
+		// The page of the web view calls a method of a JavaScript interface of the app, as its script does: NAME.METHOD().
+		string Script (string name, string call)
+		{
+			var web = Find (name) as Android.Webkit.WebView ?? throw new DeviceException (name + " is no web view");
+			var parts = call.TrimEnd ('(', ')').Split ('.');
+			if (parts.Length != 2)
+				throw new DeviceException ("not NAME.METHOD(): " + call);
+			web.InvokeJavascriptInterface (parts [0], parts [1]);
 			return "";
 		}
 
