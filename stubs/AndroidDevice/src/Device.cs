@@ -207,6 +207,7 @@ namespace AndroidDevice
 			if (_looper != null)
 				_looper.Quit ();
 			_main.Join (TimeSpan.FromSeconds (5));
+			Android.Hardware.Camera.ReleaseAll ();
 			if (_previousHost != null) {
 				ContextHost.Current = _previousHost;
 				ReactiveUI.RxApp.MainThreadScheduler = _previousScheduler;

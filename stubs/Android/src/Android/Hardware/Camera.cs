@@ -191,6 +191,14 @@ namespace Android.Hardware
 				Looper.MainLooper.Post (action);
 		}
 
+		// The app's process ended: the system frees the cameras it held.
+		public static void ReleaseAll ()
+		{
+			lock (_open)
+				foreach (var camera in _open)
+					camera?.Release ();
+		}
+
 		public void Release ()
 		{
 			IsPreviewing = false;
