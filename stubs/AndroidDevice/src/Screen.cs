@@ -1,13 +1,12 @@
 // Stand-in for the Android phone's display, as text (the `screen` command): the current activity and its title,
 // its shown views in tree order (a view by its id name, or its class name when it has none, with its text, image
-// or URL and page text; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a
-// pager's current page), the options menu, the maps' markers, the dialogs, and what came up since the last
-// screen: toasts, intents to other apps, crashes; then the notifications in the tray.
+// or URL; a list's items numbered as `tap ID N` counts them, and the item it is scrolled to; a pager's current
+// page), the options menu, the maps' markers, the dialogs, and what came up since the last screen: toasts, intents
+// to other apps, crashes; then the notifications in the tray.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using Android.App;
 using Android.Gms.Maps;
 using Android.Runtime;
@@ -93,13 +92,6 @@ namespace AndroidDevice
 			return view.ImageBitmap != null || view.Drawable != null ? "img:bitmap" : null;
 		}
 
-		// The text of an HTML page, on one line, at most 100 characters.
-		static string PageText (string html)
-		{
-			var text = System.Net.WebUtility.HtmlDecode (Regex.Replace (Regex.Replace (html, "<(style|script)[^>]*>.*?</\\1>|<[^>]+>", " ", RegexOptions.Singleline), "\\s+", " ")).Trim ();
-			return text.Length > 100 ? text.Substring (0, 100) + "…" : text;
-		}
-
 		// A view on one line (null when it shows nothing of itself).
 		static string Describe (View view)
 		{
@@ -122,7 +114,7 @@ namespace AndroidDevice
 				return "video=" + video.VideoUri + (video.IsPlaying ? " playing" : "");
 			var web = view as WebView;
 			if (web != null)
-				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (PageText (web.Data)));
+				return "url=" + web.Url + (web.Data == null ? "" : " " + Quote (System.Text.RegularExpressions.Regex.Replace (web.Data, "(<(style|script)[^>]*>.*?</\\2>|<[^>]*>|\\s)+", " ", System.Text.RegularExpressions.RegexOptions.Singleline).Trim ()));
 			return null;
 		}
 
@@ -186,25 +178,24 @@ namespace AndroidDevice
 		}
 
 		// The maps on the screen: their fragment's view is among the shown views (a pager shows its current page).
-		static IEnumerable<GoogleMap> ShownMaps (Activity activity)
+		static IEnumerable<SupportMapFragment> ShownMaps (Activity activity)
 		{
 			var fragments = activity as Android.Support.V4.App.FragmentActivity;
 			if (fragments == null)
-				return Enumerable.Empty<GoogleMap> ();
+				return Enumerable.Empty<SupportMapFragment> ();
 			var shown = Views (activity.Window.DecorView).ToHashSet ();
-			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ()
-				.Where (map => map.View != null && shown.Contains (map.View) && map.Map != null).Select (map => map.Map);
+			return Fragments (fragments.SupportFragmentManager).OfType<SupportMapFragment> ().Where (m => m.View != null && shown.Contains (m.View) && m.Map != null);
 		}
 
 		static void WriteMaps (StringBuilder text, Activity activity)
 		{
 			foreach (var map in ShownMaps (activity)) {
 				text.AppendLine ("map");
-				foreach (var marker in map.Markers.ToArray ())
+				foreach (var marker in map.Map.Markers.ToArray ())
 					text.AppendLine ("  marker " + Quote (marker.Title) + " " + marker.Position.Latitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
 						+ "," + marker.Position.Longitude.ToString ("0.######", System.Globalization.CultureInfo.InvariantCulture)
-						+ (map.InfoWindowMarker == marker ? " (info window)" : ""));
-				foreach (var line in map.Polylines.ToArray ())
+						+ (map.Map.InfoWindowMarker == marker ? " (info window)" : ""));
+				foreach (var line in map.Map.Polylines.ToArray ())
 					text.AppendLine ("  line of " + line.Points.Count + " points");
 			}
 		}

@@ -191,7 +191,7 @@ namespace Android.Hardware
 				Looper.MainLooper.Post (action);
 		}
 
-		// The app's process ended: the cameras it held are free again (set by the device).
+		// The app's process ended: the system frees the cameras it held.
 		public static void ReleaseAll ()
 		{
 			lock (_open)
