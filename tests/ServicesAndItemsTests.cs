@@ -62,8 +62,10 @@ public class ServicesAndItemsTests
 			Assert.StartsWith ("WebActivity \"http://aggregator.example/pages/town-hall.html\"\n", web);
 		}
 		const string mode = "\"home_display_mode\": 1";
-		using (var phone = new Phone (data: Data (("app.json", mode, "\"home_display_mode\": 0"))))
+		using (var phone = new Phone (data: Data (("app.json", mode, "\"home_display_mode\": 0")))) {
 			Assert.Contains ("  recyclerview\n    0: img:news.png \"Actualités\"\n", phone.Run ("wait", "screen"));
+			Assert.StartsWith ("Items2Activity \"Actualités\"\n", phone.Run ("tap recyclerview 0", "wait", "screen"));
+		}
 		var tabsData = Data (("app.json", mode, "\"home_display_mode\": 2"),
 			("services.json", "\"order\": 6,", "\"order\": 6, \"featured\": true,"), ("services.json", "\"order\": 9,", "\"order\": 9, \"featured\": true,"));
 		using (var phone = new Phone (data: tabsData)) {
