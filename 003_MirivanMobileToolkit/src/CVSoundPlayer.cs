@@ -41,7 +41,7 @@ namespace Mirivan.Mobile.Toolkit
 		}
 	}
 
-	public class MediaPlayerCompletionListener : Java.Lang.Object, MediaPlayer.IOnCompletionListener
+	class MediaPlayerCompletionListener : Java.Lang.Object, MediaPlayer.IOnCompletionListener
 	{
 		public void OnCompletion(MediaPlayer mp)
 		{

@@ -54,4 +54,12 @@ namespace Mirivan.Mobile.Toolkit
 			}
 		}
 	}
+
+	public class MediaPlayerCompletionListener : Java.Lang.Object, MediaPlayer.IOnCompletionListener
+	{
+		public void OnCompletion(MediaPlayer mp)
+		{
+			mp.Release();
+		}
+	}
 }
