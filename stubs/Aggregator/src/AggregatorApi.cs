@@ -234,15 +234,21 @@ namespace Aggregator
 			var fid = r ["fid"];
 			if (FormRecord (_store.Load ("forms"), fid) == null)
 				return Routes.Error (404, "Unknown form " + fid);
+			return await ReceiveZip (_store, r, "response.json", Path.Combine ("forms", fid), "Response received");
+		}
+
+		/// <summary>Keeps the uploaded zip under received/folder/ with its JSON entry beside it; 400 when the upload is no zip holding entry.</summary>
+		public static async Task<IResult> ReceiveZip (Store store, Req r, string entry, string folder, string message)
+		{
 			var (_, bytes) = await Upload (r.Context);
-			var json = bytes.Length > 0 ? ZipEntryText (bytes, "response.json") : null;
+			var json = bytes.Length > 0 ? ZipEntryText (bytes, entry) : null;
 			if (json == null)
-				return Routes.Error (400, "The upload must be a zip holding response.json");
+				return Routes.Error (400, "The upload must be a zip holding " + entry);
 			JsonNode.Parse (json);
-			var path = _store.NewReceivedPath (Path.Combine ("forms", fid), ".zip");
+			var path = store.NewReceivedPath (folder, ".zip");
 			await File.WriteAllBytesAsync (path, bytes);
 			await File.WriteAllTextAsync (Path.ChangeExtension (path, ".json"), json);
-			return Routes.Json (new JsonObject { ["message"] = "Response received", ["file"] = Path.GetRelativePath (_store.ReceivedDir, path) });
+			return Routes.Json (new JsonObject { ["message"] = message, ["file"] = Path.GetRelativePath (store.ReceivedDir, path) });
 		}
 
 		async Task<IResult> LikeFactory (Req r)

@@ -139,17 +139,9 @@ namespace Aggregator
 		}
 
 		/// <summary>Keeps the report zip (payload.json and attachments) under received/incidents/.</summary>
-		async Task<IResult> Incident (Req r)
+		Task<IResult> Incident (Req r)
 		{
-			var (_, bytes) = await AggregatorApi.Upload (r.Context);
-			var payload = bytes.Length > 0 ? AggregatorApi.ZipEntryText (bytes, "payload.json") : null;
-			if (payload == null)
-				return Routes.Error (400, "The upload must be a zip holding payload.json");
-			JsonNode.Parse (payload);
-			var path = _store.NewReceivedPath ("incidents", ".zip");
-			await File.WriteAllBytesAsync (path, bytes);
-			await File.WriteAllTextAsync (Path.ChangeExtension (path, ".json"), payload);
-			return Routes.Json (new JsonObject { ["message"] = "Report received", ["file"] = Path.GetRelativePath (_store.ReceivedDir, path) });
+			return AggregatorApi.ReceiveZip (_store, r, "payload.json", "incidents", "Report received");
 		}
 	}
 }
