@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.StaticFiles;
 
 namespace Aggregator
 {
@@ -51,19 +52,11 @@ namespace Aggregator
 			return path != null && File.Exists (path) ? Results.File (path, ContentType (path)) : Routes.Error (404, "No file " + r ["folder"] + "/" + r ["file"]);
 		}
 
+		static readonly FileExtensionContentTypeProvider ContentTypes = new FileExtensionContentTypeProvider ();
+
 		public static string ContentType (string path)
 		{
-			switch (Path.GetExtension (path).ToLowerInvariant ()) {
-			case ".png": return "image/png";
-			case ".jpg": return "image/jpeg";
-			case ".html": return "text/html; charset=utf-8";
-			case ".json": case ".i18n": return "application/json; charset=utf-8";
-			case ".kml": return "application/vnd.google-earth.kml+xml";
-			case ".wav": return "audio/wav";
-			case ".mp3": return "audio/mpeg";
-			case ".zip": return "application/zip";
-			default: return "application/octet-stream";
-			}
+			return ContentTypes.TryGetContentType (path, out var type) ? type : "application/octet-stream";
 		}
 
 		/// <summary>204 when neither app.json nor a resource file changed since since_date.</summary>
