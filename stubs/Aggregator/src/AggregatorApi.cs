@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.StaticFiles;
 
 namespace Aggregator
 {
@@ -51,19 +52,11 @@ namespace Aggregator
 			return path != null && File.Exists (path) ? Results.File (path, ContentType (path)) : Routes.Error (404, "No file " + r ["folder"] + "/" + r ["file"]);
 		}
 
+		static readonly FileExtensionContentTypeProvider ContentTypes = new FileExtensionContentTypeProvider ();
+
 		public static string ContentType (string path)
 		{
-			switch (Path.GetExtension (path).ToLowerInvariant ()) {
-			case ".png": return "image/png";
-			case ".jpg": return "image/jpeg";
-			case ".html": return "text/html; charset=utf-8";
-			case ".json": case ".i18n": return "application/json; charset=utf-8";
-			case ".kml": return "application/vnd.google-earth.kml+xml";
-			case ".wav": return "audio/wav";
-			case ".mp3": return "audio/mpeg";
-			case ".zip": return "application/zip";
-			default: return "application/octet-stream";
-			}
+			return ContentTypes.TryGetContentType (path, out var type) ? type : "application/octet-stream";
 		}
 
 		/// <summary>204 when neither app.json nor a resource file changed since since_date.</summary>
@@ -234,15 +227,21 @@ namespace Aggregator
 			var fid = r ["fid"];
 			if (FormRecord (_store.Load ("forms"), fid) == null)
 				return Routes.Error (404, "Unknown form " + fid);
+			return await ReceiveZip (_store, r, "response.json", Path.Combine ("forms", fid), "Response received");
+		}
+
+		/// <summary>Keeps the uploaded zip under received/folder/ with its JSON entry beside it; 400 when the upload is no zip holding entry.</summary>
+		public static async Task<IResult> ReceiveZip (Store store, Req r, string entry, string folder, string message)
+		{
 			var (_, bytes) = await Upload (r.Context);
-			var json = bytes.Length > 0 ? ZipEntryText (bytes, "response.json") : null;
+			var json = bytes.Length > 0 ? ZipEntryText (bytes, entry) : null;
 			if (json == null)
-				return Routes.Error (400, "The upload must be a zip holding response.json");
+				return Routes.Error (400, "The upload must be a zip holding " + entry);
 			JsonNode.Parse (json);
-			var path = _store.NewReceivedPath (Path.Combine ("forms", fid), ".zip");
+			var path = store.NewReceivedPath (folder, ".zip");
 			await File.WriteAllBytesAsync (path, bytes);
 			await File.WriteAllTextAsync (Path.ChangeExtension (path, ".json"), json);
-			return Routes.Json (new JsonObject { ["message"] = "Response received", ["file"] = Path.GetRelativePath (_store.ReceivedDir, path) });
+			return Routes.Json (new JsonObject { ["message"] = message, ["file"] = Path.GetRelativePath (store.ReceivedDir, path) });
 		}
 
 		async Task<IResult> LikeFactory (Req r)
