@@ -1,7 +1,6 @@
 // Stand-in for Android.Gms.Maps.GoogleMap (Google Play Services): a map on the device's screen; keeps its
 // markers, polylines, tile overlays, camera, padding and settings, raises its events (the camera change
-// after each move, on the main thread), and lets the device tap a marker, an info window or the map and
-// report the user's location.
+// after each move, on the main thread), and lets the device tap a marker or an info window.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -39,8 +38,6 @@ namespace Android.Gms.Maps
 		public event EventHandler<InfoWindowClickEventArgs> InfoWindowClick;
 		public event EventHandler<MapClickEventArgs> MapClick;
 		public event EventHandler<MyLocationChangeEventArgs> MyLocationChange;
-		// The last location reported while the my-location layer was on.
-		public Android.Locations.Location MyLocation { get; private set; }
 
 		IOnInfoWindowClickListener _infoWindowClickListener;
 		IOnMarkerClickListener _markerClickListener;
@@ -133,26 +130,6 @@ namespace Android.Gms.Maps
 			var handler = InfoWindowClick;
 			if (handler != null)
 				handler (this, new InfoWindowClickEventArgs (marker));
-		}
-
-		// A tap on the map itself closes the info window.
-		public void TapMap (LatLng point)
-		{
-			InfoWindowMarker = null;
-			var handler = MapClick;
-			if (handler != null)
-				handler (this, new MapClickEventArgs (point));
-		}
-
-		// The device reports where the user is; the map shows it only with the my-location layer on.
-		public void UpdateMyLocation (Android.Locations.Location location)
-		{
-			if (!MyLocationEnabled)
-				return;
-			MyLocation = location;
-			var handler = MyLocationChange;
-			if (handler != null)
-				handler (this, new MyLocationChangeEventArgs (location));
 		}
 
 		public interface IOnInfoWindowClickListener
