@@ -17,10 +17,6 @@ namespace Android.Gms.Analytics
 
 		public List<IDictionary<string, string>> Hits { get; private set; }
 
-		public string ScreenName {
-			get { string name; return _fields.TryGetValue ("&cd", out name) ? name : null; }
-		}
-
 		public bool AdvertisingIdCollection { get; private set; }
 
 		public void EnableAdvertisingIdCollection (bool enabled)
