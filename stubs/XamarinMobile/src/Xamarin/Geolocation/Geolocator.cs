@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Geolocation.Geolocator (Xamarin.Mobile): the device's location. The device reports
-// positions (ReportPosition) and says whether it has a location provider and whether it is on. A listening
+// positions (ReportPosition); its location provider is on. A listening
 // geolocator gets each position that comes at least minTime after, and minDistance away from, the last one
 // it got; GetPositionAsync gives the device's current (last reported) position, or waits for the first.
 using System;
@@ -17,10 +17,6 @@ namespace Xamarin.Geolocation
 		static readonly List<Geolocator> _listening = new List<Geolocator> ();
 		static readonly List<TaskCompletionSource<Position>> _waiting = new List<TaskCompletionSource<Position>> ();
 		static Position _current;
-
-		static bool _providerAvailable = true, _providerEnabled = true;
-		public static bool ProviderAvailable { get { return _providerAvailable; } set { _providerAvailable = value; } }
-		public static bool ProviderEnabled { get { return _providerEnabled; } set { _providerEnabled = value; } }
 
 		public static void ReportPosition (Position position)
 		{
@@ -52,11 +48,11 @@ namespace Xamarin.Geolocation
 		public double DesiredAccuracy { get; set; }
 
 		public bool IsGeolocationAvailable {
-			get { return ProviderAvailable; }
+			get { return true; }
 		}
 
 		public bool IsGeolocationEnabled {
-			get { return ProviderAvailable && ProviderEnabled; }
+			get { return true; }
 		}
 
 		public bool IsListening { get; private set; }
@@ -68,8 +64,6 @@ namespace Xamarin.Geolocation
 
 		public Task<Position> GetPositionAsync (int timeout, CancellationToken cancelToken, bool includeHeading)
 		{
-			if (!IsGeolocationEnabled)
-				return Task.FromException<Position> (new InvalidOperationException ("No location provider is enabled."));
 			var request = new TaskCompletionSource<Position> (TaskCreationOptions.RunContinuationsAsynchronously);
 			lock (_lock) {
 				if (_current != null)
@@ -91,8 +85,6 @@ namespace Xamarin.Geolocation
 
 		public void StartListening (int minTime, double minDistance, bool includeHeading)
 		{
-			if (!IsGeolocationEnabled)
-				throw new InvalidOperationException ("No location provider is enabled.");
 			lock (_lock) {
 				_minTime = minTime;
 				_minDistance = minDistance;
