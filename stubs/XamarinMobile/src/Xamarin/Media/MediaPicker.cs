@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Media.MediaPicker (Xamarin.Mobile): asks for a photo, from the camera (stored under
 // the external Pictures folder, in the options' directory and name) or from the gallery. The device answers
 // the request waiting: it writes the photo at PendingPhotoPath (camera) or names a picked file, then calls
-// DeliverPhoto, or CancelRequest when the user backs out (the task is then cancelled).
+// DeliverPhoto.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -54,28 +54,16 @@ namespace Xamarin.Media
 			return request.Task;
 		}
 
-		static TaskCompletionSource<MediaFile> TakeRequest ()
-		{
-			lock (_lock) {
-				var request = _request;
-				_request = null;
-				PendingPhotoPath = null;
-				return request;
-			}
-		}
-
 		public static void DeliverPhoto (string path)
 		{
-			var request = TakeRequest ();
+			TaskCompletionSource<MediaFile> request;
+			lock (_lock) {
+				request = _request;
+				_request = null;
+				PendingPhotoPath = null;
+			}
 			if (request != null)
 				request.TrySetResult (new MediaFile (path));
-		}
-
-		public static void CancelRequest ()
-		{
-			var request = TakeRequest ();
-			if (request != null)
-				request.TrySetCanceled ();
 		}
 	}
 }
