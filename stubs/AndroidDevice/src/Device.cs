@@ -27,17 +27,17 @@ namespace AndroidDevice
 		ContextHost _previousHost;
 		System.Reactive.Concurrency.IScheduler _previousScheduler;
 
-		public Device (string root, Assembly app = null, string assetsDir = null, string packageName = "com.mirivan.brilanex")
+		public Device (string root, string assetsDir = null)
 		{
 			Root = Path.GetFullPath (root);
-			App = app ?? Assembly.Load ("BrilaNex");
+			App = Assembly.Load ("BrilaNex");
 			Directory.CreateDirectory (Root);
 			Idle.Watch ();
 			Timeout = TimeSpan.FromSeconds (30);
 			_main = new Thread (MainLoop) { IsBackground = true, Name = "main" };
 			_main.Start ();
 			_ready.Wait ();
-			Host = new DeviceHost (Root, packageName, _looper);
+			Host = new DeviceHost (Root, "com.mirivan.brilanex", _looper);
 			Host.Assets = new AssetManager (assetsDir ?? AppAssetsDir (App) ?? Directory.CreateDirectory (Path.Combine (Root, "assets")).FullName);
 		}
 

@@ -27,7 +27,7 @@ namespace AndroidDevice
 			// The app's log goes to standard error, the device's output to standard output.
 			var output = Console.Out;
 			Console.SetOut (Console.Error);
-			using var device = new Device (data, null, assets);
+			using var device = new Device (data, assets);
 			device.Boot ();
 			string line;
 			while ((line = input.ReadLine ()) != null) {
