@@ -45,13 +45,11 @@ namespace AndroidDevice
 
 		public override void StartActivity (Context from, Intent intent)
 		{
-			base.StartActivity (from, intent);
 			OnMain (() => Launch (from as Activity, intent, -1));
 		}
 
 		public override void StartActivityForResult (Activity from, Intent intent, int requestCode)
 		{
-			base.StartActivity (from, intent);
 			var start = Tuple.Create (from, requestCode);
 			lock (_pending)
 				_pending.Add (start);
