@@ -149,12 +149,12 @@ namespace AndroidDevice
 				return "";
 			}
 			if (view is RecyclerView) {
-				var child = ((ViewGroup)view).GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n);
+				var child = Item (view, n);
 				Touch (view, (child.Left + child.Right) / 2f, (child.Top + child.Bottom) / 2f);
 			} else if (view is ListView) {
 				var list = (ListView)view;
 				if (!list.PerformRowClick (n - list.HeaderViewsCount))
-					list.PerformItemClick (list.GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n), n, -1);
+					list.PerformItemClick (Item (view, n), n, -1);
 			} else if (view is Spinner) {
 				((Spinner)view).SetSelection (n);
 			} else if (view is TabLayout) {
@@ -163,8 +163,7 @@ namespace AndroidDevice
 				Swipe (name, n);
 				Touch (view, view.Width / 2f, view.Height / 2f);
 			} else if (view is AdapterView) {
-				var list = (AdapterView)view;
-				list.PerformItemClick (list.GetChildAt (n) ?? throw new DeviceException (name + " has no item " + n), n, -1);
+				((AdapterView)view).PerformItemClick (Item (view, n), n, -1);
 			} else {
 				throw new DeviceException (name + " is not a list");
 			}
