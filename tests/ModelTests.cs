@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using System.Reactive.Linq;
 using System.Threading;
 using ActiveRecord.Mobile;
-using Aggregator;
 using Android.Content;
 using i18nNet;
 using Mirivan.Mobile.eCommunity;
@@ -56,8 +53,7 @@ public class ModelTests
 		write ("filters", "{ \"filters\": [], \"deleted\": [] }");
 		write ("actions", "{ \"actions\": [ " + Record ("{ \"id\": \"a1\", \"item_id\": \"i1\", \"type\": 1, \"name\": \"Quiz\" }", old, old) + " ], \"deleted\": [] }");
 
-		using var server = AggregatorServer.Start (0, data, Directory.CreateTempSubdirectory ().FullName);
-		HttpClient.DefaultProxy = new WebProxy (server.ProxyUrl);
+		Phone.StartServer (data);
 		var client = new ECommunityClient ("http://aggregator.example/");
 		Func<List<Service>> sync = () => client.GetServices (true, TimeSpan.FromSeconds (20), CancellationToken.None, TimeSpan.FromTicks (1)).Wait ();
 

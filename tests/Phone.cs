@@ -72,7 +72,6 @@ public sealed class Phone : IDisposable
 			StartServer (data);
 		else
 			StopServer ();
-		HttpClient.DefaultProxy = new WebProxy ("http://127.0.0.1:" + Port);
 		Device.Wipe (Root);
 		Device = new Device (Root);
 		Device.Boot ();
