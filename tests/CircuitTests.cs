@@ -13,7 +13,7 @@ public class CircuitTests
 	public const string ToCircuit = "menu home|tap left_drawer 7|wait|tap recyclerview 0|wait";
 
 	/// <summary>Runs the commands of a line ("a|b|c") after the start.</summary>
-	public static string Go (Phone phone, string line) => phone.Run (("wait|" + line).Split ('|'));
+	public static string Go (Phone phone, string line) => phone.RunLine ("wait|" + line);
 
 	/// <summary>Waits until the screen shows the text (positions come in batches every 10 s, the chrono in real time).</summary>
 	public static string Until (Phone phone, string text)

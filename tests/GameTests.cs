@@ -75,7 +75,7 @@ public class GameTests
 		Assert.StartsWith ("ActionGalleryActivity\n", item);
 		Assert.Contains ("pager page 0 of 2\n    ImageView img:museum.png\n", item);
 
-		var picture = phone.Run ((string.Join ("|", Enumerable.Repeat ("back", 4)) + "|wait|" + ToSteps.Substring ("menu home|".Length) + "|tap recyclerview 0|wait|tap \"Photo d'époque\"|wait|screen").Split ('|'));
+		var picture = phone.RunLine (string.Join ("|", Enumerable.Repeat ("back", 4)) + "|wait|" + ToSteps.Substring ("menu home|".Length) + "|tap recyclerview 0|wait|tap \"Photo d'époque\"|wait|screen");
 		Assert.StartsWith ("ActionPictureActivity\n", picture);
 		Assert.Contains ("description_webview url=about:blank \"La place en 1910.\"\n  ImageView img:photo1.png\n", picture);
 		var sound = phone.Run ("back", "back", "wait", "tap recyclerview 2", "wait", "tap \"Le bruit du métier\"", "wait", "screen");

@@ -82,5 +82,8 @@ public sealed class Phone : IDisposable
 	/// <summary>Runs commands in turn and gives what they print.</summary>
 	public string Run (params string[] commands) => string.Concat (commands.Select (Device.Run));
 
+	/// <summary>Runs the commands of a line ("a|b|c").</summary>
+	public string RunLine (string line) => Run (line.Split ('|'));
+
 	public void Dispose () => Device.Dispose ();
 }

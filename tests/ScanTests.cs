@@ -23,12 +23,12 @@ public class ScanTests
 		Assert.StartsWith ("ItemActivity", item);
 		Assert.Contains ("\"Construite au XIIe siècle, l'église conserve un portail sculpté et des fresques.\"", item);
 		Assert.Contains ("textview \"Quiz de l'église\"", item);
-		Assert.Contains ("Le musée présente les métiers d'autrefois.", phone.Run (("back|wait|" + Scan + "http://aggregator.example/?id=1002|wait|screen").Split ('|')));
-		var page = phone.Run (("back|wait|" + Scan + "http://tour.example/t/v/511|wait|screen").Split ('|'));
+		Assert.Contains ("Le musée présente les métiers d'autrefois.", phone.RunLine ("back|wait|" + Scan + "http://aggregator.example/?id=1002|wait|screen"));
+		var page = phone.RunLine ("back|wait|" + Scan + "http://tour.example/t/v/511|wait|screen");
 		Assert.StartsWith ("WebActivity", page);
 		Assert.Contains ("webview url=http://tour.example/t/v/511\n", page);
-		Assert.Contains ("webview url=http://tour.example/qr/1001\n", phone.Run (("back|wait|" + Scan + "http://tour.example/qr/1001|wait|screen").Split ('|')));
-		Assert.StartsWith ("HomeActivity", phone.Run (("back|wait|" + Scan + "CODE-INCONNU|wait|screen").Split ('|')));
+		Assert.Contains ("webview url=http://tour.example/qr/1001\n", phone.RunLine ("back|wait|" + Scan + "http://tour.example/qr/1001|wait|screen"));
+		Assert.StartsWith ("HomeActivity", phone.RunLine ("back|wait|" + Scan + "CODE-INCONNU|wait|screen"));
 
 		var step = phone.Run ("tap left_drawer 7", "wait", "open http://tour.example/t/v/521?l=fr", "wait", "screen");
 		Assert.StartsWith ("CircuitActivity\n", step);

@@ -46,19 +46,17 @@ public class ServicesAndItemsTests
 
 	const string Heritage = "wait|menu home|tap left_drawer 1|wait|tap recyclerview 1|wait";
 
-	static string Run (Phone phone, string commands) => phone.Run (commands.Split ('|'));
-
 	[Fact]
 	public void HomeShowsTheServicesInEachDisplayModeAndOpensSubServicesWebPagesAndForms ()
 	{
 		using (var phone = new Phone ()) {
 			Assert.Contains ("  recyclerview\n    0: img:news.png\n", phone.Run ("wait", "screen"));
-			var discover = Run (phone, "menu home|tap left_drawer 1|wait|screen");
+			var discover = phone.RunLine ("menu home|tap left_drawer 1|wait|screen");
 			Assert.StartsWith ("ServicesActivity \"Découvrir\"\n", discover);
 			Assert.Contains ("    1: img:church.png \"Patrimoine\"\n    2: img:market.png \"Commerces\"\n", discover);
 			Assert.Contains (ActiveModel<Stat>.All (), stat => stat.ServiceId == "discover");
-			Assert.StartsWith ("Items2Activity \"Patrimoine\"\n", Run (phone, "tap recyclerview 1|wait|screen"));
-			var web = Run (phone, "back|back|wait|tap left_drawer 5|wait|screen");
+			Assert.StartsWith ("Items2Activity \"Patrimoine\"\n", phone.RunLine ("tap recyclerview 1|wait|screen"));
+			var web = phone.RunLine ("back|back|wait|tap left_drawer 5|wait|screen");
 			Assert.StartsWith ("WebActivity \"http://aggregator.example/pages/town-hall.html\"\n", web);
 		}
 		const string mode = "\"home_display_mode\": 1";
@@ -82,7 +80,7 @@ public class ServicesAndItemsTests
 	{
 		var data = Data ();
 		using var phone = new Phone (data: data);
-		var list = Run (phone, Heritage + "|screen");
+		var list = phone.RunLine (Heritage + "|screen");
 		Assert.Contains ("    1: img:church.png \"Église Saint-Martin\" \"XIIe siècle\" \"Église romane au cœur du bourg.\"\n", list);
 		Assert.Contains ("    5: img:park.png \"Jardin public\"", list);
 
@@ -100,7 +98,7 @@ public class ServicesAndItemsTests
 		Assert.DoesNotContain ("Église", found);
 		Assert.Contains ("    7: -\n", phone.Run ("type search_src_text", "wait", "screen"));
 
-		var calendar = Run (phone, "back|back|back|wait|tap left_drawer 3|wait|screen");
+		var calendar = phone.RunLine ("back|back|back|wait|tap left_drawer 3|wait|screen");
 		Assert.StartsWith ("Items2Activity \"Calendrier\"\n", calendar);
 		Assert.Contains ("  recyclerview scrolled to 2\n", calendar);
 		Assert.Contains ("    2: \"AS Colline - US Valbourg\" img:crest-colline.png \"AS Colline\" \"-\" \"US Valbourg\" img:crest-valbourg.png \"\"\n", calendar);
@@ -111,7 +109,7 @@ public class ServicesAndItemsTests
 	public void TheMapBucketsTheItemsAndShowsOneItemOrHandsItsRouteToTheMapsApp ()
 	{
 		using var phone = new Phone ();
-		var map = Run (phone, Heritage + "|menu Carte|wait|screen");
+		var map = phone.RunLine (Heritage + "|menu Carte|wait|screen");
 		Assert.Contains ("menu: \"Rechercher\" | \"Liste\" | \"Affiner\"\n", map);
 		Assert.Contains ("map\n  marker \"2 points d'intérêt\" 46.20655,5.22535\n  marker \"2 points d'intérêt\" 46.2049,5.2264\n  marker \"Le Moulin\" 46.2021,5.2302\n", map);
 
@@ -132,7 +130,7 @@ public class ServicesAndItemsTests
 	public void AnItemsDetailPagesThroughTheListAndItsActionsGoToTheContactsTheAgendaAndSharing ()
 	{
 		using var phone = new Phone ();
-		var detail = Run (phone, Heritage + "|tap recyclerview 2|wait|screen");
+		var detail = phone.RunLine (Heritage + "|tap recyclerview 2|wait|screen");
 		Assert.StartsWith ("ItemsDetailActivity \"Patrimoine\"\n  pager page 1 of 5\n", detail);
 		Assert.Contains ("webview url=about:blank \"Le musée présente les métiers d'autrefois. Nous contacter · Partager\"", detail);
 		Assert.Contains ("menu: \"Favori\" | \"Itinéraire\" | \"Carte\" | \"Contact\" | \"Partager\" | \"Flasher un QR code\"\n", detail);
@@ -145,7 +143,7 @@ public class ServicesAndItemsTests
 		Assert.Equal ("http://aggregator.example/pages/town-hall.html", Outside (phone).GetStringExtra (Intent.ExtraText));
 		Assert.Contains ("\"Construite au XIIe siècle", phone.Run ("swipe pager 0", "wait", "screen"));
 
-		var story = Run (phone, "back|back|back|wait|tap left_drawer 2|wait|tap recyclerview 1|wait|screen");
+		var story = phone.RunLine ("back|back|back|wait|tap left_drawer 2|wait|tap recyclerview 1|wait|screen");
 		Assert.StartsWith ("ItemsDetailActivity \"Agenda\"\n", story);
 		phone.Run ("link webview ecommunity://this.add_to_agenda", "wait");
 		Assert.Equal ("content://com.android.calendar/events", Outside (phone).DataString);
@@ -153,7 +151,7 @@ public class ServicesAndItemsTests
 		Assert.Equal (new DateTimeOffset (DateTime.Today.AddHours (16)).ToUnixTimeMilliseconds (), Outside (phone).GetLongExtra ("beginTime", 0));
 
 		// A photo's detail follows the phone's orientation.
-		Assert.StartsWith ("ItemsDetailActivity \"Photos\"\n", Run (phone, "back|back|wait|tap left_drawer 4|wait|tap recyclerview 2|wait|screen"));
+		Assert.StartsWith ("ItemsDetailActivity \"Photos\"\n", phone.RunLine ("back|back|wait|tap left_drawer 4|wait|tap recyclerview 2|wait|screen"));
 		Assert.Equal (ScreenOrientation.Unspecified, phone.Device.Current.RequestedOrientation);
 	}
 
@@ -161,7 +159,7 @@ public class ServicesAndItemsTests
 	public void FiltersNarrowTheListByChoicesAndAPeriodWhoseEndBeforeItsBeginMovesTheBegin ()
 	{
 		using var phone = new Phone ();
-		var filters = Run (phone, Heritage + "|menu Affiner|wait|screen");
+		var filters = phone.RunLine (Heritage + "|menu Affiner|wait|screen");
 		Assert.StartsWith ("FilterActivity \"Affiner\"\n", filters);
 		Assert.Contains ("    0: \"Type :\"\n    1: img:filter_unchecked.png \"Monument\"\n", filters);
 		var chosen = phone.Run ("tap listview 1", "tap listview 5", "screen");
@@ -172,7 +170,7 @@ public class ServicesAndItemsTests
 		Assert.Contains ("    2: img:belfry.png \"Le Beffroi\"", list);
 		Assert.Contains ("    3: -\n", list);
 
-		var today = Run (phone, "back|wait|back|wait|tap left_drawer 2|wait|screen");
+		var today = phone.RunLine ("back|wait|back|wait|tap left_drawer 2|wait|screen");
 		Assert.Contains ("    1: \"Heure du conte\"\n    2: -\n", today);
 		var custom = phone.Run ("menu Affiner", "wait", "tap listview 1", "tap listview 1", "wait", "screen");
 		Assert.StartsWith ("FilterCustomPeriodActivity \"Période personnalisée\"\n", custom);
@@ -184,7 +182,7 @@ public class ServicesAndItemsTests
 		var period = phone.Run ("back", "wait", "tap validate_view", "wait", "screen");
 		Assert.Contains ("    1: \"Marché de Noël\"\n    2: -\n", period);
 
-		var news = Run (phone, "back|wait|menu home|tap recyclerview 0|wait|menu Affiner|wait|tap listview 3|tap validate_view|wait|screen");
+		var news = phone.RunLine ("back|wait|menu home|tap recyclerview 0|wait|menu Affiner|wait|tap listview 3|tap validate_view|wait|screen");
 		Assert.Contains ("    2: img:townhall.png \"Nouveaux horaires de la mairie\"", news);
 		Assert.Contains ("    3: -\n", news);
 	}
@@ -193,9 +191,9 @@ public class ServicesAndItemsTests
 	public void FavouritesSetOnItemsAreListedForTheServicesTheLinkNames ()
 	{
 		using var phone = new Phone ();
-		Run (phone, Heritage + "|tap recyclerview 1|wait|menu Favori|back|back|back|wait|menu home|tap recyclerview 0|wait|tap recyclerview 1|wait|menu Favori");
+		phone.RunLine (Heritage + "|tap recyclerview 1|wait|menu Favori|back|back|back|wait|menu home|tap recyclerview 0|wait|tap recyclerview 1|wait|menu Favori");
 		Assert.True (Item.Find ("h1").Favourited && Item.Find ("n1").Favourited);
-		var favourites = Run (phone, "back|back|wait|menu home|tap left_drawer 6|wait|screen");
+		var favourites = phone.RunLine ("back|back|wait|menu home|tap left_drawer 6|wait|screen");
 		Assert.StartsWith ("FavouritesActivity \"Favoris\"\n", favourites);
 		Assert.Contains ("  recyclerview\n    0: -\n    1: img:church.png \"Église Saint-Martin\"", favourites);
 		Assert.DoesNotContain ("Travaux", favourites);
@@ -206,7 +204,7 @@ public class ServicesAndItemsTests
 	public void AWebPageHandsItsPhoneMailSmsAndAppLinksToTheAppAndOpensOtherPagesInPlaceAsItemsWithOnlyALinkDo ()
 	{
 		using var phone = new Phone ();
-		Run (phone, "wait|menu home|tap left_drawer 5|wait");
+		phone.RunLine ("wait|menu home|tap left_drawer 5|wait");
 		foreach (var link in new [] { "tel:+33400000000", "mailto:mairie@valbourg.example", "sms:+33600000000" }) {
 			phone.Run ("link webview " + link, "wait");
 			Assert.Equal (link, Outside (phone).DataString);
@@ -218,7 +216,7 @@ public class ServicesAndItemsTests
 		Assert.StartsWith ("HomeActivity", phone.Run ("back", "wait", "screen"));
 
 		// A shop with a link and no content of its own opens the link.
-		var shop = Run (phone, "tap left_drawer 1|wait|tap recyclerview 2|wait|tap recyclerview 2|wait|screen");
+		var shop = phone.RunLine ("tap left_drawer 1|wait|tap recyclerview 2|wait|tap recyclerview 2|wait|screen");
 		Assert.StartsWith ("WebActivity \"http://aggregator.example/pages/bookshop.html\"\n", shop);
 	}
 }
