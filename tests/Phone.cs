@@ -72,7 +72,6 @@ public sealed class Phone : IDisposable
 			StartServer (data);
 		else
 			StopServer ();
-		HttpClient.DefaultProxy = new WebProxy ("http://127.0.0.1:" + Port);
 		Device.Wipe (Root);
 		Device = new Device (Root);
 		Device.Boot ();
@@ -82,6 +81,9 @@ public sealed class Phone : IDisposable
 
 	/// <summary>Runs commands in turn and gives what they print.</summary>
 	public string Run (params string[] commands) => string.Concat (commands.Select (Device.Run));
+
+	/// <summary>Runs the commands of a line ("a|b|c").</summary>
+	public string RunLine (string line) => Run (line.Split ('|'));
 
 	public void Dispose () => Device.Dispose ();
 }
