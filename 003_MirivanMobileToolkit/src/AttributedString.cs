@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Graphics.Drawables;
+using Android.Text;
+using Android.Text.Style;
 
 namespace Mirivan.Mobile.Toolkit
 {

@@ -7,6 +7,7 @@ using Android.Graphics;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Views;
+using Android.Views.InputMethods;
 using Android.Content;
 using Mirivan;
 using Android.Support.V4.App;
