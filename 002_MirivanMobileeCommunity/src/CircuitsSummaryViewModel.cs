@@ -111,8 +111,8 @@ namespace Mirivan.Mobile.eCommunity
 		}
 
 		/// <summary>
-		/// Each load cancels the one before it; a forced refresh skips the refresh delay, as
-		/// LoadAllData does. Loaded circuits become the segments, the search and the map.
+		/// Each load cancels the one before it; a forced refresh skips the refresh delay (the
+		/// options' RefreshDelay). Loaded circuits become the segments, the search and the map.
 		/// </summary>
 		void SetupCircuitsLoading(ICircuitsViewModels circuitsRepository, ITourRouter router)
 		{
@@ -126,7 +126,7 @@ namespace Mirivan.Mobile.eCommunity
 			var loadCommand = ReactiveCommand.CreateAsyncObservable (arg => {
 				var options = LoadingViewModelLoadDataOptions.FromObjectElseDefault (arg);
 				PrepareForLoadingCircuits ();
-				return circuitsRepository.GetAll (ct: _cts.Token, refreshDelay: options.ForceRefresh ? TimeSpan.FromSeconds (-1) : default(TimeSpan));
+				return circuitsRepository.GetAll (ct: _cts.Token, refreshDelay: options.RefreshDelay);
 			});
 			RegisterDisposable (loadCommand);
 			RegisterDisposable (loadCommand.IsExecuting.Subscribe (loading => loadingVM.ShowLoader = loading));
