@@ -7,9 +7,6 @@ namespace Mirivan.Mobile.Toolkit
 		public CVInvalidLocationCoordinate2DException (CVLocationCoordinate2D coordinate)
 			: base (string.Format ("{0} is not a valid coordinate.", coordinate))
 		{
-			Coordinate = coordinate;
 		}
-
-		public CVLocationCoordinate2D Coordinate { get; private set; }
 	}
 }
