@@ -34,9 +34,9 @@ namespace Mirivan.Mobile.Toolkit
 		/// <summary>
 		/// Tells why no position is known: the device has no location, it is switched off, or no fix came yet.
 		/// </summary>
-		public static CVHumanException FromCurrentLocationStatus (ICVGeolocator geolocator = null)
+		public static CVHumanException FromCurrentLocationStatus ()
 		{
-			geolocator = geolocator ?? new CVGeolocator (AndroidContext.SharedContext);
+			var geolocator = new CVGeolocator (AndroidContext.SharedContext);
 			if (!geolocator.IsGeolocationAvailable) {
 				return new CVHumanException (null) { LocalizedDescription = "geolocation_unavailable".Translate () };
 			}
