@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reactive.Disposables;
-using Android.Content;
 using Android.OS;
 using Android.Preferences;
 using ReactiveUI;
@@ -12,7 +11,7 @@ namespace Mirivan.Mobile.eCommunity
 	/// <summary>
 	/// The settings screen's content, from Resources/xml/preferences.xml, bound to a
 	/// PreferencesViewModel: language, refresh delay, cache, preload, tutorial and version. With
-	/// killOnChange, a new language restarts the app from its starter screen.
+	/// killOnChange, a new language sends the app back to its starter screen.
 	/// </summary>
 	public class PreferencesFragment : PreferenceFragment, IViewFor<PreferencesViewModel>
 	{
@@ -55,9 +54,7 @@ namespace Mirivan.Mobile.eCommunity
 			language.PreferenceChange += (sender, e) => {
 				languages.SelectLanguageAtIndexCommand.Execute (int.Parse (e.NewValue.ToString ()));
 				if (Arguments.GetBoolean (ArgKillOnChange)) {
-					var intent = new Intent (Activity, AResource.Router.StarterActivityType);
-					intent.AddFlags (ActivityFlags.ClearTask | ActivityFlags.NewTask);
-					StartActivity (intent);
+					CVAndroidApp.NavigateToSplashscreen (Activity);
 				}
 			};
 
