@@ -22,10 +22,6 @@ namespace Android.Views
 				Height = height;
 			}
 
-			public LayoutParams (LayoutParams source) : this (source.Width, source.Height)
-			{
-			}
-
 			public int Width { get; set; }
 			public int Height { get; set; }
 		}
@@ -34,13 +30,6 @@ namespace Android.Views
 		{
 			public MarginLayoutParams (int width, int height) : base (width, height)
 			{
-			}
-
-			public MarginLayoutParams (LayoutParams source) : base (source)
-			{
-				var margins = source as MarginLayoutParams;
-				if (margins != null)
-					SetMargins (margins.LeftMargin, margins.TopMargin, margins.RightMargin, margins.BottomMargin);
 			}
 
 			public int LeftMargin { get; set; }

@@ -16,10 +16,6 @@ namespace Android.Widget
 			{
 			}
 
-			public LayoutParams (ViewGroup.LayoutParams source) : base (source)
-			{
-			}
-
 			public GravityFlags Gravity { get; set; }
 		}
 

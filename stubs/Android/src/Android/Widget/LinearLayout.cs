@@ -22,10 +22,6 @@ namespace Android.Widget
 				Weight = weight;
 			}
 
-			public LayoutParams (ViewGroup.LayoutParams source) : base (source)
-			{
-			}
-
 			public float Weight { get; set; }
 			public GravityFlags Gravity { get; set; }
 		}

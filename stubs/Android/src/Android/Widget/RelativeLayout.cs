@@ -21,10 +21,6 @@ namespace Android.Widget
 			{
 			}
 
-			public LayoutParams (ViewGroup.LayoutParams source) : base (source)
-			{
-			}
-
 			public IDictionary<LayoutRules, int> Rules {
 				get { return _rules; }
 			}
