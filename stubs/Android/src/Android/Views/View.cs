@@ -31,22 +31,9 @@ namespace Android.Views
 			bool OnTouch (View v, MotionEvent e);
 		}
 
-		public class TouchEventArgs : EventArgs
-		{
-			public TouchEventArgs (bool handled, MotionEvent e)
-			{
-				Handled = handled;
-				Event = e;
-			}
-
-			public bool Handled { get; set; }
-			public MotionEvent Event { get; private set; }
-		}
-
 		IOnClickListener _clickListener;
 		EventHandler _click;
 		IOnTouchListener _touchListener;
-		EventHandler<TouchEventArgs> _touch;
 		ViewStates _visibility;
 		bool _attached, _clickable;
 
@@ -103,29 +90,8 @@ namespace Android.Views
 			set { _visibility = value; }
 		}
 
-		public bool IsShown {
-			get {
-				View view = this;
-				while (view != null) {
-					if (view.Visibility != ViewStates.Visible)
-						return false;
-					view = view.Parent as View;
-				}
-				return _attached;
-			}
-		}
-
 		public bool IsAttachedToWindow {
 			get { return _attached; }
-		}
-
-		public View RootView {
-			get {
-				var view = this;
-				while (view.Parent is View)
-					view = (View)view.Parent;
-				return view;
-			}
 		}
 
 		#region State
@@ -414,17 +380,8 @@ namespace Android.Views
 			return false;
 		}
 
-		public event EventHandler<TouchEventArgs> Touch {
-			add {
-				_touchListener = null;
-				_touch += value;
-			}
-			remove { _touch -= value; }
-		}
-
 		public void SetOnTouchListener (IOnTouchListener l)
 		{
-			_touch = null;
 			_touchListener = l;
 		}
 
@@ -432,12 +389,6 @@ namespace Android.Views
 		{
 			if (Enabled && _touchListener != null && _touchListener.OnTouch (this, e))
 				return true;
-			if (Enabled && _touch != null) {
-				var args = new TouchEventArgs (true, e);
-				_touch (this, args);
-				if (args.Handled)
-					return true;
-			}
 			return OnTouchEvent (e);
 		}
 
