@@ -1,6 +1,6 @@
 // Stand-in for Android.Views.TextureView (Android host): a view showing a stream of images (a camera preview).
-// Attached to the window it is laid out (a side its parent leaves open takes the space offered higher up, as a
-// plain view's measure gives it), makes its SurfaceTexture and tells its listener it is available; detached, destroyed.
+// Attached to the window it is laid out (a side of size 0 takes its nearest ancestor's, else the screen's),
+// makes its SurfaceTexture and tells its listener it is available; detached, destroyed.
 using Android.Content;
 using Android.Graphics;
 

@@ -2,8 +2,8 @@
 // parent, layout params, background, padding, alpha/scale/position, animation, enabled/clickable state and its
 // click and touch handlers; attached to a window when its root is an activity's decor view. The device taps a
 // view with PerformClick and touches it with DispatchTouchEvent. Until a parent places it (Layout), its size comes
-// from the layout params: exact pixels, the parent's size for match_parent (the screen's at the root), the
-// measured size for wrap_content.
+// from the layout params: exact pixels, the parent's size for match_parent (the screen's at the root), 0 for
+// wrap_content (the device measures no content).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -193,7 +193,6 @@ namespace Android.Views
 
 		#region Size and drawing
 
-		int _measuredWidth, _measuredHeight;
 		bool _laidOut;
 
 		public int Left { get; private set; }
@@ -228,7 +227,7 @@ namespace Android.Views
 			if (size >= 0)
 				return size;
 			if (size == ViewGroup.LayoutParams.WrapContent)
-				return width ? _measuredWidth : _measuredHeight;
+				return 0;
 			var parent = Parent as View;
 			if (parent != null)
 				return width ? parent.Width : parent.Height;
@@ -236,28 +235,8 @@ namespace Android.Views
 			return width ? metrics.WidthPixels : metrics.HeightPixels;
 		}
 
-		public int MeasuredWidth {
-			get { return _measuredWidth; }
-		}
-
-		public int MeasuredHeight {
-			get { return _measuredHeight; }
-		}
-
-		public void Measure (int widthMeasureSpec, int heightMeasureSpec)
-		{
-			OnMeasure (widthMeasureSpec, heightMeasureSpec);
-		}
-
 		protected virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec)
 		{
-			SetMeasuredDimension (widthMeasureSpec & 0x3fffffff, heightMeasureSpec & 0x3fffffff);
-		}
-
-		protected void SetMeasuredDimension (int measuredWidth, int measuredHeight)
-		{
-			_measuredWidth = measuredWidth;
-			_measuredHeight = measuredHeight;
 		}
 
 		protected virtual void OnSizeChanged (int w, int h, int oldw, int oldh)
