@@ -1,6 +1,5 @@
 // Stand-in for Android.Widget.TextView (Android host): a view showing text; keeps its text (plain or styled),
-// hint, colour, size, typeface, gravity, lines and input type. Changing the text raises TextChanged, the
-// keyboard's action key (OnEditorAction) EditorAction.
+// hint, colour, size, typeface, gravity, lines and input type. Changing the text raises TextChanged.
 // Inflated, it takes android:text and android:hint.
 using System;
 using Android.Content;
@@ -9,7 +8,6 @@ using Android.Runtime;
 using Android.Text;
 using Android.Util;
 using Android.Views;
-using Android.Views.InputMethods;
 
 namespace Android.Widget
 {
@@ -44,28 +42,7 @@ namespace Android.Widget
 		{
 		}
 
-		public class EditorActionEventArgs : EventArgs
-		{
-			public EditorActionEventArgs (bool handled, ImeAction actionId)
-			{
-				Handled = handled;
-				ActionId = actionId;
-			}
-
-			public bool Handled { get; set; }
-			public ImeAction ActionId { get; private set; }
-		}
-
 		public event EventHandler<TextChangedEventArgs> TextChanged;
-		public event EventHandler<EditorActionEventArgs> EditorAction;
-
-		// The keyboard's action key (the device submits a typed text with it).
-		public virtual void OnEditorAction (ImeAction actionCode)
-		{
-			var handler = EditorAction;
-			if (handler != null)
-				handler (this, new EditorActionEventArgs (true, actionCode));
-		}
 
 		public Java.Lang.ICharSequence TextFormatted {
 			get { return _text; }

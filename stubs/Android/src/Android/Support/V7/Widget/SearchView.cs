@@ -1,8 +1,8 @@
 // Stand-in for Android.Support.V7.Widget.SearchView (Android Support library v7): a search field made of
 // the child views the app looks up by the ids of its Resource classes: the search button (search_button),
 // the plate (search_plate, with a background) holding the text field (search_src_text) and the close
-// button (search_close_btn). Iconified shows only the search button; typing in the field or submitting
-// it (its editor action) calls the query text listener; the close button clears the field. Expanded as a menu
+// button (search_close_btn). Iconified shows only the search button; typing in the field calls the query
+// text listener; the close button clears the field. Expanded as a menu
 // item's action view it shows the field; collapsed it clears the query and is iconified again.
 using Android.Content;
 using Android.Graphics;
@@ -33,7 +33,6 @@ namespace Android.Support.V7.Widget
 			AddView (_searchButton);
 			AddView (_plate);
 			_text.TextChanged += (sender, e) => _listener?.OnQueryTextChange (_text.Text);
-			_text.EditorAction += (sender, e) => _listener?.OnQueryTextSubmit (_text.Text);
 			_searchButton.Click += (sender, e) => Iconified = false;
 			_closeButton.Click += (sender, e) => {
 				if (string.IsNullOrEmpty (_text.Text))
