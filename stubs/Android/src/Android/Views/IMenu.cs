@@ -7,7 +7,6 @@ namespace Android.Views
 		IMenuItem Add (int groupId, int itemId, int order, string title);
 		void RemoveItem (int id);
 		void Clear ();
-		IMenuItem FindItem (int id);
 		int Size ();
 		IMenuItem GetItem (int index);
 	}

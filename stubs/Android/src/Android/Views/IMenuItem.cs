@@ -9,7 +9,6 @@ namespace Android.Views
 		int GroupId { get; }
 		int Order { get; }
 		string Title { get; }
-		Java.Lang.ICharSequence TitleFormatted { get; }
 		Drawable Icon { get; }
 		View ActionView { get; }
 		bool IsVisible { get; }

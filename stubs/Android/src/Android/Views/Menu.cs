@@ -1,7 +1,6 @@
 // Stand-in for the Android host's options menu (Android's MenuBuilder): items kept in their order; an item
 // added without an id gets 0, as on Android.
 using System.Collections.Generic;
-using System.Linq;
 using Android.Content;
 using Android.Graphics.Drawables;
 
@@ -40,11 +39,6 @@ namespace Android.Views
 			_items.Clear ();
 		}
 
-		public IMenuItem FindItem (int id)
-		{
-			return _items.FirstOrDefault (i => i.ItemId == id);
-		}
-
 		public int Size ()
 		{
 			return _items.Count;
@@ -78,10 +72,6 @@ namespace Android.Views
 			public bool IsVisible { get; private set; }
 			public bool IsEnabled { get; private set; }
 			public ShowAsAction ShowAsAction { get; private set; }
-
-			public Java.Lang.ICharSequence TitleFormatted {
-				get { return Title == null ? null : new Java.Lang.String (Title); }
-			}
 
 			public IMenuItem SetTitle (string title)
 			{
