@@ -1,5 +1,5 @@
-// Stand-in for Android.Widget.ListView (Android host): a vertical list: its header views, a row per adapter
-// position, its footer views. Item positions count the headers, as on Android.
+// Stand-in for Android.Widget.ListView (Android host): a vertical list: its header views, then a row per
+// adapter position. Item positions count the headers, as on Android.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -12,7 +12,6 @@ namespace Android.Widget
 	public class ListView : AbsListView
 	{
 		readonly List<View> _headers = new List<View> ();
-		readonly List<View> _footers = new List<View> ();
 		readonly List<View> _rows = new List<View> ();
 
 		public ListView (Context context) : base (context)
@@ -36,19 +35,9 @@ namespace Android.Widget
 			get { return _headers.Count; }
 		}
 
-		public int FooterViewsCount {
-			get { return _footers.Count; }
-		}
-
 		public void AddHeaderView (View v)
 		{
 			_headers.Add (v);
-			DataChanged ();
-		}
-
-		public void AddFooterView (View v)
-		{
-			_footers.Add (v);
 			DataChanged ();
 		}
 
@@ -64,8 +53,6 @@ namespace Android.Widget
 				_rows.Add (row);
 				AddView (row);
 			}
-			foreach (var footer in _footers)
-				AddView (footer);
 		}
 
 		// The device's tap on row N of the adapter (N counted without the headers).
