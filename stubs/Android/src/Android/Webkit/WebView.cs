@@ -161,10 +161,6 @@ namespace Android.Webkit
 			_interfaces [name] = @object;
 		}
 
-		public IEnumerable<string> JavascriptInterfaces {
-			get { return _interfaces.Keys; }
-		}
-
 		// The page calls name.method(args): only [JavascriptInterface] methods can be called, as on Android.
 		public object InvokeJavascriptInterface (string name, string method, params object[] args)
 		{

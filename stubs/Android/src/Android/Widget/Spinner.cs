@@ -39,10 +39,6 @@ namespace Android.Widget
 			}
 		}
 
-		public int SelectedItemPosition {
-			get { return _selected; }
-		}
-
 		public void SetSelection (int position)
 		{
 			_selected = position >= 0 && position < Count ? position : InvalidPosition;

@@ -13,7 +13,6 @@ namespace Android.Views.Animations
 		public long Duration { get; set; }
 		public bool FillAfter { get; set; }
 		public IInterpolator Interpolator { get; set; }
-		public bool HasEnded { get; private set; }
 
 		public virtual void Initialize (int width, int height, int parentWidth, int parentHeight)
 		{
@@ -31,7 +30,6 @@ namespace Android.Views.Animations
 		internal void Start (View view)
 		{
 			_cancelled = false;
-			HasEnded = false;
 			var parent = view.Parent as View;
 			Initialize (view.Width, view.Height, parent == null ? view.Width : parent.Width, parent == null ? view.Height : parent.Height);
 			Action run = () => {
@@ -40,7 +38,6 @@ namespace Android.Views.Animations
 						return;
 					ApplyTransformation (Interpolator == null ? time : Interpolator.GetInterpolation (time), new Transformation ());
 				}
-				HasEnded = true;
 			};
 			if (Looper.MainLooper == null)
 				run ();
