@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reflection;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -37,12 +36,6 @@ namespace Android.Webkit
 
 		public WebView (Context context, IAttributeSet attrs, int defStyle) : this (context, attrs)
 		{
-		}
-
-		protected WebView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
-		{
-			Settings = new WebSettings ();
-			EvaluatedScripts = new List<string> ();
 		}
 
 		public WebSettings Settings { get; private set; }

@@ -1,7 +1,5 @@
 // Stand-in for Android.Widget.AbsListView (Android host): the base of scrolling lists of adapter rows.
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -21,10 +19,6 @@ namespace Android.Widget
 		}
 
 		protected AbsListView (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		protected AbsListView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 

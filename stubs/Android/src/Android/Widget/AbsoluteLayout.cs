@@ -1,7 +1,5 @@
 // Stand-in for Android.Widget.AbsoluteLayout (Android host): children at given positions (the base of WebView).
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -14,10 +12,6 @@ namespace Android.Widget
 		}
 
 		public AbsoluteLayout (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		protected AbsoluteLayout (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 	}

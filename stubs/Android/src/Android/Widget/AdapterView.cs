@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Database;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -63,11 +62,6 @@ namespace Android.Widget
 		}
 
 		protected AdapterView (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-			_observer = new Observer (this);
-		}
-
-		protected AdapterView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 			_observer = new Observer (this);
 		}

@@ -1,7 +1,5 @@
 // Stand-in for Android.Widget.AutoCompleteTextView (Android host): a text field offering completions.
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android.Widget
@@ -13,10 +11,6 @@ namespace Android.Widget
 		}
 
 		public AutoCompleteTextView (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		protected AutoCompleteTextView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 	}

@@ -2,7 +2,6 @@
 // and a change of state raises CheckedChange.
 using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android.Widget
@@ -29,10 +28,6 @@ namespace Android.Widget
 		{
 			var attributes = attrs as XmlAttributeSet;
 			_checked = attributes != null && attributes.Get ("checked") == "true";
-		}
-
-		protected CompoundButton (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
-		{
 		}
 
 		public event EventHandler<CheckedChangeEventArgs> CheckedChange;

@@ -1,8 +1,6 @@
 // Stand-in for Android.Widget.FrameLayout (Android host): children stacked on each other; keeps a foreground.
-using System;
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -24,14 +22,6 @@ namespace Android.Widget
 		}
 
 		public FrameLayout (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		public FrameLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle)
-		{
-		}
-
-		protected FrameLayout (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 

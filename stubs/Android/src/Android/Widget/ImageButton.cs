@@ -1,7 +1,5 @@
 // Stand-in for Android.Widget.ImageButton (Android host): a clickable image.
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android.Widget
@@ -16,10 +14,6 @@ namespace Android.Widget
 		public ImageButton (Context context, IAttributeSet attrs) : base (context, attrs)
 		{
 			Clickable = true;
-		}
-
-		protected ImageButton (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
-		{
 		}
 	}
 }

@@ -1,9 +1,7 @@
 // Stand-in for Android.Widget.ListView (Android host): a vertical list: its header views, then a row per
 // adapter position. Item positions count the headers, as on Android.
-using System;
 using System.Collections.Generic;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -19,10 +17,6 @@ namespace Android.Widget
 		}
 
 		public ListView (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		protected ListView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 

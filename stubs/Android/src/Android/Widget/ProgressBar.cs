@@ -1,7 +1,5 @@
 // Stand-in for Android.Widget.ProgressBar (Android host): a spinner or bar; keeps its progress and maximum.
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -17,10 +15,6 @@ namespace Android.Widget
 		public ProgressBar (Context context, IAttributeSet attrs) : base (context, attrs)
 		{
 			Max = 100;
-		}
-
-		protected ProgressBar (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
-		{
 		}
 
 		public int Max { get; set; }

@@ -1,9 +1,7 @@
 // Stand-in for Android.Widget.RelativeLayout (Android host): children placed relative to it and to each other;
 // its children's layout params keep their rules.
-using System;
 using System.Collections.Generic;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -45,10 +43,6 @@ namespace Android.Widget
 		}
 
 		public RelativeLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle)
-		{
-		}
-
-		protected RelativeLayout (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 

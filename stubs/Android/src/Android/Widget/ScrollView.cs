@@ -1,7 +1,6 @@
 // Stand-in for Android.Widget.ScrollView (Android host): one child scrolled vertically; keeps its offset.
 using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android.Widget
@@ -13,10 +12,6 @@ namespace Android.Widget
 		}
 
 		public ScrollView (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		protected ScrollView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 

@@ -4,7 +4,6 @@
 using System;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -23,10 +22,6 @@ namespace Android.Widget
 		public Spinner (Context context, IAttributeSet attrs) : base (context, attrs)
 		{
 			Clickable = true;
-		}
-
-		protected Spinner (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
-		{
 		}
 
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;

@@ -1,7 +1,5 @@
 // Stand-in for Android.Widget.Switch (Android host): an on/off switch.
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android.Widget
@@ -13,10 +11,6 @@ namespace Android.Widget
 		}
 
 		public Switch (Context context, IAttributeSet attrs) : base (context, attrs)
-		{
-		}
-
-		protected Switch (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 	}

@@ -4,7 +4,6 @@
 using System;
 using Android.Content;
 using Android.Graphics;
-using Android.Runtime;
 using Android.Text;
 using Android.Util;
 using Android.Views;
@@ -35,10 +34,6 @@ namespace Android.Widget
 		}
 
 		public TextView (Context context, IAttributeSet attrs, int defStyle) : this (context, attrs)
-		{
-		}
-
-		protected TextView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 
