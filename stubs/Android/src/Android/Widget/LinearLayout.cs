@@ -1,5 +1,5 @@
 // Stand-in for Android.Widget.LinearLayout (Android host): children in a row or a column (android:orientation);
-// its children's layout params carry a weight and gravity (layout_weight, layout_gravity).
+// its children's layout params carry a weight (layout_weight) and a gravity.
 using System;
 using System.Globalization;
 using Android.Content;
