@@ -4,7 +4,6 @@
 using System;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -25,10 +24,6 @@ namespace Android.Widget
 			Clickable = true;
 		}
 
-		protected Spinner (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
-		{
-		}
-
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
 		public ISpinnerAdapter Adapter {
@@ -37,10 +32,6 @@ namespace Android.Widget
 				RawAdapter = value;
 				SetSelection (Count > 0 ? 0 : InvalidPosition);
 			}
-		}
-
-		public int SelectedItemPosition {
-			get { return _selected; }
 		}
 
 		public void SetSelection (int position)
