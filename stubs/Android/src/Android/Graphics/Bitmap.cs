@@ -1,6 +1,6 @@
 // Stand-in for Android.Graphics.Bitmap (Android host): an image of a size and configuration. A decoded bitmap
-// keeps the bytes it came from (and gives them back when compressed to the same format untouched); a created
-// one has ARGB pixels that canvases draw into, compressed as PNG or baseline JPEG.
+// keeps the bytes it came from (and gives them back when compressed to JPEG untouched from a JPEG); a created
+// one has ARGB pixels that canvases draw into, compressed as baseline JPEG.
 using System.IO;
 
 namespace Android.Graphics
@@ -20,7 +20,6 @@ namespace Android.Graphics
 		public sealed class CompressFormat : Java.Lang.Object
 		{
 			public static readonly CompressFormat Jpeg = new CompressFormat ();
-			public static readonly CompressFormat Png = new CompressFormat ();
 
 			CompressFormat ()
 			{
@@ -76,12 +75,12 @@ namespace Android.Graphics
 
 		public bool Compress (CompressFormat format, int quality, Stream stream)
 		{
-			if (Data != null && ImageCodec.IsPng (Data) == (format == CompressFormat.Png)) {
+			if (Data != null && !ImageCodec.IsPng (Data)) {
 				stream.Write (Data, 0, Data.Length);
 				return true;
 			}
 			var pixels = _pixels ?? new int[Width * Height];
-			var bytes = format == CompressFormat.Png ? ImageCodec.EncodePng (pixels, Width, Height) : ImageCodec.EncodeJpeg (pixels, Width, Height, quality);
+			var bytes = ImageCodec.EncodeJpeg (pixels, Width, Height, quality);
 			stream.Write (bytes, 0, bytes.Length);
 			return true;
 		}

@@ -1,8 +1,7 @@
 // Stand-in for the Android host's image codecs (Skia): reads the size of PNG, JPEG and GIF images and writes
-// ARGB pixels as PNG (zlib, no filter) or baseline JPEG (YCbCr 4:4:4, the standard Huffman tables).
+// ARGB pixels as baseline JPEG (YCbCr 4:4:4, the standard Huffman tables).
 using System;
 using System.IO;
-using System.IO.Compression;
 
 namespace Android.Graphics
 {
@@ -42,73 +41,6 @@ namespace Android.Graphics
 		{
 			return data [offset] << 24 | data [offset + 1] << 16 | data [offset + 2] << 8 | data [offset + 3];
 		}
-
-		#region PNG
-
-		public static byte[] EncodePng (int[] argb, int width, int height)
-		{
-			var raw = new MemoryStream ();
-			for (var y = 0; y < height; y++) {
-				raw.WriteByte (0);
-				for (var x = 0; x < width; x++) {
-					var p = argb [y * width + x];
-					raw.WriteByte ((byte)(p >> 16));
-					raw.WriteByte ((byte)(p >> 8));
-					raw.WriteByte ((byte)p);
-					raw.WriteByte ((byte)(p >> 24));
-				}
-			}
-			var compressed = new MemoryStream ();
-			using (var z = new ZLibStream (compressed, CompressionLevel.Optimal, true))
-				raw.WriteTo (z);
-			var png = new MemoryStream ();
-			png.Write (new byte[] { 0x89, 0x50, 0x4e, 0x47, 0x0d, 0x0a, 0x1a, 0x0a }, 0, 8);
-			var header = new byte[13];
-			WriteBigEndian (header, 0, width);
-			WriteBigEndian (header, 4, height);
-			header [8] = 8;
-			header [9] = 6;
-			Chunk (png, "IHDR", header);
-			Chunk (png, "IDAT", compressed.ToArray ());
-			Chunk (png, "IEND", new byte[0]);
-			return png.ToArray ();
-		}
-
-		static void WriteBigEndian (byte[] buffer, int offset, int value)
-		{
-			buffer [offset] = (byte)(value >> 24);
-			buffer [offset + 1] = (byte)(value >> 16);
-			buffer [offset + 2] = (byte)(value >> 8);
-			buffer [offset + 3] = (byte)value;
-		}
-
-		static void Chunk (Stream png, string type, byte[] data)
-		{
-			var head = new byte[8];
-			WriteBigEndian (head, 0, data.Length);
-			for (var i = 0; i < 4; i++)
-				head [4 + i] = (byte)type [i];
-			png.Write (head, 0, 8);
-			png.Write (data, 0, data.Length);
-			var crc = 0xffffffffu;
-			foreach (var b in new ArraySegment<byte> (head, 4, 4))
-				crc = Crc (crc, b);
-			foreach (var b in data)
-				crc = Crc (crc, b);
-			var tail = new byte[4];
-			WriteBigEndian (tail, 0, (int)~crc);
-			png.Write (tail, 0, 4);
-		}
-
-		static uint Crc (uint crc, byte b)
-		{
-			crc ^= b;
-			for (var k = 0; k < 8; k++)
-				crc = (crc & 1) != 0 ? 0xedb88320u ^ (crc >> 1) : crc >> 1;
-			return crc;
-		}
-
-		#endregion
 
 		#region JPEG
 
