@@ -3,10 +3,9 @@
 // device calls the Perform* methods, in Android's order: PerformCreate (OnCreate), PerformStart (OnStart, then
 // OnPostCreate after a create), PerformResume (OnResume, OnPostResume; the window is attached and the options
 // menu built), PerformPause, PerformStop, PerformRestart, PerformDestroy (window detached); PerformNewIntent,
-// PerformActivityResult, PerformBackPressed, PerformConfigurationChanged, PerformSaveInstanceState, and the
-// options menu through PerformCreateOptionsMenu / PerformOptionsItemSelected (OnCreatePanelMenu and
-// OnMenuItemSelected, which the Support library's activities extend for their fragments); the platform fragments
-// (FragmentManager) follow the lifecycle. StartActivity(ForResult),
+// PerformActivityResult, PerformBackPressed, and the options menu through PerformCreateOptionsMenu /
+// PerformOptionsItemSelected (OnCreatePanelMenu and OnMenuItemSelected, which the Support library's activities
+// extend for their fragments); the platform fragments (FragmentManager) follow the lifecycle. StartActivity(ForResult),
 // Finish and FinishActivity go to the ContextHost, where the device keeps its back stack.
 using System;
 using Android.Content;
@@ -95,10 +94,6 @@ namespace Android.App
 
 		public ActivityState State { get; private set; }
 		public bool IsFinishing { get; private set; }
-
-		public bool IsDestroyed {
-			get { return State == ActivityState.Destroyed; }
-		}
 
 		// The request code the activity was started with by StartActivityForResult (-1 otherwise), set by the device.
 		public int RequestCode { get; set; }
@@ -209,10 +204,6 @@ namespace Android.App
 		{
 		}
 
-		protected virtual void OnRestart ()
-		{
-		}
-
 		protected virtual void OnResume ()
 		{
 		}
@@ -250,11 +241,6 @@ namespace Android.App
 		}
 
 		public virtual bool OnCreateOptionsMenu (IMenu menu)
-		{
-			return true;
-		}
-
-		public virtual bool OnPrepareOptionsMenu (IMenu menu)
 		{
 			return true;
 		}
@@ -320,7 +306,6 @@ namespace Android.App
 
 		public virtual void PerformRestart ()
 		{
-			OnRestart ();
 			PerformStart ();
 		}
 
@@ -373,24 +358,11 @@ namespace Android.App
 				OnBackPressed ();
 		}
 
-		public virtual void PerformConfigurationChanged (Configuration newConfig)
-		{
-			Resources.Configuration.UpdateFrom (newConfig);
-			OnConfigurationChanged (newConfig);
-		}
-
-		public virtual Bundle PerformSaveInstanceState ()
-		{
-			var outState = new Bundle ();
-			OnSaveInstanceState (outState);
-			return outState;
-		}
-
 		// Builds the options menu afresh; it is kept when OnCreatePanelMenu returns true.
 		public virtual IMenu PerformCreateOptionsMenu ()
 		{
 			var menu = new Menu (this);
-			OptionsMenu = OnCreatePanelMenu (0, menu) && OnPrepareOptionsMenu (menu) ? menu : null;
+			OptionsMenu = OnCreatePanelMenu (0, menu) ? menu : null;
 			return OptionsMenu;
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for Android.Content.Res.Configuration (Android host): the device configuration: orientation and
-// screen width in dp, derived from the display metrics; the device changes them with UpdateFrom.
+// screen width in dp, derived from the display metrics.
 using Android.Util;
 
 namespace Android.Content.Res
@@ -14,19 +14,10 @@ namespace Android.Content.Res
 		{
 			Orientation = metrics.WidthPixels > metrics.HeightPixels ? Orientation.Landscape : Orientation.Portrait;
 			ScreenWidthDp = (int)(metrics.WidthPixels / metrics.Density);
-			ScreenHeightDp = (int)(metrics.HeightPixels / metrics.Density);
 		}
 
 		public Orientation Orientation { get; set; }
 		public int ScreenWidthDp { get; set; }
-		public int ScreenHeightDp { get; set; }
-
-		public void UpdateFrom (Configuration delta)
-		{
-			Orientation = delta.Orientation;
-			ScreenWidthDp = delta.ScreenWidthDp;
-			ScreenHeightDp = delta.ScreenHeightDp;
-		}
 	}
 
 	public enum Orientation
