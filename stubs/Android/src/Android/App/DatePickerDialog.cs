@@ -9,20 +9,12 @@ namespace Android.App
 	{
 		public class DateSetEventArgs : EventArgs
 		{
-			public DateSetEventArgs (int year, int monthOfYear, int dayOfMonth)
+			public DateSetEventArgs (DateTime date)
 			{
-				Year = year;
-				MonthOfYear = monthOfYear;
-				DayOfMonth = dayOfMonth;
+				Date = date;
 			}
 
-			public int Year { get; private set; }
-			public int MonthOfYear { get; private set; }
-			public int DayOfMonth { get; private set; }
-
-			public DateTime Date {
-				get { return new DateTime (Year, MonthOfYear + 1, DayOfMonth); }
-			}
+			public DateTime Date { get; private set; }
 		}
 
 		int _year, _month, _day;
@@ -38,13 +30,9 @@ namespace Android.App
 			UpdateDate (year, monthOfYear, dayOfMonth);
 			SetButton ((int)DialogButtonType.Positive, "OK", (sender, e) => {
 				if (callBack != null)
-					callBack (this, new DateSetEventArgs (_year, _month, _day));
+					callBack (this, new DateSetEventArgs (new DateTime (_year, _month + 1, _day)));
 			});
 			SetButton ((int)DialogButtonType.Negative, "Cancel", (sender, e) => { });
-		}
-
-		public DateTime Date {
-			get { return new DateTime (_year, _month + 1, _day); }
 		}
 
 		public void UpdateDate (int year, int monthOfYear, int dayOfMonth)

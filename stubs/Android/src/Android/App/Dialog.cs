@@ -14,12 +14,10 @@ namespace Android.App
 		public Dialog (Context context, int theme)
 		{
 			Context = context;
-			Theme = theme;
 			Cancelable = true;
 		}
 
 		public Context Context { get; private set; }
-		public int Theme { get; private set; }
 		public bool Cancelable { get; private set; }
 		public string Title { get; private set; }
 		public bool IsShowing { get; private set; }
