@@ -1,7 +1,7 @@
 // Stand-in for Android.App.DownloadManager (Android host): downloads files in the background. Enqueue starts the
 // HTTP GET (with the request's headers, through the process's proxy settings) and writes the body to the
 // destination file; when it ends, the download's status is Successful or Failed and ActionDownloadComplete is
-// broadcast with its id (ContextHost.SendBroadcast). InvokeQuery gives the downloads' id, status and URI.
+// broadcast with its id (ContextHost.SendBroadcast). InvokeQuery gives the downloads' status.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,9 +18,7 @@ namespace Android.App
 	{
 		public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE";
 		public const string ExtraDownloadId = "extra_download_id";
-		public const string ColumnId = "_id";
 		public const string ColumnStatus = "status";
-		public const string ColumnUri = "uri";
 
 		public class Request : Java.Lang.Object
 		{
@@ -116,8 +114,8 @@ namespace Android.App
 		{
 			lock (_downloads) {
 				var rows = _downloads.Where (d => query.Ids == null || query.Ids.Contains (d.Id))
-					.Select (d => new object[] { d.Id, (int)d.Status, d.Request.Uri.ToString () }).ToList ();
-				return new Cursor (new[] { ColumnId, ColumnStatus, ColumnUri }, rows);
+					.Select (d => new object[] { (int)d.Status }).ToList ();
+				return new Cursor (new[] { ColumnStatus }, rows);
 			}
 		}
 
@@ -133,19 +131,10 @@ namespace Android.App
 				_rows = rows;
 			}
 
-			public int Count {
-				get { return _rows.Count; }
-			}
-
 			public bool MoveToFirst ()
 			{
 				_position = 0;
 				return _rows.Count > 0;
-			}
-
-			public bool MoveToNext ()
-			{
-				return ++_position < _rows.Count;
 			}
 
 			public int GetColumnIndex (string columnName)
@@ -156,16 +145,6 @@ namespace Android.App
 			public int GetInt (int columnIndex)
 			{
 				return Convert.ToInt32 (_rows [_position] [columnIndex]);
-			}
-
-			public long GetLong (int columnIndex)
-			{
-				return Convert.ToInt64 (_rows [_position] [columnIndex]);
-			}
-
-			public string GetString (int columnIndex)
-			{
-				return Convert.ToString (_rows [_position] [columnIndex]);
 			}
 		}
 	}
