@@ -1,6 +1,6 @@
 // Stand-in for Android.App.FragmentManager and FragmentTransaction (Android host, the platform fragments): the
-// fragments of an activity, each in a container view, kept at the activity's state. A transaction's Add /
-// Replace / Remove run when committed: later on the main thread, as Android does (at once when there is none).
+// fragments of an activity, each in a container view, kept at the activity's state. A transaction's Replace
+// runs when committed: later on the main thread, as Android does (at once when there is none).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,18 +20,9 @@ namespace Android.App
 			_activity = activity;
 		}
 
-		public IList<Fragment> Fragments {
-			get { return _fragments.ToList (); }
-		}
-
 		public FragmentTransaction BeginTransaction ()
 		{
 			return new FragmentTransaction (this);
-		}
-
-		public Fragment FindFragmentById (int id)
-		{
-			return _fragments.LastOrDefault (f => f.ContainerId == id);
 		}
 
 		internal void Dispatch (int state)
@@ -41,10 +32,9 @@ namespace Android.App
 				MoveTo (fragment, state);
 		}
 
-		internal void Add (Fragment fragment, int containerId, string tag)
+		internal void Add (Fragment fragment, int containerId)
 		{
 			fragment.ContainerId = containerId;
-			fragment.Tag = tag;
 			_fragments.Add (fragment);
 			MoveTo (fragment, _state);
 		}
@@ -67,7 +57,6 @@ namespace Android.App
 				switch (f.State) {
 				case Fragment.Initializing:
 					f.Activity = _activity;
-					f.OnAttach (_activity);
 					f.OnCreate (null);
 					break;
 				case Fragment.Created:
@@ -75,34 +64,19 @@ namespace Android.App
 					f.View = f.OnCreateView (_activity.LayoutInflater, container, null);
 					if (f.View != null && container != null)
 						container.AddView (f.View);
-					f.OnActivityCreated (null);
-					break;
-				case Fragment.ActivityCreated:
-					f.OnStart ();
-					break;
-				case Fragment.Started:
-					f.OnResume ();
 					break;
 				}
 				f.State++;
 			}
 			while (f.State > state) {
 				switch (f.State) {
-				case Fragment.Resumed:
-					f.OnPause ();
-					break;
-				case Fragment.Started:
-					f.OnStop ();
-					break;
 				case Fragment.ActivityCreated:
-					f.OnDestroyView ();
 					if (f.View != null && f.View.Parent is ViewGroup)
 						((ViewGroup)f.View.Parent).RemoveView (f.View);
 					f.View = null;
 					break;
 				case Fragment.Created:
 					f.OnDestroy ();
-					f.OnDetach ();
 					f.Activity = null;
 					break;
 				}
@@ -122,24 +96,12 @@ namespace Android.App
 			_manager = manager;
 		}
 
-		public FragmentTransaction Add (int containerViewId, Fragment fragment)
-		{
-			_operations.Add (() => _manager.Add (fragment, containerViewId, null));
-			return this;
-		}
-
 		public FragmentTransaction Replace (int containerViewId, Fragment fragment)
 		{
 			_operations.Add (() => {
 				_manager.RemoveIn (containerViewId);
-				_manager.Add (fragment, containerViewId, null);
+				_manager.Add (fragment, containerViewId);
 			});
-			return this;
-		}
-
-		public FragmentTransaction Remove (Fragment fragment)
-		{
-			_operations.Add (() => _manager.Remove (fragment));
 			return this;
 		}
 
