@@ -3,9 +3,9 @@
 // manager, content resolver, the Application, the system services, the shown dialogs and toasts, and where
 // started activities, results, finishes, services and broadcasts go. The device sets Current before it creates
 // the app and overrides StartActivity / StartActivityForResult / Finish / FinishActivity with its back stack;
-// without a device (plain unit tests) Current is a phone-sized host in a temporary folder that records the
-// intents. SendBroadcast delivers an intent to the app's [BroadcastReceiver] classes with an [IntentFilter]
-// that matches it (action and categories, as Android), on the main thread when there is one.
+// without a device (plain unit tests) Current is a phone-sized host in a temporary folder. SendBroadcast delivers
+// an intent to the app's [BroadcastReceiver] classes with an [IntentFilter] that matches it (action and
+// categories, as Android), on the main thread when there is one.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,8 +40,6 @@ namespace Android.Content
 			PackageManager = new PackageManager (this);
 			ContentResolver = new ContentResolver ();
 			ContentResolver.SecureSettings [Android.Provider.Settings.Secure.AndroidId] = ((uint)root.GetHashCode ()).ToString ("x8") + ((uint)packageName.GetHashCode ()).ToString ("x8");
-			StartedActivities = new List<Intent> ();
-			StartedServices = new List<Intent> ();
 			Dialogs = new List<Dialog> ();
 			Toasts = new List<Toast> ();
 		}
@@ -56,18 +54,12 @@ namespace Android.Content
 		public ContentResolver ContentResolver { get; private set; }
 		public Application Application { get; set; }
 
-		// What the app asked for, newest last (the device may clear them).
-		public List<Intent> StartedActivities { get; private set; }
-		public List<Intent> StartedServices { get; private set; }
-
 		// The dialogs showing, newest last, and the toasts shown.
 		public List<Dialog> Dialogs { get; private set; }
 		public List<Toast> Toasts { get; private set; }
 
 		public virtual void StartActivity (Context from, Intent intent)
 		{
-			lock (StartedActivities)
-				StartedActivities.Add (intent);
 		}
 
 		public virtual void StartActivityForResult (Activity from, Intent intent, int requestCode)
@@ -87,8 +79,6 @@ namespace Android.Content
 
 		public virtual void StartService (Context from, Intent service)
 		{
-			lock (StartedServices)
-				StartedServices.Add (service);
 		}
 
 		public void SendBroadcast (Intent intent)
