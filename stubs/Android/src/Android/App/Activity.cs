@@ -12,7 +12,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 
 namespace Android.App
@@ -36,10 +35,6 @@ namespace Android.App
 		bool _menuPosted;
 
 		public Activity ()
-		{
-		}
-
-		protected Activity (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
 
