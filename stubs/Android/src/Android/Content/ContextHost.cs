@@ -84,7 +84,7 @@ namespace Android.Content
 		public void SendBroadcast (Intent intent)
 		{
 			var context = (Context)Application ?? new Context ();
-			foreach (var type in ResourceTable.Assemblies.SelectMany (Types).Where (t => typeof (BroadcastReceiver).IsAssignableFrom (t) && !t.IsAbstract
+			foreach (var type in ResourceTable.Assemblies.SelectMany (ResourceTable.Types).Where (t => typeof (BroadcastReceiver).IsAssignableFrom (t) && !t.IsAbstract
 				&& t.IsDefined (typeof (BroadcastReceiverAttribute), false)
 				&& t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ().Any (f => new IntentFilter (f).Matches (intent)))) {
 				var receiver = (BroadcastReceiver)Activator.CreateInstance (type);
@@ -93,15 +93,6 @@ namespace Android.Content
 					deliver ();
 				else
 					Looper.MainLooper.Post (deliver);
-			}
-		}
-
-		static IEnumerable<Type> Types (System.Reflection.Assembly assembly)
-		{
-			try {
-				return assembly.GetTypes ();
-			} catch (System.Reflection.ReflectionTypeLoadException e) {
-				return e.Types.Where (t => t != null);
 			}
 		}
 

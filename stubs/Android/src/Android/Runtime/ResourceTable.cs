@@ -39,18 +39,22 @@ namespace Android.Runtime
 			}
 		}
 
+		// The types of an assembly that load (all of them, unless one needs a missing assembly).
+		internal static IEnumerable<Type> Types (Assembly assembly)
+		{
+			try {
+				return assembly.GetTypes ();
+			} catch (ReflectionTypeLoadException e) {
+				return e.Types.Where (t => t != null);
+			}
+		}
+
 		static Type ResourceClass (Assembly assembly)
 		{
 			return _resourceClasses.GetOrAdd (assembly, a => {
 				if (a == typeof (ResourceTable).Assembly)
 					return typeof (global::Android.Resource);
-				Type[] types;
-				try {
-					types = a.GetTypes ();
-				} catch (ReflectionTypeLoadException e) {
-					types = e.Types.Where (t => t != null).ToArray ();
-				}
-				return types.FirstOrDefault (t => t.Name == "Resource" && !t.IsNested && t.GetNestedTypes ().Length > 0);
+				return Types (a).FirstOrDefault (t => t.Name == "Resource" && !t.IsNested && t.GetNestedTypes ().Length > 0);
 			});
 		}
 

@@ -32,13 +32,7 @@ namespace Android.Content.PM
 
 		public IList<ResolveInfo> QueryIntentActivities (Intent intent, PackageInfoFlags flags)
 		{
-			var own = Runtime.ResourceTable.Assemblies.SelectMany (a => {
-				try {
-					return a.GetTypes ();
-				} catch (System.Reflection.ReflectionTypeLoadException e) {
-					return e.Types.Where (t => t != null).ToArray ();
-				}
-			}).Where (t => typeof (Activity).IsAssignableFrom (t))
+			var own = Runtime.ResourceTable.Assemblies.SelectMany (Runtime.ResourceTable.Types).Where (t => typeof (Activity).IsAssignableFrom (t))
 				.SelectMany (t => t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ()
 					.Select (f => new ResolveInfo (new IntentFilter (f), t)));
 			return own.Concat (ExternalActivities.Select (f => new ResolveInfo (f, null))).Where (r => r.Filter.Matches (intent)).ToList ();
