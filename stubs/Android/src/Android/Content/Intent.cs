@@ -124,11 +124,6 @@ namespace Android.Content
 			return this;
 		}
 
-		public bool HasCategory (string category)
-		{
-			return _categories.Contains (category);
-		}
-
 		public static Intent CreateChooser (Intent target, string title)
 		{
 			var chooser = new Intent (ActionChooser);

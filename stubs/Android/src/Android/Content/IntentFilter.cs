@@ -38,16 +38,6 @@ namespace Android.Content
 			_types.Add (type);
 		}
 
-		public void AddDataScheme (string scheme)
-		{
-			_schemes.Add (scheme);
-		}
-
-		public void AddCategory (string category)
-		{
-			_categories.Add (category);
-		}
-
 		public bool Matches (Intent intent)
 		{
 			if (!_actions.Contains (intent.Action))

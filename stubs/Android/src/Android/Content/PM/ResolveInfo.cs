@@ -1,5 +1,4 @@
-// Stand-in for Android.Content.PM.ResolveInfo (Android host): an activity that can handle an intent (its class
-// when it is one of the app's, null for another app's).
+// Stand-in for Android.Content.PM.ResolveInfo (Android host): an activity of the app that can handle an intent.
 namespace Android.Content.PM
 {
 	public class ResolveInfo : Java.Lang.Object
