@@ -1,8 +1,8 @@
 // Stand-in for Android.OS.Looper (Android host): the app's main thread and its message queue. The device calls
 // PrepareMainLooper on the thread that is to be the main thread: it installs a SynchronizationContext posting to
 // the queue (so awaits and Rx's ObserveOn come back to it). Work is posted with Post/PostDelayed (or Handler);
-// the device runs it with RunUntilIdle (all work due now, including what it posts) or Loop (until Quit), and
-// may wait for posted work with WaitForWork. Without a device (plain unit tests) there is no main looper.
+// the device runs it with RunUntilIdle (all work due now, including what it posts) and may wait for posted
+// work with WaitForWork. Without a device (plain unit tests) there is no main looper.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -23,28 +23,13 @@ namespace Android.OS
 
 		public static Looper MainLooper { get; private set; }
 
-		public static Looper MyLooper ()
-		{
-			var main = MainLooper;
-			return main != null && main.IsCurrentThread ? main : null;
-		}
-
 		public static void PrepareMainLooper ()
 		{
 			MainLooper = new Looper ();
 		}
 
-		public Thread Thread {
-			get { return _thread; }
-		}
-
 		public bool IsCurrentThread {
 			get { return Thread.CurrentThread == _thread; }
-		}
-
-		// Whether the calling thread is the main thread of the running app.
-		public static bool IsMainThread {
-			get { return MyLooper () != null; }
 		}
 
 		public void Quit ()
@@ -86,16 +71,12 @@ namespace Android.OS
 			}
 		}
 
-		// Runs the work due now, and the work it posts, on the calling (main) thread; gives how many ran.
-		public int RunUntilIdle ()
+		// Runs the work due now, and the work it posts, on the calling (main) thread.
+		public void RunUntilIdle ()
 		{
-			var count = 0;
 			Action action;
-			while ((action = TakeDue ()) != null) {
+			while ((action = TakeDue ()) != null)
 				action ();
-				count++;
-			}
-			return count;
 		}
 
 		// Waits until some work is due (true) or the timeout passes or the looper quits (false).
@@ -105,10 +86,7 @@ namespace Android.OS
 			lock (_queue) {
 				while (!_quit) {
 					var now = DateTime.UtcNow;
-					var next = DateTime.MaxValue;
-					foreach (var item in _queue)
-						if (item.Item1 < next)
-							next = item.Item1;
+					var next = NextDueTime ?? DateTime.MaxValue;
 					if (next <= now)
 						return true;
 					var wait = (next < end ? next : end) - now;
@@ -118,11 +96,6 @@ namespace Android.OS
 				}
 				return false;
 			}
-		}
-
-		// Pending work (due or delayed), for the device's idle checks.
-		public int PendingCount {
-			get { lock (_queue) return _queue.Count; }
 		}
 
 		// When the earliest pending work is due (null when there is none).
@@ -135,16 +108,6 @@ namespace Android.OS
 							next = item.Item1;
 					return next;
 				}
-			}
-		}
-
-		// Runs the queue until Quit.
-		public static void Loop ()
-		{
-			var looper = MyLooper ();
-			while (looper != null && !looper._quit) {
-				looper.RunUntilIdle ();
-				looper.WaitForWork (TimeSpan.FromSeconds (1));
 			}
 		}
 
