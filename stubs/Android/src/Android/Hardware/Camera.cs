@@ -1,8 +1,7 @@
 // Stand-in for Android.Hardware.Camera (Android host): the device's cameras (0 back, 1 front), one client at a
-// time. They see what the device shows them: Picture, the JPEG a TakePicture returns (a black frame of the
-// picture size when the device sets none), and DeliverPreviewFrame, one NV21 preview frame (Y plane then VU) of
-// the preview size that the device hands to the camera that is previewing (Previewing); both callbacks run on
-// the main thread (at once when there is none).
+// time. TakePicture returns a black JPEG frame of the picture size; DeliverPreviewFrame is one NV21 preview
+// frame (Y plane then VU) of the preview size that the device hands to the camera that is previewing
+// (Previewing); both callbacks run on the main thread (at once when there is none).
 using System;
 using System.Collections.Generic;
 using Android.Graphics;
@@ -79,13 +78,6 @@ namespace Android.Hardware
 		public int DisplayOrientation { get; private set; }
 		public SurfaceTexture PreviewTexture { get; private set; }
 		public bool IsPreviewing { get; private set; }
-
-		public static int NumberOfCameras {
-			get { return _open.Length; }
-		}
-
-		// The JPEG the cameras take next (set by the device).
-		public static byte[] Picture { get; set; }
 
 		// The open camera whose preview runs, if any.
 		public static Camera Previewing {
@@ -165,7 +157,7 @@ namespace Android.Hardware
 				throw new InvalidOperationException ("takePicture failed");
 			IsPreviewing = false;
 			var size = _parameters.PictureSize;
-			var data = Picture ?? ImageCodec.EncodeJpeg (new int[size.Width * size.Height], size.Width, size.Height, 90);
+			var data = ImageCodec.EncodeJpeg (new int[size.Width * size.Height], size.Width, size.Height, 90);
 			OnMain (() => {
 				if (shutter != null)
 					shutter.OnShutter ();
