@@ -1,7 +1,7 @@
-// Stand-in for Android.Bluetooth.BluetoothAdapter (Android host): the device's Bluetooth radio, on unless the
-// device sets Enabled false. It keeps the running LE scans; the device feeds a beacon it "hears" with
-// DeliverLeScan (an advertising device, its signal strength and its raw scan record), which reaches every
-// running scan's callback on the calling thread, as Android calls them on a binder thread.
+// Stand-in for Android.Bluetooth.BluetoothAdapter (Android host): the device's Bluetooth radio, on. It keeps
+// the running LE scans; the device feeds a beacon it "hears" with DeliverLeScan (an advertising device, its
+// signal strength and its raw scan record), which reaches every running scan's callback on the calling thread,
+// as Android calls them on a binder thread.
 using System.Collections.Generic;
 
 namespace Android.Bluetooth
@@ -17,21 +17,16 @@ namespace Android.Bluetooth
 
 		BluetoothAdapter ()
 		{
-			Enabled = true;
 		}
 
 		public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter ();
 
-		public bool Enabled { get; set; }
-
 		public bool IsEnabled {
-			get { return Enabled; }
+			get { return true; }
 		}
 
 		public bool StartLeScan (ILeScanCallback callback)
 		{
-			if (!Enabled)
-				return false;
 			lock (_scans)
 				if (!_scans.Contains (callback))
 					_scans.Add (callback);
@@ -44,15 +39,11 @@ namespace Android.Bluetooth
 				_scans.Remove (callback);
 		}
 
-		public int ScanCount {
-			get { lock (_scans) return _scans.Count; }
-		}
-
 		public void DeliverLeScan (BluetoothDevice device, int rssi, byte[] scanRecord)
 		{
 			ILeScanCallback[] scans;
 			lock (_scans)
-				scans = Enabled ? _scans.ToArray () : new ILeScanCallback[0];
+				scans = _scans.ToArray ();
 			foreach (var scan in scans)
 				scan.OnLeScan (device, rssi, scanRecord);
 		}

@@ -1,7 +1,7 @@
-// Stand-in for Android.Nfc.NfcAdapter (Android host): the device's NFC reader (none when the device sets Present
-// false). The device feeds a tag it reads with DeliverTag: it goes, as an ActionNdefDiscovered intent carrying the
-// tag (ExtraTag) and the URI of its first record, to the activity that enabled foreground dispatch (through its
-// pending intent), or else to the activity the intent resolves to (ContextHost.StartActivity).
+// Stand-in for Android.Nfc.NfcAdapter (Android host): the device's NFC reader. The device feeds a tag it reads
+// with DeliverTag: it goes, as an ActionNdefDiscovered intent carrying the tag (ExtraTag) and the URI of its
+// first record, to the activity that enabled foreground dispatch (through its pending intent), or else to the
+// activity the intent resolves to (ContextHost.StartActivity).
 using Android.App;
 using Android.Content;
 
@@ -25,11 +25,9 @@ namespace Android.Nfc
 		{
 		}
 
-		public static bool Present { get; set; } = true;
-
 		public static NfcAdapter GetDefaultAdapter (Context context)
 		{
-			return Present ? _adapter : null;
+			return _adapter;
 		}
 
 		public static NfcAdapter DefaultAdapter {
