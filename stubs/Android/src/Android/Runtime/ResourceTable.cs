@@ -85,18 +85,22 @@ namespace Android.Runtime
 			return field == null ? 0 : (int)field.GetValue (null);
 		}
 
+		// The names of an assembly's embedded files (none for one that cannot list them).
+		static string[] ResourceNames (Assembly assembly)
+		{
+			try {
+				return assembly.GetManifestResourceNames ();
+			} catch (NotSupportedException) {
+				return new string[0];
+			}
+		}
+
 		// The embedded file Resources/<folder>/<fileName> and the assembly holding it, or null.
 		public static Stream Open (string folder, string fileName, out Assembly assembly)
 		{
 			var suffix = ".Resources." + folder + "." + fileName;
 			foreach (var a in Assemblies) {
-				string[] names;
-				try {
-					names = a.GetManifestResourceNames ();
-				} catch (NotSupportedException) {
-					continue;
-				}
-				var found = names.FirstOrDefault (n => n.EndsWith (suffix, StringComparison.Ordinal));
+				var found = ResourceNames (a).FirstOrDefault (n => n.EndsWith (suffix, StringComparison.Ordinal));
 				if (found != null) {
 					assembly = a;
 					return a.GetManifestResourceStream (found);
@@ -125,13 +129,7 @@ namespace Android.Runtime
 		public static string GetValue (string element, string name)
 		{
 			foreach (var a in Assemblies) {
-				string[] names;
-				try {
-					names = a.GetManifestResourceNames ();
-				} catch (NotSupportedException) {
-					continue;
-				}
-				foreach (var resource in names.Where (n => n.Contains (".Resources.values.") && n.EndsWith (".xml", StringComparison.Ordinal))) {
+				foreach (var resource in ResourceNames (a).Where (n => n.Contains (".Resources.values.") && n.EndsWith (".xml", StringComparison.Ordinal))) {
 					using (var stream = a.GetManifestResourceStream (resource)) {
 						var value = XDocument.Load (stream).Root.Elements (element).FirstOrDefault (e => (string)e.Attribute ("name") == name);
 						if (value != null)
