@@ -39,18 +39,22 @@ namespace Android.Runtime
 			}
 		}
 
+		// The types of an assembly that load (all of them, unless one needs a missing assembly).
+		internal static IEnumerable<Type> Types (Assembly assembly)
+		{
+			try {
+				return assembly.GetTypes ();
+			} catch (ReflectionTypeLoadException e) {
+				return e.Types.Where (t => t != null);
+			}
+		}
+
 		static Type ResourceClass (Assembly assembly)
 		{
 			return _resourceClasses.GetOrAdd (assembly, a => {
 				if (a == typeof (ResourceTable).Assembly)
 					return typeof (global::Android.Resource);
-				Type[] types;
-				try {
-					types = a.GetTypes ();
-				} catch (ReflectionTypeLoadException e) {
-					types = e.Types.Where (t => t != null).ToArray ();
-				}
-				return types.FirstOrDefault (t => t.Name == "Resource" && !t.IsNested && t.GetNestedTypes ().Length > 0);
+				return Types (a).FirstOrDefault (t => t.Name == "Resource" && !t.IsNested && t.GetNestedTypes ().Length > 0);
 			});
 		}
 
@@ -81,18 +85,22 @@ namespace Android.Runtime
 			return field == null ? 0 : (int)field.GetValue (null);
 		}
 
+		// The names of an assembly's embedded files (none for one that cannot list them).
+		static string[] ResourceNames (Assembly assembly)
+		{
+			try {
+				return assembly.GetManifestResourceNames ();
+			} catch (NotSupportedException) {
+				return new string[0];
+			}
+		}
+
 		// The embedded file Resources/<folder>/<fileName> and the assembly holding it, or null.
 		public static Stream Open (string folder, string fileName, out Assembly assembly)
 		{
 			var suffix = ".Resources." + folder + "." + fileName;
 			foreach (var a in Assemblies) {
-				string[] names;
-				try {
-					names = a.GetManifestResourceNames ();
-				} catch (NotSupportedException) {
-					continue;
-				}
-				var found = names.FirstOrDefault (n => n.EndsWith (suffix, StringComparison.Ordinal));
+				var found = ResourceNames (a).FirstOrDefault (n => n.EndsWith (suffix, StringComparison.Ordinal));
 				if (found != null) {
 					assembly = a;
 					return a.GetManifestResourceStream (found);
@@ -121,13 +129,7 @@ namespace Android.Runtime
 		public static string GetValue (string element, string name)
 		{
 			foreach (var a in Assemblies) {
-				string[] names;
-				try {
-					names = a.GetManifestResourceNames ();
-				} catch (NotSupportedException) {
-					continue;
-				}
-				foreach (var resource in names.Where (n => n.Contains (".Resources.values.") && n.EndsWith (".xml", StringComparison.Ordinal))) {
+				foreach (var resource in ResourceNames (a).Where (n => n.Contains (".Resources.values.") && n.EndsWith (".xml", StringComparison.Ordinal))) {
 					using (var stream = a.GetManifestResourceStream (resource)) {
 						var value = XDocument.Load (stream).Root.Elements (element).FirstOrDefault (e => (string)e.Attribute ("name") == name);
 						if (value != null)
