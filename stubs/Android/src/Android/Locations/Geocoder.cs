@@ -1,5 +1,5 @@
 // Stand-in for Android.Locations.Geocoder (Android host): finds the addresses near a place among the places
-// the device knows (KnownAddresses, filled by the device), nearest first, within a kilometre.
+// the device knows (KnownAddresses: none unless a caller adds them), nearest first, within a kilometre.
 using System;
 using System.Collections.Generic;
 using System.Linq;
