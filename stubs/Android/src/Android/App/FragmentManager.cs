@@ -115,10 +115,7 @@ namespace Android.App
 				foreach (var operation in _operations)
 					operation ();
 			};
-			if (Looper.MainLooper == null)
-				run ();
-			else
-				Looper.MainLooper.Post (run);
+			Looper.PostToMain (run);
 			return 0;
 		}
 	}

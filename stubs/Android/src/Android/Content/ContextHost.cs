@@ -88,11 +88,7 @@ namespace Android.Content
 				&& t.IsDefined (typeof (BroadcastReceiverAttribute), false)
 				&& t.GetCustomAttributes (typeof (IntentFilterAttribute), false).Cast<IntentFilterAttribute> ().Any (f => new IntentFilter (f).Matches (intent)))) {
 				var receiver = (BroadcastReceiver)Activator.CreateInstance (type);
-				Action deliver = () => receiver.OnReceive (context, intent);
-				if (Looper.MainLooper == null)
-					deliver ();
-				else
-					Looper.MainLooper.Post (deliver);
+				Looper.PostToMain (() => receiver.OnReceive (context, intent));
 			}
 		}
 

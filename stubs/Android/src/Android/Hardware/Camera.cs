@@ -158,7 +158,7 @@ namespace Android.Hardware
 			IsPreviewing = false;
 			var size = _parameters.PictureSize;
 			var data = ImageCodec.EncodeJpeg (new int[size.Width * size.Height], size.Width, size.Height, 90);
-			OnMain (() => {
+			Looper.PostToMain (() => {
 				if (shutter != null)
 					shutter.OnShutter ();
 				if (jpeg != null)
@@ -168,19 +168,11 @@ namespace Android.Hardware
 
 		public void DeliverPreviewFrame (byte[] nv21)
 		{
-			OnMain (() => {
+			Looper.PostToMain (() => {
 				var callback = _previewCallback;
 				if (IsPreviewing && callback != null)
 					callback.OnPreviewFrame (nv21, this);
 			});
-		}
-
-		static void OnMain (Action action)
-		{
-			if (Looper.MainLooper == null)
-				action ();
-			else
-				Looper.MainLooper.Post (action);
 		}
 
 		// The app's process ended: the system frees the cameras it held.

@@ -28,6 +28,15 @@ namespace Android.OS
 			MainLooper = new Looper ();
 		}
 
+		/// <summary>Posts the action to the main thread, or runs it at once when there is none (no device).</summary>
+		public static void PostToMain (Action action)
+		{
+			if (MainLooper == null)
+				action ();
+			else
+				MainLooper.Post (action);
+		}
+
 		public bool IsCurrentThread {
 			get { return Thread.CurrentThread == _thread; }
 		}

@@ -34,10 +34,7 @@ namespace Android.Views
 			_alpha = null;
 			if (alpha == null)
 				return;
-			if (Looper.MainLooper == null)
-				_view.Alpha = alpha.Value;
-			else
-				Looper.MainLooper.Post (() => _view.Alpha = alpha.Value);
+			Looper.PostToMain (() => _view.Alpha = alpha.Value);
 		}
 	}
 }

@@ -99,10 +99,7 @@ namespace Android.Webkit
 					InterceptedResponse = client.ShouldInterceptRequest (this, url);
 				client.OnPageFinished (this, url);
 			};
-			if (Looper.MainLooper == null)
-				load ();
-			else
-				Looper.MainLooper.Post (load);
+			Looper.PostToMain (load);
 		}
 
 		// A link of the page followed by the user.

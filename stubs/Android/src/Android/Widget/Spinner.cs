@@ -50,10 +50,7 @@ namespace Android.Widget
 				if (handler != null && _selected != InvalidPosition)
 					handler (this, new ItemSelectedEventArgs (this, ChildCount > 0 ? GetChildAt (0) : null, _selected, RawAdapter.GetItemId (_selected)));
 			};
-			if (Looper.MainLooper == null)
-				report ();
-			else
-				Looper.MainLooper.Post (report);
+			Looper.PostToMain (report);
 		}
 
 		// A tap shows the rows as a list dialog; choosing one selects it.

@@ -39,10 +39,7 @@ namespace Android.Views.Animations
 					ApplyTransformation (Interpolator == null ? time : Interpolator.GetInterpolation (time), new Transformation ());
 				}
 			};
-			if (Looper.MainLooper == null)
-				run ();
-			else
-				Looper.MainLooper.Post (run);
+			Looper.PostToMain (run);
 		}
 
 		public virtual void Cancel ()

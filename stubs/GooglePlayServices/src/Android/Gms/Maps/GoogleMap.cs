@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
+using Android.OS;
 using Android.Gms.Maps.Model;
 
 namespace Android.Gms.Maps
@@ -87,7 +88,7 @@ namespace Android.Gms.Maps
 		public void MoveCamera (CameraUpdate update)
 		{
 			CameraPosition = update.Apply (this);
-			MainThread.Post (RaiseCameraChange);
+			Looper.PostToMain (RaiseCameraChange);
 		}
 
 		// The device shows no animation: the camera lands at once.

@@ -29,7 +29,7 @@ namespace Android.Gms.Maps
 		public void GetMapAsync (IOnMapReadyCallback callback)
 		{
 			if (_laidOut)
-				MainThread.Post (() => callback.OnMapReady (Map));
+				Looper.PostToMain (() => callback.OnMapReady (Map));
 			else
 				_waiting.Add (callback);
 		}
@@ -48,7 +48,7 @@ namespace Android.Gms.Maps
 		{
 			base.OnResume ();
 			if (!_laidOut)
-				MainThread.Post (() => {
+				Looper.PostToMain (() => {
 					_laidOut = true;
 					foreach (var callback in _waiting)
 						callback.OnMapReady (Map);

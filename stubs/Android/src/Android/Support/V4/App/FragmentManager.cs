@@ -37,10 +37,7 @@ namespace Android.Support.V4.App
 		internal void Enqueue (FragmentTransaction transaction)
 		{
 			_pending.Add (transaction);
-			if (Looper.MainLooper == null)
-				ExecutePendingTransactions ();
-			else
-				Looper.MainLooper.Post (() => ExecutePendingTransactions ());
+			Looper.PostToMain (() => ExecutePendingTransactions ());
 		}
 
 		internal bool ExecutePendingTransactions ()
