@@ -91,6 +91,10 @@ public class ServicesAndItemsTests
 		var refreshed = phone.Run ("pull swipe_refresh_layout", "wait", "screen");
 		Assert.Contains ("    6: img:placeholder.png \"Lavoir\"\n", refreshed);
 		Assert.Contains ("\"Jardin public\"", refreshed);
+		// A place without a position has no distance from the user.
+		var located = phone.Run ("location 46.2047 5.2270", "wait", "screen");
+		Assert.Contains ("\"Le Beffroi\" \"Vue sur toute la vallée depuis le sommet.\" \"à 0 m\"\n", located);
+		Assert.Contains ("    6: img:placeholder.png \"Lavoir\"\n", located);
 
 		var found = phone.Run ("menu Rechercher", "type search_src_text MUS", "wait", "screen");
 		Assert.Contains ("    1: img:museum.png \"Musée de la Vallée\"", found);

@@ -74,7 +74,8 @@ public class ToolkitTests
 		Assert.True (paris.IsValid);
 		Assert.False (new CVLocation (90.5, 0).IsValid);
 		Assert.False (new CVLocation (0, -180.5).IsValid);
-		Assert.Throws<CVInvalidLocationCoordinate2DException> (() => paris.DistanceFromLocation (new CVLocation (91, 0)));
+		Assert.Equal (-1, paris.DistanceFromLocation (new CVLocation (91, 0)));
+		Assert.Throws<CVInvalidLocationCoordinate2DException> (() => CVLocationCoordinate2D.DistanceBetweenCoordinates (paris.Coordinate, new CVLocationCoordinate2D (91, 0)));
 	}
 
 	[Theory]

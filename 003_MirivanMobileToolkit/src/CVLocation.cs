@@ -26,10 +26,12 @@ namespace Mirivan.Mobile.Toolkit
 		}
 
 		/// <summary>
-		/// The distance in metres; throws CVInvalidLocationCoordinate2DException when either location is invalid.
+		/// The distance in metres, or -1 (unknown) when either location is invalid.
 		/// </summary>
 		public double DistanceFromLocation (CVLocation location)
 		{
+			if (!IsValid || !location.IsValid)
+				return -1;
 			return CVLocationCoordinate2D.DistanceBetweenCoordinates (Coordinate, location.Coordinate);
 		}
 

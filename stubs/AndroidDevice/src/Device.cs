@@ -1,9 +1,10 @@
 // Stand-in for the Android phone that runs the app: its storage is a data folder (a new folder is a fresh install,
 // the same folder again a restart; Wipe empties it), its main thread a dedicated thread running the main looper
-// (with its SynchronizationContext, and RxApp.MainThreadScheduler posting to it). Boot does what a phone does when
-// the app's icon is tapped: it finds the app's [Application] class and its MainLauncher activity, creates the
-// application and calls OnCreate, then starts the launcher activity. Typed commands (Run) are posted to the main
-// thread and awaited; Wait lets the app settle. Programs and tests drive the same class.
+// (with its SynchronizationContext, and RxApp.MainThreadScheduler posting to it; RxApp.TaskpoolScheduler is one
+// it watches). Boot does what a phone does when the app's icon is tapped: it finds the app's [Application] class
+// and its MainLauncher activity, creates the application and calls OnCreate, then starts the launcher activity.
+// Typed commands (Run) are posted to the main thread and awaited; Wait lets the app settle. Disposing it ends the
+// app's process (its camera and geolocators let go). Programs and tests drive the same class.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -148,6 +149,7 @@ namespace AndroidDevice
 			_previousScheduler = ReactiveUI.RxApp.MainThreadScheduler;
 			ContextHost.Current = Host;
 			ReactiveUI.RxApp.MainThreadScheduler = new MainThreadScheduler (_looper);
+			ReactiveUI.RxApp.TaskpoolScheduler = PoolScheduler.Instance;
 			ResourceIdManager.AppAssembly = App;
 			ResourceIdManager.UpdateIdValues ();
 			var types = App.GetTypes ();
@@ -208,6 +210,7 @@ namespace AndroidDevice
 				_looper.Quit ();
 			_main.Join (TimeSpan.FromSeconds (5));
 			Android.Hardware.Camera.ReleaseAll ();
+			Xamarin.Geolocation.Geolocator.StopAll ();
 			if (_previousHost != null) {
 				ContextHost.Current = _previousHost;
 				ReactiveUI.RxApp.MainThreadScheduler = _previousScheduler;

@@ -1,9 +1,9 @@
 // Stand-in for nothing on the phone: how the device tells that the app has settled (the `wait` command). The app
-// is idle when, for a quiet period without a break, the main looper has no work due (delayed work counts once it
-// is due within the horizon), no HTTP request of the process is in flight (counted from HttpClient's diagnostic
-// events, which WebClient's requests go through too), the thread pool has no queued work and no more workers
-// running than the fewest seen (other than the waiting thread); workers alone keep it busy for WorkersLimit at
-// most (a worker that never ends, e.g. one blocked, does not hold `wait` to its timeout).
+// is idle when, for a quiet period without a break, neither the main looper nor the task-pool scheduler has work
+// due (delayed work counts once it is due within the horizon), no HTTP request of the process is in flight
+// (counted from HttpClient's diagnostic events, which WebClient's requests go through too), the thread pool has no
+// queued work and no more workers running than the fewest seen (other than the waiting thread); workers alone keep
+// it busy for WorkersLimit at most (a worker that never ends, e.g. one blocked, does not hold `wait` to its timeout).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -49,7 +49,9 @@ namespace AndroidDevice
 		public static bool IsBusy (Looper looper, bool busyMain)
 		{
 			var next = looper.NextDueTime;
-			return busyMain || (next != null && next.Value <= DateTime.UtcNow + Horizon) || HttpInFlight > 0 || ThreadPool.PendingWorkItemCount > 0;
+			var pool = PoolScheduler.Instance.NextDueTime;
+			return busyMain || (next != null && next.Value <= DateTime.UtcNow + Horizon) || (pool != null && pool.Value <= DateTime.UtcNow + Horizon)
+				|| HttpInFlight > 0 || ThreadPool.PendingWorkItemCount > 0;
 		}
 
 		// Whether more pool workers than the fewest seen are running work (the calling thread left out).

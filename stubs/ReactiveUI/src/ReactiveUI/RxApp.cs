@@ -8,6 +8,7 @@ namespace ReactiveUI
 		// The device points this at its main thread; until then work runs on the calling thread.
 		public static IScheduler MainThreadScheduler { get; set; } = CurrentThreadScheduler.Instance;
 
-		public static IScheduler TaskpoolScheduler { get; } = TaskPoolScheduler.Default;
+		// The device points this at a scheduler it watches for delayed work.
+		public static IScheduler TaskpoolScheduler { get; set; } = TaskPoolScheduler.Default;
 	}
 }

@@ -34,6 +34,17 @@ namespace Xamarin.Geolocation
 				listener.Deliver (position);
 		}
 
+		// The app's process ends: none of its geolocators listens or waits any more.
+		public static void StopAll ()
+		{
+			lock (_lock) {
+				foreach (var geolocator in _listening)
+					geolocator.IsListening = false;
+				_listening.Clear ();
+				_waiting.Clear ();
+			}
+		}
+
 		int _minTime;
 		double _minDistance;
 		Position _lastDelivered;
