@@ -31,12 +31,15 @@ public class SettingsTests
 
 		Assert.Contains ("3: \"Refresh delay\" \"Refresh every launch\"\n", phone.Run ("tap left_drawer 12", "wait", "tap List 3", "dialog 0", "screen"));
 		Assert.Equal (0, Items ("calendar"));
-		Assert.Contains ("6: \"Preload\" \"Last preload: ", phone.Run ("tap List 6", "wait", "screen"));
+		var preloaded = phone.Run ("tap List 6", "wait", "screen");
+		Assert.Contains ("6: \"Preload\" \"Last preload: ", preloaded);
+		Assert.DoesNotContain ("\"Cache size: 10 KB\"", preloaded);
 		Assert.True (Items ("calendar") > 0 && Items ("photos") > 0);
 
 		Assert.StartsWith ("EcommunityStarterActivity\n", phone.Run ("tap List 4", "screen"));
 		Assert.Empty (ActiveModel<Item>.All ());
 		Assert.StartsWith ("HomeActivity \"My SELRINIA\"\n", phone.Run ("wait", "screen"));
+		Assert.Contains ("4: \"Empty the cache\" \"Cache size: 10 KB\"\n", phone.Run ("menu home", "tap left_drawer 12", "wait", "screen"));
 	}
 
 	[Fact]

@@ -65,8 +65,14 @@ namespace Mirivan.Mobile.Toolkit
 			return Path.Combine (CachePath, NameGeneratorFunction (url));
 		}
 
+		/// <summary>
+		/// The folder's size, measured now.
+		/// </summary>
 		public long CacheDirectorySize {
-			get { return _cacheDirectorySizeSubj.Value; }
+			get {
+				RefreshCacheSize ();
+				return _cacheDirectorySizeSubj.Value;
+			}
 		}
 
 		public IObservable<long> CacheDirectorySizeObs {
@@ -111,7 +117,7 @@ namespace Mirivan.Mobile.Toolkit
 					var tmpPath = path + ".download";
 					File.WriteAllBytes (tmpPath, data);
 					File.Move (tmpPath, path, true);
-					_cacheDirectorySizeSubj.OnNext (CacheDirectorySize + data.Length);
+					_cacheDirectorySizeSubj.OnNext (_cacheDirectorySizeSubj.Value + data.Length);
 				}
 				KeepInMemory (url, data);
 				return new CVCacheResult (path, data, url);
