@@ -54,6 +54,6 @@ public class SettingsTests
 
 		var credits = phone.Run ("menu home", "tap left_drawer 13", "wait", "screen");
 		Assert.StartsWith ("CreditsActivity \"Crédits\"\n", credits);
-		Assert.DoesNotContain ("img:", credits); // AResource.Drawable.Credits is never set by the app
+		Assert.Contains ("  ImageView img:@drawable/credits\n", credits);
 	}
 }

@@ -34,6 +34,7 @@ namespace BrilaNex
 			#region BaseApp-specific
 
 			AResource.Drawable.Placeholder = Resource.Drawable.placeholder;
+			AResource.Drawable.Credits = Resource.Drawable.credits;
 
 			#endregion
 
