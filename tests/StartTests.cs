@@ -7,7 +7,9 @@ public class StartTests
 	public void TheSplashDownloadsTheResourcesAndTheHomeScreenListsTheServices ()
 	{
 		using var phone = new Phone ();
-		Assert.StartsWith ("StarterActivity\n", phone.Run ("screen"));
+		var splash = phone.Run ("screen");
+		Assert.StartsWith ("StarterActivity\n", splash);
+		Assert.Contains ("  status_textview \"Téléchargement…\"\n", splash);
 		var home = phone.Run ("wait", "screen");
 		Assert.StartsWith ("HomeActivity \"My SELRINIA\"\n", home);
 		Assert.Contains ("  recyclerview\n    0: img:news.png\n", home);
@@ -25,7 +27,7 @@ public class StartTests
 		using var phone = new Phone (serverUp: false);
 		var splash = phone.Run ("wait", "screen");
 		Assert.StartsWith ("StarterActivity\n", splash);
-		Assert.Contains ("  status_textview \"dl_error_occured\"\n  retry_button \"retry\"\n", splash);
+		Assert.Contains ("  status_textview \"Le téléchargement a échoué\"\n  retry_button \"Réessayer\"\n", splash);
 		Phone.StartServer ();
 		var home = phone.Run ("tap retry_button", "wait", "screen");
 		Assert.StartsWith ("HomeActivity \"My SELRINIA\"\n", home);
