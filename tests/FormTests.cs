@@ -96,8 +96,11 @@ public class FormTests
 		var liked = phone.Run ("menu home", "menu home", "wait", "tap left_drawer 14", "wait", "tap take_photo_frame_layout", "wait",
 			"tap take_photo_frame_layout", "wait", "dialog OK", "wait", "screen");
 		Assert.Contains ("dialog \"\" \"Photo envoyée\"", liked);
-		var picture = File.ReadAllBytes (Received ("pictures").Except (before).Single ());
-		Assert.Equal (new byte[] { 0xFF, 0xD8 }, picture.Take (2));
+		// The camera's black frame under the first overlay, a translucent red cropped on both sides to cover it.
+		using var picture = SkiaSharp.SKBitmap.Decode (Received ("pictures").Except (before).Single ());
+		Assert.Equal ((1080, 1920), (picture.Width, picture.Height));
+		var pixel = picture.GetPixel (540, 960);
+		Assert.True (pixel.Red > 40 && pixel.Green < 30 && pixel.Blue < 30, pixel.ToString ());
 	}
 
 	[Fact]

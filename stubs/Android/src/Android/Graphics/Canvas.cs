@@ -26,7 +26,7 @@ namespace Android.Graphics
 		// The texts drawn, in order.
 		public List<string> Texts { get; private set; }
 
-		void Plot (int x, int y, Color color)
+		internal void Plot (int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= Width || y >= Height)
 				return;

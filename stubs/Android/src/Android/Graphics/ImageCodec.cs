@@ -1,5 +1,5 @@
-// Stand-in for the Android host's image codecs (Skia, through SkiaSharp): reads the size of an encoded image and
-// writes ARGB pixels as JPEG.
+// Stand-in for the Android host's image codecs (Skia, through SkiaSharp): reads the size and the scaled pixels of
+// an encoded image and writes ARGB pixels as JPEG.
 using System.Runtime.InteropServices;
 using SkiaSharp;
 
@@ -21,6 +21,17 @@ namespace Android.Graphics
 				width = codec.Info.Width;
 				height = codec.Info.Height;
 				return true;
+			}
+		}
+
+		// The encoded image's pixels, ARGB, scaled to width x height.
+		public static int[] Decode (byte[] data, int width, int height)
+		{
+			using (var image = SKBitmap.Decode (data))
+			using (var scaled = image.Resize (new SKImageInfo (width, height, SKColorType.Bgra8888, SKAlphaType.Unpremul), SKSamplingOptions.Default)) {
+				var argb = new int[width * height];
+				Marshal.Copy (scaled.GetPixels (), argb, 0, argb.Length);
+				return argb;
 			}
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for Android.Graphics.Drawables.BitmapDrawable (Android host): a drawable showing a bitmap (none for a
-// blank placeholder); its intrinsic size is the bitmap's.
+// blank placeholder); its intrinsic size is the bitmap's, and it draws the bitmap into its bounds.
 using System.IO;
 using Android.Content.Res;
 
@@ -44,8 +44,19 @@ namespace Android.Graphics.Drawables
 			get { return -3; }
 		}
 
+		// Draws the bitmap scaled into the bounds, with the drawable's alpha; what lies outside the canvas is cropped.
 		public override void Draw (Canvas canvas)
 		{
+			int width = Bounds.Width (), height = Bounds.Height ();
+			if (Bitmap == null || width <= 0 || height <= 0)
+				return;
+			var pixels = Bitmap.Data != null ? ImageCodec.Decode (Bitmap.Data, width, height) : Bitmap.CreateScaledBitmap (Bitmap, width, height, false).Pixels;
+			for (var y = 0; y < height; y++) {
+				for (var x = 0; x < width; x++) {
+					var color = new Color (pixels [y * width + x]);
+					canvas.Plot (Bounds.Left + x, Bounds.Top + y, new Color (color.R, color.G, color.B, color.A * _alpha / 255));
+				}
+			}
 		}
 
 		public override void SetAlpha (int alpha)
