@@ -116,6 +116,10 @@ public class ServicesAndItemsTests
 		var map = phone.RunLine (Heritage + "|menu Carte|wait|screen");
 		Assert.Contains ("menu: \"Rechercher\" | \"Liste\" | \"Affiner\"\n", map);
 		Assert.Contains ("map\n  marker \"2 points d'intérêt\" 46.20655,5.22535\n  marker \"2 points d'intérêt\" 46.2049,5.2264\n  marker \"Le Moulin\" 46.2021,5.2302\n", map);
+		// The first fix zooms the map to the user: the buckets split.
+		var zoomed = phone.Run ("location 46.2051 5.2258", "wait", "screen");
+		Assert.Contains ("  marker \"Église Saint-Martin\" 46.2051,5.2258\n", zoomed);
+		Assert.DoesNotContain ("points d'intérêt", zoomed);
 
 		Assert.Contains ("    5: img:park.png \"Jardin public\"", phone.Run ("menu Liste", "wait", "screen"));
 		var bucket = phone.Run ("menu Carte", "wait", "marker 2 points d'intérêt", "marker 2 points d'intérêt", "wait", "screen");

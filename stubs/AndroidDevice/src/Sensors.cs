@@ -1,7 +1,7 @@
 // Stand-in for the Android phone's sensors and the system's senders (DESIGN.md "Stand-ins"): the camera shows a QR
 // code (its preview frame in NV21, dark 0 and light 255 in the Y plane, chroma 128) or takes a blank photo, the
-// location provider reports a position, the Bluetooth radio hears an iBeacon, the NFC reader reads a tag holding
-// a URI, and GCM delivers a push message to the app's receiver.
+// location provider reports a position (to the geolocators and the shown maps), the Bluetooth radio hears an iBeacon,
+// the NFC reader reads a tag holding a URI, and GCM delivers a push message to the app's receiver.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +55,11 @@ namespace AndroidDevice
 		{
 			Xamarin.Geolocation.Geolocator.ReportPosition (new Xamarin.Geolocation.Position {
 				Latitude = latitude, Longitude = longitude, Accuracy = 5, Timestamp = DateTimeOffset.Now
+			});
+			var fix = new Android.Locations.Location ("fused") { Latitude = latitude, Longitude = longitude, Accuracy = 5 };
+			OnMain (() => {
+				foreach (var map in Host.Top == null ? Enumerable.Empty<Android.Gms.Maps.SupportMapFragment> () : ShownMaps (Host.Top))
+					map.Map.ReportMyLocation (fix);
 			});
 			return "";
 		}

@@ -1,6 +1,7 @@
 // Stand-in for Android.Gms.Maps.GoogleMap (Google Play Services): a map on the device's screen; keeps its
 // markers, polylines, tile overlays, camera, padding and settings, raises its events (the camera change
-// after each move, on the main thread), and lets the device tap a marker or an info window.
+// after each move, on the main thread; the location fixes while the my-location layer is on), and lets the device
+// tap a marker or an info window.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -122,6 +123,14 @@ namespace Android.Gms.Maps
 				return;
 			InfoWindowMarker = marker;
 			MoveCamera (new CameraUpdate (map => new CameraPosition (marker.Position, map.CameraPosition.Zoom)));
+		}
+
+		// The device's location provider reports a fix: the my-location layer, while on, passes it on.
+		public void ReportMyLocation (Android.Locations.Location location)
+		{
+			var handler = MyLocationChange;
+			if (MyLocationEnabled && handler != null)
+				handler (this, new MyLocationChangeEventArgs (location));
 		}
 
 		public void TapInfoWindow (Marker marker)
