@@ -58,7 +58,7 @@ namespace AndroidDevice
 			});
 			var fix = new Android.Locations.Location ("fused") { Latitude = latitude, Longitude = longitude, Accuracy = 5 };
 			OnMain (() => {
-				foreach (var map in Host.Top == null ? Enumerable.Empty<Android.Gms.Maps.SupportMapFragment> () : ShownMaps (Host.Top))
+				foreach (var map in ShownMaps (Host.Top))
 					map.Map.ReportMyLocation (fix);
 			});
 			return "";
