@@ -44,16 +44,19 @@ namespace ActiveRecord.Mobile
         #region IEnumerable implementation
         public IEnumerator<T> GetEnumerator()
         {
-            // Returns this instance itself, so all enumerations share one cursor; call Reset
-            // before enumerating a second time.
-            return this;
+            // Returns a separate iterator, so disposing it at the end of a foreach leaves
+            // this array and its connection open.
+            for (int i = 0; i < _scheduler.Count(); i++)
+            {
+                yield return _scheduler.ElementAt(i);
+            }
         }
         #endregion
         #region IEnumerable implementation
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return this;
+            return GetEnumerator();
         }
         #endregion
 
