@@ -86,8 +86,7 @@ namespace ActiveRecord.Mobile
 		}
 
 		/// <summary>
-		/// Two instances with the same Identifier compare equal, while GetHashCode stays
-		/// reference-based, so equal instances can hash differently.
+		/// Two instances with the same Identifier compare equal and hash alike.
 		/// </summary>
 		public override bool Equals (object obj)
 		{
@@ -103,7 +102,7 @@ namespace ActiveRecord.Mobile
 
 		public override int GetHashCode ()
 		{
-			return base.GetHashCode ();
+			return Identifier.GetHashCode ();
 		}
 
 		[Obsolete("Use CreateDefaultDatabase instead.")]

@@ -315,7 +315,21 @@ namespace ActiveRecord.Mobile
 
 		public override int GetHashCode ()
 		{
-			return base.GetHashCode ();
+			PropertyInfo pk = null;
+			foreach (var prop in GetType().GetProperties())
+			{
+				foreach (var attrib in prop.GetCustomAttributes(true))
+				{
+					if (attrib is PrimaryKeyAttribute)
+						pk = prop;
+				}
+			}
+
+			if (pk == null)
+				return base.GetHashCode ();
+
+			var myid = pk.GetGetMethod().Invoke(this, null);
+			return myid == null ? 0 : myid.GetHashCode ();
 		}
 
 		protected virtual void BeforeSave()
