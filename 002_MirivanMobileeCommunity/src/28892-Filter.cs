@@ -54,8 +54,8 @@ namespace Mirivan.Mobile.eCommunity
 
 		public override int GetHashCode()
 		{
-			// Values is hashed by array reference, while Equals compares its contents.
-			return (FilterId != null? FilterId.GetHashCode() : 0) ^ (Values != null? Values.GetHashCode():0);
+			// Values is hashed by its contents, in order, as Equals compares them.
+			return unchecked((FilterId != null? FilterId.GetHashCode() : 0) ^ (Values != null? Values.Aggregate(17, (h, v) => h * 31 + (v != null ? v.GetHashCode() : 0)):0));
 		}
 
 		public override string ToString()

@@ -176,7 +176,7 @@ namespace Mirivan.Mobile.eCommunity
 
     public override int GetHashCode ()
     {
-      return IsActive.GetHashCode () ^ base.GetHashCode ();
+      return IsActive ? IsActive.GetHashCode () ^ base.GetHashCode () : 0;
     }
   }
 }
