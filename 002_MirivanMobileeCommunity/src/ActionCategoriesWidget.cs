@@ -310,6 +310,7 @@ namespace Mirivan.Mobile.eCommunity
         protected override void OnAttachedToWindow()
         {
             base.OnAttachedToWindow();
+            TearDownBindings();
             SetupBindings();
         }
 
