@@ -164,6 +164,15 @@ public class ServicesAndItemsTests
 	}
 
 	[Fact]
+	public void AnItemsCategoryOfSeveralActionsListsThem ()
+	{
+		using var phone = new Phone (data: Data (("actions.json", "\"item_id\": \"e3\"", "\"item_id\": \"h2\"")));
+		var category = phone.RunLine (Heritage + "|tap recyclerview 2|wait|tap \"Découvrir\"|wait|screen");
+		Assert.StartsWith ("ActionCategoryActivity", category);
+		Assert.Contains ("1: img:@drawable/ic_action_17 \"Programme du marché\"", category);
+	}
+
+	[Fact]
 	public void FiltersNarrowTheListByChoicesAndAPeriodWhoseEndBeforeItsBeginMovesTheBegin ()
 	{
 		using var phone = new Phone ();

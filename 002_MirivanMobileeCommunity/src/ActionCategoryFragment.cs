@@ -46,7 +46,8 @@ namespace Mirivan.Mobile.eCommunity
 			_recyclerview.AddItemDecoration(new SpacesItemDecoration((int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 6, Resources.DisplayMetrics)));
 			// The circuit background color at 30% alpha. The white root behind the list sets what
 			// that tint is drawn over.
-			_recyclerview.SetBackgroundColor (ViewModel.CircuitDesignVM.GetCircuit ().BackgroundColor.ColorWithAlpha(0.3f).ToAndroidColor()); 
+			if (ViewModel.CircuitDesignVM != null)
+				_recyclerview.SetBackgroundColor (ViewModel.CircuitDesignVM.GetCircuit ().BackgroundColor.ColorWithAlpha(0.3f).ToAndroidColor()); 
 			_recyclerview.SetAdapter (_adapter);
 			RecyclerViewItemClickSupport.AddOnItemClickListener (_recyclerview, this);
 			rootView.SetBackgroundColor (Android.Graphics.Color.White);

@@ -41,10 +41,6 @@ namespace Mirivan.Mobile.eCommunity
             // The previous subscription goes first so only one view model can update this image
             // view.
             TearDownBindings ();
-            // The design object is built but not attached to anything here.
-            var design = new ActionDesignViewModel();
-            design.ActionCategoryBackgroundColorObs = Observable.Return(vm.CircuitDesignVM.GetCircuit().BackgroundColor2);
-            design.ActionCategoryTextColorObs = Observable.Return(vm.CircuitDesignVM.GetCircuit().BackgroundColor);
             _textview.SetTextColor (vm.TitleTextColor.ToAndroidColor());
             _textview.Text = vm.Title;
             // The handler reads vm.Icon again rather than the emitted value, and the image is set
