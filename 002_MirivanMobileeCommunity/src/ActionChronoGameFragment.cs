@@ -310,7 +310,9 @@ namespace Mirivan.Mobile.eCommunity
 					});
 
 					_nameDisposable = viewmodel.WhenAnyValue (vm => vm.Name).Subscribe((icon) => {
-						_nameTextView.Text = viewmodel.Name;
+						CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
+							_nameTextView.Text = viewmodel.Name;
+						});
 					});
 
 					// The handler is kept so Dispose can detach it. Otherwise every rebind would
