@@ -329,6 +329,7 @@ namespace Mirivan.Mobile.eCommunity
             var scanService = new ScanService((url, type) => {
                 // Only the current research's QR code advances; other codes are ignored.
                 if (_currentResearchVM != null && _currentResearchVM.Model.QRCode == url) {
+                    _startFinalRange = null;
                     ResearchNext();
                 }
             });
@@ -362,6 +363,8 @@ namespace Mirivan.Mobile.eCommunity
             Researches.Clear();
             _currentResearchVM = null;
             _currentResearchIndex = 0;
+            _startFinalRange = null;
+            FinalRangeProgress = 0;
             ResearchNext();
 
             _startTime = DateTime.Now;
