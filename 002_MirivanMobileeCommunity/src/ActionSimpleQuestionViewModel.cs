@@ -40,11 +40,11 @@ namespace Mirivan.Mobile.eCommunity
 
         /// <summary>
         /// Patterns are compiled case-insensitive and unanchored, so any substring match is
-        /// accepted. If the pattern failed to compile, PossibleAnswers is null.
+        /// accepted. If the pattern failed to compile, PossibleAnswers is null and no answer is accepted.
         /// </summary>
         private bool IsAnswerValid (string answer)
         {
-            return _simpleQuestionData.PossibleAnswers.IsMatch (answer);
+            return _simpleQuestionData.PossibleAnswers != null && _simpleQuestionData.PossibleAnswers.IsMatch (answer);
         }
 
         protected override bool WrapDescriptionInHtml ()
