@@ -117,7 +117,7 @@ namespace Mirivan.Mobile.eCommunity
 			// Ndef.Get returns null for tags that do not support NDEF, and such tags are ignored.
 			var ndef = Ndef.Get((Android.Nfc.Tag)intent.GetParcelableExtra(NfcAdapter.ExtraTag));
 			
-			if (ndef != null) {
+			if (ndef != null && ndef.CachedNdefMessage != null) {
 				// Each record payload is decoded as UTF-8 and reported as a separate scan, so a
 				// tag with three records gives three ScanUrl calls.
 				foreach (NdefRecord rec in ndef.CachedNdefMessage.GetRecords()) {
