@@ -36,6 +36,7 @@ namespace Mirivan.Mobile.eCommunity
     public class ActionVideoFragment : ActionInformationFragment, IViewFor<ActionVideoViewModel>
     {
         VideoView _videoView;
+        RelativeLayout _videoContainer;
         MediaController _mediaController;
         ActionVideoViewModel _ViewModel;
 
@@ -62,25 +63,9 @@ namespace Mirivan.Mobile.eCommunity
             _mediaController = new MediaController (Activity);
             _videoView = new VideoView (Activity);
             relativeLayout = new RelativeLayout (Activity);
+            _videoContainer = relativeLayout;
 
-            var height = 0;
-            // Portrait: 300dp with the title shown. Landscape: the title is hidden and the height
-            // is the screen height minus twice the status bar height, e.g. 1080 − 2 × 72 = 936 px.
-            // Any other orientation leaves the height at 0.
-            switch (Resources.Configuration.Orientation) {
-                case Android.Content.Res.Orientation.Portrait:
-                    height = (int)TypedValue.ApplyDimension (ComplexUnitType.Dip, 300, Activity.Resources.DisplayMetrics);
-                    _titleTextview.Visibility = ViewStates.Visible;
-                    break;
-                case Android.Content.Res.Orientation.Landscape:
-                    _titleTextview.Visibility = ViewStates.Gone;
-                    var size = new Android.Graphics.Point();
-                    Activity.WindowManager.DefaultDisplay.GetSize(size);
-                    height = size.Y - GetStatusBarHeight() * 2;
-                    break;
-                default:
-                    break;
-            }
+            var height = ApplyOrientation (Resources.Configuration.Orientation);
 
 
             LinearLayout.LayoutParams llp = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.MatchParent, height);
@@ -111,6 +96,39 @@ namespace Mirivan.Mobile.eCommunity
             }
             _videoView.Start ();
             return relativeLayout;
+        }
+
+        int ApplyOrientation (Android.Content.Res.Orientation orientation)
+        {
+            var height = 0;
+            // Portrait: 300dp with the title shown. Landscape: the title is hidden and the height
+            // is the screen height minus twice the status bar height, e.g. 1080 − 2 × 72 = 936 px.
+            // Any other orientation leaves the height at 0.
+            switch (orientation) {
+                case Android.Content.Res.Orientation.Portrait:
+                    height = (int)TypedValue.ApplyDimension (ComplexUnitType.Dip, 300, Activity.Resources.DisplayMetrics);
+                    _titleTextview.Visibility = ViewStates.Visible;
+                    break;
+                case Android.Content.Res.Orientation.Landscape:
+                    _titleTextview.Visibility = ViewStates.Gone;
+                    var size = new Android.Graphics.Point();
+                    Activity.WindowManager.DefaultDisplay.GetSize(size);
+                    height = size.Y - GetStatusBarHeight() * 2;
+                    break;
+                default:
+                    break;
+            }
+            return height;
+        }
+
+        public override void OnConfigurationChanged (Android.Content.Res.Configuration newConfig)
+        {
+            base.OnConfigurationChanged (newConfig);
+            if (_videoContainer == null) {
+                return;
+            }
+            _videoContainer.LayoutParameters.Height = ApplyOrientation (newConfig.Orientation);
+            _videoContainer.RequestLayout ();
         }
 
         /// <summary>
