@@ -8,7 +8,7 @@ namespace Mirivan.Mobile.eCommunity
 {
     /// <summary>
     /// Drives a recorder's clock and meters for the view. Remaining time is shown only when a
-    /// default duration is given.
+    /// record duration is given.
     /// </summary>
     public class AudioRecordViewModel : BaseViewModel
     {
@@ -66,6 +66,7 @@ namespace Mirivan.Mobile.eCommunity
 
         private ICVAudioRecorder _recorder;
         private TimeSpan _defaultRecordDuration;
+        private TimeSpan _currentRecordDuration;
 
         #endregion
 
@@ -86,6 +87,7 @@ namespace Mirivan.Mobile.eCommunity
             }
 
             _defaultRecordDuration = defaultRecordDuration;
+            _currentRecordDuration = defaultRecordDuration;
 
             // Sets initial text before any recorder event arrives, so the view never binds to null
             // strings.
@@ -99,8 +101,8 @@ namespace Mirivan.Mobile.eCommunity
                                             {
                                                 Elapsed = time.ToString(_TimeFormat),
                                                 Remaining = ( 
-                                                              _defaultRecordDuration != default(TimeSpan) 
-                                                            ? string.Format(@"-{0}", (time - _defaultRecordDuration).ToString(_TimeFormat))
+                                                              _currentRecordDuration != default(TimeSpan) 
+                                                            ? string.Format(@"-{0}", (time - _currentRecordDuration).ToString(_TimeFormat))
                                                             : ""
                                                             )
                                             }
@@ -141,7 +143,12 @@ namespace Mirivan.Mobile.eCommunity
                     .Where(_ => !_recorder.IsRecording)
                     .Do(_ => RevertTimesToDefault())
                     .Select(o => o as TimeSpan? ?? _defaultRecordDuration)
-                    .Subscribe(duration => _recorder.StartRecording(duration))
+                    .Subscribe(duration =>
+                    {
+                        _currentRecordDuration = duration;
+                        RemainingTime = duration != default(TimeSpan) ? string.Format(@"-{0}", duration.ToString(_TimeFormat)) : "";
+                        _recorder.StartRecording(duration);
+                    })
             );
 
             StopRecordingCommand = new ReactiveCommand();
