@@ -74,7 +74,7 @@ namespace Mirivan.Mobile.eCommunity
                     // Null icons are filtered out above. The hook may change the drawable before
                     // it is shown. Mutate keeps those changes from reaching other drawables that
                     // share its state.
-                    Drawable dr = icon.ToDrawable (false);
+                    Drawable dr = icon.ToDrawable (true);
                     Customize.ConfigureDrawable?.Invoke (dr);
                     if (dr != null) {
                         CVUIThreadDispatcher.SharedDispatcher.Invoke (() => {

@@ -27,12 +27,12 @@ namespace Mirivan.Mobile.eCommunity
 						var resourceId = c.Resources.GetIdentifier(self.BundleIdentifier, "drawable", c.PackageName);
 
 						d = c.Resources.GetDrawable (resourceId);
-						// The tint goes on before mutating, so it can reach the shared resource
-						// state too.
+						// The tint goes on after mutating, so it stays off the shared resource
+						// state.
+						if (mutate || self.TintColor != null)
+							d = d.Mutate ();
 						if(self.TintColor != null)
 							d.SetColorFilter (self.TintColor.ToAndroidColor(), PorterDuff.Mode.SrcAtop);
-						if (mutate)
-							d = d.Mutate ();
 						
 						return d;
 					}catch(Exception){						
