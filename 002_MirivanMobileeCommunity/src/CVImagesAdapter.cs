@@ -79,10 +79,11 @@ namespace Mirivan.Mobile.eCommunity
         }
 
         /// <summary>
-        /// Pages are never removed from the container, so each instantiated page stays attached.
+        /// Pages are removed from the container when the pager destroys them.
         /// </summary>
         public override void DestroyItem (ViewGroup container, int position, Java.Lang.Object @object)
         {
+            container.RemoveView ((View)@object);
         }
 
         public override int Count {
