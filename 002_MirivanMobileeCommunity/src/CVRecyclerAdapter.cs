@@ -60,7 +60,7 @@ namespace Mirivan.Mobile.eCommunity
 		int GetItemRealPosition(int position)
 		{
 			//remove header view
-			if (LayoutManager.HeaderView != null)
+			if (LayoutManager != null && LayoutManager.HeaderView != null)
 			{
 				position--;
 			}
