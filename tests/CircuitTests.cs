@@ -70,6 +70,8 @@ public class CircuitTests
 		using var phone = new Phone ();
 		var ask = Go (phone, ToCircuit + "|tap preload_layout|wait|screen");
 		Assert.Contains ("dialog \"\" \"Ce parcours occupe ", ask);
+		// Cancelled with back, the question ends the preload, so the next tap asks again.
+		Assert.Contains ("dialog \"\" \"Ce parcours occupe ", phone.Run ("back", "wait", "tap preload_layout", "wait", "screen"));
 		Phone.StopServer ();
 		Assert.Contains ("preload_textview \"Précharger le parcours\"", phone.Run ("dialog Oui", "wait", "screen"));
 		Assert.False (Circuit.Find ("c_old_town").Cached);

@@ -25,8 +25,8 @@ namespace Mirivan.Mobile.eCommunity
 					// The options are materialized once, so the button indexes stay stable.
 					var options = error.RecoveryOptions.ToArray();
 					var result = new Subject<RecoveryOptionResult>();
-					// The Subject is returned right away. A value arrives only when a button bound
-					// to an option is tapped.
+					// The Subject is returned right away. A value arrives when a button is tapped
+					// or the dialog is cancelled.
 					CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>
 						{
 							AlertDialog.Builder alert = null;
@@ -58,10 +58,10 @@ namespace Mirivan.Mobile.eCommunity
 									result.OnNext(val);
 									result.OnCompleted();
 								});
-							// With no options there is a plain OK button, and it emits nothing.
+							// With no options there is a plain OK button, and it emits CancelOperation.
 							if (options.Length == 0)
 							{
-								alert.SetPositiveButton("ok".Translate(), (sender, args) => { });
+								alert.SetPositiveButton("ok".Translate(), (sender, args) => { result.OnNext(RecoveryOptionResult.CancelOperation); result.OnCompleted(); });
 							}
 							if (options.Length > 0)
 							{
@@ -81,7 +81,8 @@ namespace Mirivan.Mobile.eCommunity
 								alert.SetNeutralButton(neutralOption.CommandName, (sender, args) => buttonClickedAction(neutralOption));
 							}
 
-							alert.Show();
+							var dialog = alert.Show();
+							dialog.CancelEvent += (sender, args) => { result.OnNext(RecoveryOptionResult.CancelOperation); result.OnCompleted(); };
 						});
 
 					return result;

@@ -1,5 +1,6 @@
 // Stand-in for Android.App.Dialog (Android host): a window over the screen. Show puts it on its ContextHost's
-// Dialogs list (where the device reads it), Dismiss takes it off; a cancelable dialog is cancelled by back.
+// Dialogs list (where the device reads it), Dismiss takes it off; a cancelable dialog is cancelled by back
+// (and raises CancelEvent).
 using System;
 using Android.Content;
 
@@ -21,6 +22,8 @@ namespace Android.App
 		public bool Cancelable { get; private set; }
 		public string Title { get; private set; }
 		public bool IsShowing { get; private set; }
+
+		public event EventHandler CancelEvent;
 
 		public void SetCancelable (bool flag)
 		{
@@ -61,6 +64,7 @@ namespace Android.App
 			if (!Cancelable)
 				return false;
 			Dismiss ();
+			CancelEvent?.Invoke (this, EventArgs.Empty);
 			return true;
 		}
 	}
