@@ -293,9 +293,9 @@ namespace Mirivan.Mobile.eCommunity
 					var circuitIsReady = 
 						Observable.CombineLatest (_ViewModel.LoadingStatus.ShowLoaderObs, _ViewModel.LoadingStatus.ShowStatusObs, ( loader, status ) => !loader && !status);
 
-					// This can fire true more than once, and each time it rebuilds the pager,
-					// style and preload and adds new subscriptions on top of the earlier ones.
-					RegisterDisposable (circuitIsReady.Subscribe(isReady => {
+					// This can fire true more than once; only the first true builds the pager,
+					// style and preload and adds their subscriptions.
+					RegisterDisposable (circuitIsReady.Where(isReady => isReady).Take(1).Subscribe(isReady => {
 						if(isReady){
                             CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
                                 SetupMenuIfNeeded();
@@ -345,9 +345,9 @@ namespace Mirivan.Mobile.eCommunity
 		/// </summary>
 		protected void SetupMenuIfNeeded ()
 		{
-			var iconsColor = GetIconsColor ();
-
 			if (_menu != null && ViewModel != null && ViewModel.FlashQRCodeImage != null) {
+				var iconsColor = GetIconsColor ();
+
 				// The menu is cleared first so repeated calls do not add duplicate items.
 				_menu.Clear ();
 
