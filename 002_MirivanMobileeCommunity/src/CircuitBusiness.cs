@@ -92,7 +92,7 @@ namespace Mirivan.Mobile.eCommunity
 					{
 						// Steps of locking circuits start locked except Guidance steps; previously
 						// unlocked ids are then reopened.
-						circuits.Where(c => c.LockSteps).ForEach(c => {
+						(circuits ?? ActiveRecord.Mobile.ActiveModel<Circuit>.All().ToList()).Where(c => c.LockSteps).ForEach(c => {
 
 							steps.Where(s => s.CircuitId == c.Id).ForEach(s => {
 								if (markers != null && locations != null)
