@@ -258,8 +258,8 @@ namespace Mirivan.Mobile.eCommunity
 							{
 								CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>
 								{
-									var marker = _markerForStepVM[stepVM];
-									if (marker != null)
+									Android.Gms.Maps.Model.Marker marker;
+									if (_markerForStepVM.TryGetValue(stepVM, out marker) && marker != null)
 									{
 										var stepPinDrawable = new StepPinDrawable(pin, stepVM.PinNumber, stepVM.PinCircleColor, stepVM.PinNumberColor);
 										var bitmap = stepPinDrawable.ToBitmap(stepPinDrawable.IntrinsicWidth, stepPinDrawable.IntrinsicHeight);
