@@ -74,7 +74,9 @@ namespace Mirivan.Mobile.eCommunity
 				_subscribers = new CompositeDisposable ();
 				// The adapter takes a snapshot of the current circuits; later changes reach it
 				// only through the Changed subscription below.
+				var onGetView = _pagerAdapter != null ? _pagerAdapter.OnGetView : null;
 				_pagerAdapter = new CircuitsPagerAdapter (ViewModel.Circuits);
+				_pagerAdapter.OnGetView = onGetView;
 				_pager.Adapter = _pagerAdapter;
 				_pagerAdapter.CircuitsVM = ViewModel;
 
@@ -198,6 +200,11 @@ namespace Mirivan.Mobile.eCommunity
 		{
 			// Pages are their own keys: InstantiateItem returns the view itself.
 			return view == @object;
+		}
+
+		public override int GetItemPosition(Java.Lang.Object @object)
+		{
+			return PositionNone;
 		}
 	}
 }
