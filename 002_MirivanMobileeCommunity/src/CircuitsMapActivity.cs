@@ -31,12 +31,17 @@ namespace Mirivan.Mobile.eCommunity
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 
-			var fragment = CircuitsMapFragment.NewInstance ();
+			var fragment = SupportFragmentManager.FindFragmentById (AResource.Id.FragmentContainer) as CircuitsMapFragment;
+			if (fragment != null) {
+				fragment.ViewModel = _viewmodel;
+				return;
+			}
+
+			fragment = CircuitsMapFragment.NewInstance ();
 			fragment.ViewModel = _viewmodel;
 
 			var tx = SupportFragmentManager.BeginTransaction ();
-			// Add rather than Replace: a recreated activity would add a second fragment on top of
-			// a restored one.
+			// Added only when no fragment was restored; a recreated activity reuses the restored one.
 			tx.Add (AResource.Id.FragmentContainer, fragment);
 			tx.Commit ();
 		}

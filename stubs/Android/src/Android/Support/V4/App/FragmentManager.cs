@@ -29,6 +29,11 @@ namespace Android.Support.V4.App
 			get { return Added.ToArray (); }
 		}
 
+		public Fragment FindFragmentById (int id)
+		{
+			return Added.FindLast (f => f.ContainerId == id);
+		}
+
 		public FragmentTransaction BeginTransaction ()
 		{
 			return new FragmentTransaction (this);
