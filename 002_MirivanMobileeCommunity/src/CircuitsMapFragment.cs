@@ -43,6 +43,7 @@ namespace Mirivan.Mobile.eCommunity
 		GoogleMap _googleMap;
 		List<Polyline> _currentKmlPolylines;
 		CompositeDisposable _subs;
+		SerialDisposable _pinSub = new SerialDisposable();
 
 		public override void OnCreate(Bundle savedInstanceState)
 		{
@@ -50,6 +51,7 @@ namespace Mirivan.Mobile.eCommunity
 			_pinsForMarker = new Dictionary<string, CircuitPinViewModel>();
 			GetMapAsync(this);
 			_subs = new CompositeDisposable();
+			_subs.Add(_pinSub);
 		}
 
 		public void OnMapReady(GoogleMap googleMap)
@@ -71,6 +73,7 @@ namespace Mirivan.Mobile.eCommunity
 			var sub = ViewModel.WhenAnyValue(vm => vm.SelectedPin)
 			                   .Subscribe(selectedPin =>
 			                              {
+											_pinSub.Disposable = null;
 											ClearCurrentKml();
 											if (selectedPin == null)
 											{
@@ -110,8 +113,11 @@ namespace Mirivan.Mobile.eCommunity
 			// The null check makes the unhooking and disposal run only once.
 			if (_subs != null)
 			{
-				_googleMap.MapClick -= googleMap_MapClick; 
-				_googleMap.InfoWindowClick -= googleMap_InfoWindowClick;
+				if (_googleMap != null)
+				{
+					_googleMap.MapClick -= googleMap_MapClick; 
+					_googleMap.InfoWindowClick -= googleMap_InfoWindowClick;
+				}
 				_subs.Dispose();
 				_subs = null;
 			}
@@ -150,6 +156,7 @@ namespace Mirivan.Mobile.eCommunity
 						}, TaskScheduler.FromCurrentSynchronizationContext());
 					});
 				});
+			_pinSub.Disposable = disposable;
 		}
 
 		void ClearCurrentKml()
