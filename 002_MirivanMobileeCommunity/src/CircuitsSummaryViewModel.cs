@@ -278,10 +278,11 @@ namespace Mirivan.Mobile.eCommunity
 				.Select (cells => cells.Select (cell => cell.CircuitViewModel));
 			
 			// Each change of ShowSearch switches the map feed between the search results and the
-			// full list. SelectMany keeps earlier inner subscriptions alive, so searchedCircuits
-			// can still push after search is closed.
+			// full list. Switch drops the earlier inner subscription, so searchedCircuits
+			// stops pushing once search is closed.
 			var viewedCircuits = this.WhenAnyValue (self => self.ShowSearch)
-				.SelectMany (show => show ? searchedCircuits : allCircuits);
+				.Select (show => show ? searchedCircuits : allCircuits)
+				.Switch ();
 		
 			MapViewModel = new CircuitsMapViewModel (viewedCircuits, router);
         }
