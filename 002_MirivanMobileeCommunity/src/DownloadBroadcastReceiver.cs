@@ -125,6 +125,11 @@ namespace Mirivan.Mobile.eCommunity
 							// Subscribe.
 							unzipSubscription.Dispose();
 						}
+					}, ex => {
+						CVLog.Debug("Unzip of resources failed: " + ex.Message);
+						if (System.IO.File.Exists(zipPath)) {
+							System.IO.File.Delete(zipPath);
+						}
 					});
 				} else {
 					string zipPath = Circuit.GetTilesDownloadZipPath(c.Id);
@@ -136,6 +141,11 @@ namespace Mirivan.Mobile.eCommunity
 						if (progress.IsFinish) {
 							System.IO.File.Delete(zipPath);
 							unzipSubscription.Dispose();
+						}
+					}, ex => {
+						CVLog.Debug("Unzip of tiles failed: " + ex.Message);
+						if (System.IO.File.Exists(zipPath)) {
+							System.IO.File.Delete(zipPath);
 						}
 					});
 				}
