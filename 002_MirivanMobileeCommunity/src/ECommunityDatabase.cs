@@ -43,15 +43,16 @@ namespace Mirivan.Mobile.eCommunity
             int userVersion = CVUserPreferences.Instance.GetIntForKey(ECOMMUNITY_VERSION_KEY, version);
 
             bool overwrite = (version != userVersion);
+            bool copySeed = overwrite || !File.Exists(path);
 
-            if (overwrite || !File.Exists(path))
+            if (copySeed)
             {
                 // overwrite is false only when the file is absent, so File.Copy never meets an
                 // existing target without permission to replace it.
                 File.Copy(seedDbPath, path, overwrite);
             }
 
-            if (overwrite)
+            if (copySeed)
             {
                 CVUserPreferences.Instance.SetValueForKey(ECOMMUNITY_VERSION_KEY, version);
             }
@@ -60,7 +61,7 @@ namespace Mirivan.Mobile.eCommunity
         }
 
         /// <summary>
-        /// Same rule as the path overload, but here the version is stored after any copy, including
+        /// Same rule as the path overload; the version is stored after any copy, including
         /// a first copy onto a missing file.
         /// </summary>
         public static void Create(string path, Stream seedDbInputStream, int version = 1)
