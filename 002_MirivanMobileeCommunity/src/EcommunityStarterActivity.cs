@@ -53,9 +53,6 @@ namespace Mirivan.Mobile.eCommunity
 
 			imageView.SetScaleType (Customize.ScaleType);
 
-			// Already called by the base class; calling again registers a second user-error
-			// handler.
-			Initialize ();
 			RegisterForPush ();
 
 			// Clears cached images so resources reloaded from here are not stale.
