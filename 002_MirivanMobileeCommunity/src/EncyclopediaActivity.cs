@@ -36,11 +36,13 @@ namespace Mirivan.Mobile.eCommunity
 
 			var fragment = EncyclopediaFragment.NewInstance (_viewmodel);
 
-			var tx = SupportFragmentManager.BeginTransaction ();
-			// Add is used here rather than Replace, so a restored activity can end up with two
-			// stacked fragments.
-			tx.Add (AResource.Id.FragmentContainer, fragment);
-			tx.Commit ();
+			if (savedInstanceState == null) {
+				var tx = SupportFragmentManager.BeginTransaction ();
+				// Add is used here rather than Replace; a restored activity already has its
+				// fragment, so the transaction runs only on first creation.
+				tx.Add (AResource.Id.FragmentContainer, fragment);
+				tx.Commit ();
+			}
 		}
 	}
 }
