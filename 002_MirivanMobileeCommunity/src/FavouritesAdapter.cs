@@ -15,7 +15,7 @@ namespace Mirivan.Mobile.eCommunity
 {
     /// <summary>
     /// Card list of saved favourites. Each row shows text, distance and a thumbnail, and takes its
-    /// colours from per-item observables that stay live until the row is recycled.
+    /// colours from per-item observables that stay live until the row is rebound or recycled.
     /// </summary>
     public class FavouritesAdapter : BaseFavouritesAdapter
     {
@@ -56,8 +56,8 @@ namespace Mirivan.Mobile.eCommunity
             public CardView CardView;
 
             /// <summary>
-            /// Null once the bindings are torn down. RegisterDisposable then drops the subscription
-            /// it is given without disposing it.
+            /// Emptied, but kept, when the bindings are torn down. Null only on a holder made by the
+            /// runtime constructor; RegisterDisposable then drops the subscription it is given without disposing it.
             /// </summary>
             private CompositeDisposable _subs;
             public void RegisterDisposable(IDisposable d)
@@ -69,8 +69,7 @@ namespace Mirivan.Mobile.eCommunity
             public void TearDownBindings()
             {
                 if (_subs != null) {
-                    this._subs.Dispose();
-                    this._subs = null;
+                    this._subs.Clear();
                 }
             }
 
@@ -201,8 +200,9 @@ namespace Mirivan.Mobile.eCommunity
                 }
             }
 
-            // Each bind adds five more subscriptions to the holder. They are released only in
-            // OnViewRecycled, so a rebind without a recycle leaves the earlier ones running too.
+            // Each bind first releases the holder's earlier subscriptions, then adds five more.
+            // They are also released in OnViewRecycled.
+            vh.TearDownBindings();
             vh.RegisterDisposable(vm.BackgroundColorObs
                 .Where(c => c != null)
                 .Select(color => color.ToAndroidColor())
