@@ -179,6 +179,9 @@ public class ServicesAndItemsTests
 		var filters = phone.RunLine (Heritage + "|menu Affiner|wait|screen");
 		Assert.StartsWith ("FilterActivity \"Affiner\"\n", filters);
 		Assert.Contains ("    0: \"Type :\"\n    1: img:filter_unchecked.png \"Monument\"\n", filters);
+		// A cancelled choice is forgotten, and a row bound again shows its own state.
+		Assert.Equal (filters, phone.Run ("tap listview 1", "tap cancel_view", "wait", "menu Affiner", "wait", "tap listview 1", "tap listview 1", "screen"));
+		Assert.Equal (filters, phone.Run ("tap listview 5", "tap listview 5", "screen"));
 		var chosen = phone.Run ("tap listview 1", "tap listview 5", "screen");
 		Assert.Contains ("    1: img:filter_checked.png \"Monument\"\n    2: \"Accès :\"\n    3: img:filter_unchecked.png \"Tous\"\n", chosen);
 		Assert.Contains ("    5: img:filter_unchecked.png \"Gratuit\"\n", chosen);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 using Android.Content;
@@ -36,6 +37,18 @@ namespace Mirivan.Mobile.eCommunity
 
         private IDesignViewModel _designVM;
 
+        private readonly Dictionary<View, IDisposable> _imageSubscriptions = new Dictionary<View, IDisposable>();
+        private readonly Dictionary<View, IDisposable> _titleSubscriptions = new Dictionary<View, IDisposable>();
+
+        private void DisposeSubscription(Dictionary<View, IDisposable> subscriptions, View key)
+        {
+            IDisposable old;
+            if (key != null && subscriptions.TryGetValue(key, out old)) {
+                old.Dispose();
+                subscriptions.Remove(key);
+            }
+        }
+
 		public FilterAdapter() : base() {
 			_designVM = DI.GetService<IDesignViewModel>();
 		}
@@ -43,6 +56,9 @@ namespace Mirivan.Mobile.eCommunity
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
 			var view = convertView;
+
+			DisposeSubscription(_imageSubscriptions, convertView);
+			DisposeSubscription(_titleSubscriptions, convertView);
 
 			var fivm = Filters.ElementAt(position);
 
@@ -63,7 +79,7 @@ namespace Mirivan.Mobile.eCommunity
 
                     // The subscription fires at once with the current image and again on each
                     // change.
-                    fivm
+                    _imageSubscriptions[view] = fivm
                         .WhenAnyValue(vm => vm.Image)
                         .Subscribe(image => {
                             ImageViewTool.SetImageCVImage(fivm.Image, imageview);
@@ -78,7 +94,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			var textview = view.FindViewById<TextView>(Resource.Id.textview);
 
-			fivm
+			_titleSubscriptions[view] = fivm
 				.WhenAnyValue(vm => vm.Title)
 				.Subscribe(title => {
 					CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
