@@ -132,6 +132,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// </summary>
 		FilterInfoViewModel[] _initialFilters;
 
+		FilterInfoViewModel[] _savedRemovedFilters;
 		FilterInfoViewModel[] _savedState;
 		FilterInfoViewModel[] SavedState
 		{
@@ -172,13 +173,13 @@ namespace Mirivan.Mobile.eCommunity
 			_router = router ?? Assert.ThrowIfNull(DI.GetService<IECommunityRouter>(), "router");
 
 			SetupFilterDesignVM();
-			SetupLoading(filtersObs);
 			SetupSelection();
 			SetupReset();
 			// SetupReset must run before SetupRefineButtonIcon, which reads
 			// ResetFilters.CanExecuteObservable.
 			SetupCriteriaUpdate();
 			SetupStates();
+			SetupLoading(filtersObs);
 			SetupRestoration();
 			SetupTexts();
 			SetupRefineButtonIcon();
@@ -232,6 +233,7 @@ namespace Mirivan.Mobile.eCommunity
 					// editing the live rows never changes the snapshots they are compared against.
 					Filters.AddRange(_initialFilters.Select(f => f.Clone() as FilterInfoViewModel));
 					SavedState = _initialFilters.Select(f => f.Clone() as FilterInfoViewModel).ToArray();
+					_savedRemovedFilters = new FilterInfoViewModel[0];
 					SelectDefaultOptions(filters);
 			});
 			RegisterDisposable(observation);
@@ -487,8 +489,7 @@ namespace Mirivan.Mobile.eCommunity
 			{
 				var customPeriodVM = filterInfoVM as FilterInfoCustomPeriodViewModel;
 				// Only one custom period is tracked at a time, and the earlier subscription is
-				// dropped first. The index is captured now, so it refers to the row's position at
-				// navigation time.
+				// dropped first. The row's position is looked up again on each active state change.
 				DisposeCustomPeriodFilterObservation();
 
 				_customFilterActiveObserving = new System.Reactive.Disposables.CompositeDisposable();
@@ -508,10 +509,12 @@ namespace Mirivan.Mobile.eCommunity
 			// changes select or deselect the row.
 			return customPeriod.ObservableForProperty(x => x.IsActive, activeValue => activeValue)
 			                   .Subscribe(isActive => {
+									var currentIndex = Filters.IndexOf(customPeriod);
+									if (currentIndex < 0) return;
 									if (isActive)
-									   	SelectFilterInfo(index);
+									   	SelectFilterInfo(currentIndex);
 								   	else
-									   	DeselectFilterInfo(index);
+									   	DeselectFilterInfo(currentIndex);
 									_choiceUpdate.OnNext(Unit.Default);
 			                   });
 		}
@@ -630,7 +633,10 @@ namespace Mirivan.Mobile.eCommunity
 			SaveState = new ReactiveCommand();
 			RegisterDisposable(SaveState);
 
-			observation = SaveState.Subscribe(_ => SavedState = Filters.Select(f => f.Clone() as FilterInfoViewModel).ToArray());
+			observation = SaveState.Subscribe(_ => {
+				SavedState = Filters.Select(f => f.Clone() as FilterInfoViewModel).ToArray();
+				_savedRemovedFilters = _removedFilters.Select(f => f.Clone() as FilterInfoViewModel).ToArray();
+			});
 			RegisterDisposable(observation);
 
 
@@ -645,6 +651,7 @@ namespace Mirivan.Mobile.eCommunity
 					var restoredState = SavedState.Select(f => f.Clone() as FilterInfoViewModel).ToArray();
 					Filters.Clear();
 					Filters.AddRange(restoredState);
+					_removedFilters = (_savedRemovedFilters ?? new FilterInfoViewModel[0]).Select(f => f.Clone() as FilterInfoViewModel).ToList();
 
 					_choiceUpdate.OnNext(Unit.Default);
 				}
