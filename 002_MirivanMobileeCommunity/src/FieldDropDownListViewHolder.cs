@@ -31,7 +31,8 @@ namespace Mirivan.Mobile.eCommunity
 			_spinner.Adapter = _adapter;
 
 			// Attached before SetSelection, so the initial selection also runs
-			// SelectOptionAtIndex; repeated binds stack further handlers.
+			// SelectOptionAtIndex; the handler of an earlier bind is removed first.
+			_spinner.ItemSelected -= _spinner_ItemSelected;
 			_spinner.ItemSelected += _spinner_ItemSelected;
 			// If SelectedOption is not among the options, IndexOf gives -1.
 			_spinner.SetSelection (_viewmodel.Options.ToList ().IndexOf (_viewmodel.SelectedOption));

@@ -39,8 +39,9 @@ namespace Mirivan.Mobile.eCommunity
 			// The text is set before the handler is attached, so loading the entry does not echo
 			// back into the view model.
 			ValueEditText.Text = field.Entry;
-			// Every call adds another handler and none is ever removed, so a recycled holder keeps
-			// writing into each view model it was bound to before.
+			// The handler of an earlier bind is removed first, so a recycled holder writes into
+			// this view model only.
+			ValueEditText.TextChanged -= ValueEditText_TextChanged;
 			ValueEditText.TextChanged += ValueEditText_TextChanged;
 			ValueEditText.SetTextColor (Android.Graphics.Color.Black);
 

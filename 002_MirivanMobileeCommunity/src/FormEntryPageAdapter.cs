@@ -150,8 +150,8 @@ namespace Mirivan.Mobile.eCommunity
         {
             RecyclerView.ViewHolder vh = null;
             
-            // Shared by the image and text items. Wrap-content width with match-parent height.
-            RecyclerView.LayoutParams lp = new RecyclerView.LayoutParams (RecyclerView.LayoutParams.WrapContent, RecyclerView.LayoutParams.MatchParent);
+            // Shared by the image and text items. Match-parent width with wrap-content height.
+            RecyclerView.LayoutParams lp = new RecyclerView.LayoutParams (RecyclerView.LayoutParams.MatchParent, RecyclerView.LayoutParams.WrapContent);
             
             LayoutInflater inflater = LayoutInflater.From (parent.Context);
             // Inflated for every view type, but only the field holders use it.
@@ -360,6 +360,8 @@ namespace Mirivan.Mobile.eCommunity
 
         public TextView SubtitlteTextView { get; set; }
 
+        private readonly SerialDisposable _subtitleSubscription = new SerialDisposable ();
+
         public AttachmentViewHolder (View itemView) : base (itemView)
         {
             ImageView = itemView.FindViewById<ImageView> (Resource.Id.icon_imageview);
@@ -381,10 +383,11 @@ namespace Mirivan.Mobile.eCommunity
             // rows do not keep old text.
             if (vm is SubtitleButtonViewModel) {
                 SubtitlteTextView.Visibility = ViewStates.Visible;
-                (vm as SubtitleButtonViewModel).SubtitleObs.Subscribe (s => {
+                _subtitleSubscription.Disposable = (vm as SubtitleButtonViewModel).SubtitleObs.Subscribe (s => {
                     SubtitlteTextView.Text = s;
                 });
             } else {
+                _subtitleSubscription.Disposable = null;
                 SubtitlteTextView.Visibility = ViewStates.Gone;
             }
         }
