@@ -111,7 +111,7 @@ namespace Mirivan.Mobile.eCommunity
         {
             ViewModel.SendForm.Execute(null);
 
-            _adapter.NotifyDataSetChanged();
+            _adapter?.NotifyDataSetChanged();
 
             return base.OnOptionsItemSelected(item);
         }
