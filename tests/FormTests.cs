@@ -44,14 +44,16 @@ public class FormTests
 		phone.Run ("type recyclerview 8 Lampadaire en panne", "type recyclerview 9 Il ne s'allume plus.",
 			"tap recyclerview 10 Spinner", "dialog Éclairage", "tap recyclerview 12 value_textview", "dialog 2027-01-04",
 			"type recyclerview 14 jean@example.org", "type recyclerview 15 06 12 34 56 78", "location 46.2051 5.2258",
-			"tap recyclerview 3", "photo", "wait", "tap recyclerview 4", "photo", "wait", "tap recyclerview 5", "wait", "menu home", "wait");
+			"tap recyclerview 3", "photo", "wait", "tap recyclerview 4", "photo", "wait", "tap recyclerview 4", "photo", "wait",
+			"tap recyclerview 5", "wait", "menu home", "wait");
 		var sent = phone.Run (Send, "wait", "screen"); 
-		Assert.Contains ("2: \"3 pièces jointes\"", sent);
+		// The same picture picked twice is two attachments.
+		Assert.Contains ("2: \"4 pièces jointes\"", sent);
 		Assert.Contains ("12: \"Rappel souhaité le\" \"04/01/2027\"", sent);
 		Assert.Contains ("dialog \"\" \"Formulaire envoyé\\n", sent);
 		var (zip, response) = NewResponse (before);
 		using (zip)
-			Assert.Equal (new[] { ".3gp", ".jpg", ".jpg", ".json" }, zip.Entries.Select (e => Path.GetExtension (e.Name)).OrderBy (e => e));
+			Assert.Equal (new[] { ".3gp", ".jpg", ".jpg", ".jpg", ".json" }, zip.Entries.Select (e => Path.GetExtension (e.Name)).OrderBy (e => e));
 		Assert.Equal (46.2051, (double)response ["position"] ["latitude"]);
 		Assert.Equal ("Lampadaire en panne", Answer (response, "f_subject"));
 		Assert.Equal ("Éclairage", Answer (response, "f_category"));

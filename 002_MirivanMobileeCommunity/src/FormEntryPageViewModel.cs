@@ -636,9 +636,8 @@ namespace Mirivan.Mobile.eCommunity
         }
 
         /// <summary>
-        /// The picked photo is copied into the app's temporary directory under its original file
-        /// name. File.Copy throws if that name already exists there, and that error is reported to
-        /// the user.
+        /// The picked photo is copied into the app's temporary directory under a fresh GUID name
+        /// that keeps its original extension, so picking it again never collides with an earlier copy.
         /// </summary>
         private async void PickPhoto()
         {
@@ -647,7 +646,7 @@ namespace Mirivan.Mobile.eCommunity
                 // These handlers are async void, so any error must be caught here. Cancelling the
                 // picker arrives as TaskCanceledException and is ignored on purpose.
                 var mediaFile = await CVMediaPicker.GetMediaPicker().PickPhotoAsync();
-                var dest = Path.Combine(MobileDirectory.AppTemporaryDirectory, Path.GetFileName(mediaFile.Path));
+                var dest = Path.Combine(MobileDirectory.AppTemporaryDirectory, Guid.NewGuid() + Path.GetExtension(mediaFile.Path));
 
                 System.IO.File.Copy(mediaFile.Path, dest);
 
