@@ -217,13 +217,13 @@ namespace Mirivan.Mobile.eCommunity
             } else {
                 _selectedOption = "";
             }
-            // Ignores parameters that are not an int or that fall outside the options. It writes
-            // the backing field directly, so no change notification is raised for SelectedOption.
+            // Ignores parameters that are not an int or that fall outside the options. It sets
+            // the SelectedOption property, so a change notification is raised for SelectedOption.
             SelectOptionAtIndex = ReactiveCommand.CreateAsyncObservable (o => {
                 if (o is int) {
                     var selectedIndex = ((int)o);
                     if (0 <= selectedIndex && selectedIndex < Options.Length) {
-                        _selectedOption = Options [selectedIndex];
+                        SelectedOption = Options [selectedIndex];
                     }
                 }
                 return Observable.Return (System.Reactive.Unit.Default);
