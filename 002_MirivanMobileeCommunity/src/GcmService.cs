@@ -49,6 +49,7 @@ namespace Mirivan.Mobile.eCommunity
 				// the context for GCM and preferences.
 				var instance = GoogleCloudMessaging.GetInstance (Activity);
 				instance.Unregister();
+				CVUserPreferences.Instance.SetValueForKey ("com.mirivan.android.gcm.regid", (string)null);
 			});
 		}
 
