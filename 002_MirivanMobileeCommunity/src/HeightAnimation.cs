@@ -18,6 +18,7 @@ namespace Mirivan.Mobile.eCommunity
 		private View _view;
 		private int _height;
 		private int _toHeight;
+		private int _lastVal;
 
 		private ScrollView _scrollview;
 
@@ -31,6 +32,7 @@ namespace Mirivan.Mobile.eCommunity
 		{
 			base.Initialize (width, height, parentWidth, parentHeight);
 			_height = height;
+			_lastVal = 0;
 		}
 
 		protected override void ApplyTransformation (Single interpolatedTime, Android.Views.Animations.Transformation t)
@@ -44,9 +46,10 @@ namespace Mirivan.Mobile.eCommunity
 			// A negative val means the view is growing, so the scroll offset follows the new
 			// height.
 			if (_scrollview != null && val < 0) {
-				_scrollview.ScrollBy(0, -val);
+				_scrollview.ScrollBy(0, _lastVal - val);
 				_scrollview.RequestLayout ();
 			}
+			_lastVal = val;
 			if (interpolatedTime == 1) {
 				// The reference is dropped on the final frame so no further scrolling happens
 				// after the animation ends.
