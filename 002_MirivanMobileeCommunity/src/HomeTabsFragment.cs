@@ -51,7 +51,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			_designVM = DI.GetService<IDesignViewModel> ();
 
-			_adapter = new HomeTabsAdapter (FragmentManager, ViewModel.HomeViewModel.ServicesViewModel.Services, _designVM.NavigationBarTextColor);
+			_adapter = new HomeTabsAdapter (ChildFragmentManager, ViewModel.HomeViewModel.ServicesViewModel.Services, _designVM.NavigationBarTextColor);
 			// Each change re-syncs the adapter, the tabs, the selection listener and the icons.
 			RegisterDisposable(ViewModel.HomeViewModel.ServicesViewModel.Services.Changed.Subscribe(_ => {
 				// This work touches views, so it runs through the UI thread dispatcher.

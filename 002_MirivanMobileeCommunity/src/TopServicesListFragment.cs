@@ -118,7 +118,7 @@ namespace Mirivan.Mobile.eCommunity
 			this._adapter.SelectServiceAtPositionCommand = ViewModel.ServicesViewModel.SelectServiceAtIndexCommand;
 
 
-			_pagerAdapter = new ItemsCarouselAdapter (Activity.SupportFragmentManager, Activity, _carouselItems, ViewModel.CarouselItemsViewModel);
+			_pagerAdapter = new ItemsCarouselAdapter (ChildFragmentManager, Activity, _carouselItems, ViewModel.CarouselItemsViewModel);
 
 		}
 

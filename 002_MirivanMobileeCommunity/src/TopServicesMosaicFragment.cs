@@ -113,7 +113,7 @@ namespace Mirivan.Mobile.eCommunity
 			_adapter.Services = _services;
 			_adapter.SelectServiceAtPositionCommand = ViewModel.ServicesViewModel.SelectServiceAtIndexCommand;
 
-			_pagerAdapter = new ItemsCarouselAdapter(Activity.SupportFragmentManager, Activity, _carouselItems, ViewModel.CarouselItemsViewModel);
+			_pagerAdapter = new ItemsCarouselAdapter(ChildFragmentManager, Activity, _carouselItems, ViewModel.CarouselItemsViewModel);
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
