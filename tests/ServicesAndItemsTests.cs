@@ -147,7 +147,11 @@ public class ServicesAndItemsTests
 		phone.Run ("link webview ecommunity://this.contact", "wait");
 		Assert.Equal (Intent.ActionInsert, Outside (phone).Action);
 		Assert.Equal ("musee@valbourg.example", Outside (phone).GetStringExtra ("email"));
+		// Resumed after the map, the page shares once.
+		phone.Run ("menu Carte", "wait", "back", "wait");
+		var shares = phone.Device.Host.Outside.Count;
 		phone.Run ("link webview ecommunity://this.share", "wait");
+		Assert.Equal (shares + 1, phone.Device.Host.Outside.Count);
 		Assert.Equal ("http://aggregator.example/pages/town-hall.html", Outside (phone).GetStringExtra (Intent.ExtraText));
 		Assert.Contains ("\"Construite au XIIe siècle", phone.Run ("swipe pager 0", "wait", "screen"));
 

@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Disposables;
 using Android.Webkit;
 using ReactiveUI;
 using Android.Views;
@@ -10,6 +11,7 @@ namespace Mirivan.Mobile.eCommunity
     {
         private CircuitCreditsViewModel _viewModel;
         private WebView _webview;
+        private CompositeDisposable _resumed;
 
         public override void OnCreate (Android.OS.Bundle savedInstanceState)
         {
@@ -31,7 +33,9 @@ namespace Mirivan.Mobile.eCommunity
         {
             base.OnResume ();
 
-            RegisterDisposable (
+            // What is subscribed here lasts until the next pause.
+            _resumed = new CompositeDisposable ();
+            _resumed.Add (
                 _viewModel.WhenAnyValue (vm => vm.Content)
                          .Subscribe ((credits) => {
                 _webview.LoadDataWithBaseURL(null, credits, "text/html", "utf-8", null);
@@ -45,6 +49,10 @@ namespace Mirivan.Mobile.eCommunity
         public override void OnPause ()
         {
             base.OnPause ();
+            if (_resumed != null) {
+                _resumed.Dispose ();
+                _resumed = null;
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
 using Android.App;
@@ -39,6 +40,7 @@ namespace Mirivan.Mobile.eCommunity
 		ActionCategoriesWidget _actionCategoriesWidget;
 
 		string _content;
+		CompositeDisposable _resumed;
 
 		/// <summary>
 		/// The same ids are matched in OnOptionsItemSelected. The order argument passed to Menu.Add
@@ -100,8 +102,10 @@ namespace Mirivan.Mobile.eCommunity
 		public override void OnResume()
 		{
 			base.OnResume ();
+			// What is subscribed here lasts until the next pause.
+			var resumed = _resumed = new CompositeDisposable ();
 
-			ViewModel.WhenAnyValue(vm => vm.ShowLoader).Subscribe(showLoader =>
+			resumed.Add(ViewModel.WhenAnyValue(vm => vm.ShowLoader).Subscribe(showLoader =>
 			{
 				// Content and menu are built only after loading ends and the item exists.
 				// SetupMenu is also called from OnCreateOptionsMenu, whichever runs first with
@@ -121,20 +125,20 @@ namespace Mirivan.Mobile.eCommunity
 
 					_webview.LoadDataWithBaseURL(null, _content, "text/html", "utf-8", null);
 
-					RegisterDisposable(ViewModel.ActionCategoriesViewModel.WhenAnyValue(vm => vm.ShowMoreInfosButton).Subscribe(show => {
+					resumed.Add(ViewModel.ActionCategoriesViewModel.WhenAnyValue(vm => vm.ShowMoreInfosButton).Subscribe(show => {
 						_actionCategoriesWidget.Visibility = show ? ViewStates.Visible : ViewStates.Gone;
 					}));
 				}
-			});
+			}));
 
-			RegisterDisposable(ViewModel.WhenAnyValue(vm => vm.FavouritedButtonImage).Subscribe(img => {
+			resumed.Add(ViewModel.WhenAnyValue(vm => vm.FavouritedButtonImage).Subscribe(img => {
 				UpdateFavouriteIcon();
 			}));
 
 			// ShareCommand is optional, and the share intent starts only when it fires.
 			if(ViewModel.ShareCommand != null)
 			{
-				RegisterDisposable(ViewModel.ShareCommand.Subscribe( _ => {
+				resumed.Add(ViewModel.ShareCommand.Subscribe( _ => {
 
 					var intent = GetShareIntentWithLink(ViewModel.Sharelink);
 					Activity.StartActivity(intent);
@@ -146,6 +150,10 @@ namespace Mirivan.Mobile.eCommunity
 		public override void OnPause ()
 		{
 			base.OnPause ();
+			if (_resumed != null) {
+				_resumed.Dispose ();
+				_resumed = null;
+			}
 
 			// Stops and rewinds audio and video so playback does not go on after the page leaves
 			// the screen. Script failures are ignored.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
 using Android.App;
@@ -274,6 +275,7 @@ namespace Mirivan.Mobile.eCommunity
     	private TextView _distanceTextview;
     	private TextView _titleTextview;
     	private TextView _instructionTextview;
+    	private CompositeDisposable _resumed;
 
 		public static StepsPagerFragment NewInstance(ItineraryStepViewModel vm)
 		{
@@ -306,7 +308,9 @@ namespace Mirivan.Mobile.eCommunity
 			_titleTextview.Text = ViewModel.Title;
 			_instructionTextview.TextFormatted = Html.FromHtml(ViewModel.Instruction);
 
-            RegisterDisposable(ViewModel
+            // What is subscribed here lasts until the next pause.
+            _resumed = new CompositeDisposable();
+            _resumed.Add(ViewModel
                 .WhenAnyValue(vm => vm.FormattedDistanceFromUser)
                 .Subscribe(distance => {
                     CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
@@ -314,6 +318,15 @@ namespace Mirivan.Mobile.eCommunity
                     });
                 })
             );
+		}
+
+		public override void OnPause()
+		{
+			base.OnPause();
+			if (_resumed != null) {
+				_resumed.Dispose();
+				_resumed = null;
+			}
 		}
     }
 }

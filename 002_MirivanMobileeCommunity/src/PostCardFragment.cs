@@ -2,6 +2,7 @@ using System;
 using Android.OS;
 using Android.Views;
 using Android.Content;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Android.Widget;
 using System.Reactive;
@@ -30,6 +31,7 @@ namespace Mirivan.Mobile.eCommunity
 		RelativeLayout _previewContainer;
 		FrameLayout _takePhotoFrameLayout;
 		ImageView _takePhotoImageView;
+		CompositeDisposable _resumed;
 		CameraView _cameraView;
 		TextView _overlaysTextView;
 		TextView _dateTextView;
@@ -138,6 +140,8 @@ namespace Mirivan.Mobile.eCommunity
 		public override void OnResume()
 		{
 			base.OnResume();
+			// What is subscribed here lasts until the next pause.
+			_resumed = new CompositeDisposable();
 
 			// Every resume starts in the no-photo state, because OnPause released the camera.
 			ViewModel.CancelOrRetakePhoto.Execute(null);
@@ -146,9 +150,9 @@ namespace Mirivan.Mobile.eCommunity
 				ViewModel.LikeFactoryUploadStatus,
 				this.Activity,
 				ViewModel.WhenAnyValue(vm => vm.ShowLikeUpload)
-			).ForEach(d => this.RegisterDisposable(d));
+			).ForEach(d => _resumed.Add(d));
 
-			this.RegisterDisposable(ViewModel.WhenAnyValue(vm => vm.UserHasPhoto)
+			_resumed.Add(ViewModel.WhenAnyValue(vm => vm.UserHasPhoto)
 					 .Subscribe(userHasPhoto => {
 						 // _previewContainer is null until OnCreateView has run.
 						 if (_previewContainer != null)
@@ -181,6 +185,10 @@ namespace Mirivan.Mobile.eCommunity
 		public override void OnPause()
 		{
 			base.OnPause();
+			if (_resumed != null) {
+				_resumed.Dispose();
+				_resumed = null;
+			}
 
 			_cameraView.ReleaseCamera();
 		}
