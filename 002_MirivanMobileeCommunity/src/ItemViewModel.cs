@@ -837,9 +837,8 @@ namespace Mirivan.Mobile.eCommunity
 			{
 				var analyticsClient = DI.GetService<IAnalyticsClient>();
 
-				// This assumes scanned items have a parent; item.Parent is dereferenced without a
-				// null check.
-				analyticsClient.SendEvent(AnalyticsEvents.Events.ItemScanned(item.Title, item.Subtitle, item.Parent.Title, type));
+				// Scanned items may have no parent; the parent title is then sent as null.
+				analyticsClient.SendEvent(AnalyticsEvents.Events.ItemScanned(item.Title, item.Subtitle, item.Parent != null ? item.Parent.Title : null, type));
 			}
 		}
 
