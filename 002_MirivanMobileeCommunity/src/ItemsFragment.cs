@@ -33,6 +33,7 @@ namespace Mirivan.Mobile.eCommunity
 		public ImageView HeaderView { get; protected set; }
 		public SwipeRefreshLayout SwipeRefreshLayout { get; protected set; }
         bool _hasHeader;
+        CompositeDisposable _imageSubscriptions;
 
         public class Customize {
             public static RecyclerView.ItemDecoration ItemDecoration;
@@ -76,7 +77,8 @@ namespace Mirivan.Mobile.eCommunity
                 if (ViewModel.Parent != null && ViewModel.Parent.Id.Contains("photos"))
                     ViewModel.Parent.CellsStyle = Service.CellStyle.Galery;
 
-                ((ItemsAdapter)_adapter).CellStyle = ViewModel.Parent.CellsStyle;
+                if (ViewModel.Parent != null)
+                    ((ItemsAdapter)_adapter).CellStyle = ViewModel.Parent.CellsStyle;
             }
             _adapter.Context = this.Activity;
             _adapter.Inflater = LayoutInflater.FromContext (this.Activity);
@@ -135,21 +137,33 @@ namespace Mirivan.Mobile.eCommunity
 			HeaderView.Click += header_Click;
 			footer.Click += footer_Click;
 
+			if (_imageSubscriptions != null)
+				_imageSubscriptions.Dispose ();
+			_imageSubscriptions = new CompositeDisposable ();
 			if (ViewModel.HeaderImageViewModel != null)
 			{
-				ViewModel.HeaderImageViewModel.WhenAnyValue (vm => vm.Image).Subscribe((CVImage image) => {
+				_imageSubscriptions.Add (ViewModel.HeaderImageViewModel.WhenAnyValue (vm => vm.Image).Subscribe((CVImage image) => {
 					ImageViewTool.SetImageCVImage(image, HeaderView, null);
-				});
+				}));
 			}
 			if (ViewModel.FooterImageViewModel != null) {
-				ViewModel.FooterImageViewModel.WhenAnyValue (vm => vm.Image).Subscribe ((CVImage image) => {
+				_imageSubscriptions.Add (ViewModel.FooterImageViewModel.WhenAnyValue (vm => vm.Image).Subscribe ((CVImage image) => {
 					ImageViewTool.SetImageCVImage(image, footer, null);
-				});
+				}));
 			}
 
 			_statusTextview.Text = ViewModel.NoDataStatusText;
 
 			return rootView;
+		}
+
+		public override void OnDestroyView ()
+		{
+			if (_imageSubscriptions != null) {
+				_imageSubscriptions.Dispose ();
+				_imageSubscriptions = null;
+			}
+			base.OnDestroyView ();
 		}
 
 		public override void OnConfigurationChanged (Configuration newConfig)
