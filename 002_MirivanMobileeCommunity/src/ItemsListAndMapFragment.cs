@@ -412,24 +412,19 @@ namespace Mirivan.Mobile.eCommunity
 			RegisterDisposable (
 				ViewModel.WhenAnyValue (vm => vm.ShowMapButton)
 					.Subscribe (showMapButton => {
-					// The outer null check avoids posting to the UI thread when the item already
-					// exists. The inner check covers two emissions that are queued before either
-					// has run.
-					if (showMapButton && _enableMap && _toggleMenuItem == null) {
-						CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
-							if (_toggleMenuItem == null) {
-								_toggleMenuItem = AddToggleMenuItem (menu);
-							}
+					// Each value is handled on the UI thread, in the order the values came, so a
+					// removal never races with a queued add.
+					CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
+						if (showMapButton && _enableMap && _toggleMenuItem == null) {
+							_toggleMenuItem = AddToggleMenuItem (menu);
 							if (BaseActivity.Customize.AfterOnCreateMenu != null) {
 								BaseActivity.Customize.AfterOnCreateMenu (Activity, menu);
 							}
-						});
-					} else if (_toggleMenuItem != null) {
-						// This removal runs on the thread that emitted the value, not through the
-						// UI dispatcher.
-						menu.RemoveItem (_toggleMenuItem.ItemId);
-						_toggleMenuItem = null;
-					}
+						} else if (_toggleMenuItem != null) {
+							menu.RemoveItem (_toggleMenuItem.ItemId);
+							_toggleMenuItem = null;
+						}
+					});
 				})
 			);
 

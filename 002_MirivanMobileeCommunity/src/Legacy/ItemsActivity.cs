@@ -389,21 +389,22 @@ namespace Mirivan.Mobile.eCommunity.Legacy
                     // are loaded after the activity is created.
                     // Otherwise, it is not really necessary to register it if the items are already loaded when the activity
                     // is created.
-                    if (showMapButton && _enableMap && _toggleMenuItem == null)
+                    // Each value is handled on the UI thread, in the order the values came.
+                    CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>
                     {
-                        CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>
+                        if (showMapButton && _enableMap && _toggleMenuItem == null)
                         {
                             _toggleMenuItem = AddToggleMenuItem(menu);
 
                             if (BaseActivity.Customize.AfterOnCreateMenu != null)
                                 BaseActivity.Customize.AfterOnCreateMenu(this, menu);
-                        });
-                    }
-                    else if (_toggleMenuItem != null)
-                    {
-                        menu.RemoveItem(_toggleMenuItem.ItemId);
-                        _toggleMenuItem = null;
-                    }
+                        }
+                        else if (_toggleMenuItem != null)
+                        {
+                            menu.RemoveItem(_toggleMenuItem.ItemId);
+                            _toggleMenuItem = null;
+                        }
+                    });
                 })
             );
 
