@@ -89,6 +89,8 @@ namespace Mirivan.Mobile.eCommunity
 			// Subscribed in OnResume and disposed in OnPause, so markers refresh only while the
 			// fragment is resumed.
 			_subscribers = new CompositeDisposable ();
+            if (ViewModel == null)
+                return;
             var s = ViewModel.Items.Changed.Subscribe (_ => {
 				CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>{
                     RefreshItems(Items());
@@ -109,12 +111,12 @@ namespace Mirivan.Mobile.eCommunity
 		protected override int GetCurrentBucketLimit (QTBounds window)
 		{
 			// When set, the hook replaces the default formula entirely.
-			if (Customize.OnGetCurrentBucketLimit != null) {
+			if (Customize.OnGetCurrentBucketLimit != null && ViewModel != null) {
                 return Customize.OnGetCurrentBucketLimit(window, Map, this.ViewModel.Items);
             }
 			// Item count divided by 2^max(1, zoom - 4), truncated. For example, 400 items at zoom
 			// 8 give 400 / 16 = 25, and at zoom 5 or below the divisor is 2, giving 200.
-			return (int)(ViewModel.Items.Count() / Math.Pow(2, Math.Max(1, Map.CameraPosition.Zoom - 4)));
+			return (int)(Items().Count() / Math.Pow(2, Math.Max(1, Map.CameraPosition.Zoom - 4)));
 		}
 
 		protected override System.Collections.Generic.IEnumerable<Geolocalizable> Items ()

@@ -106,6 +106,7 @@ namespace Mirivan.Mobile.eCommunity.Legacy
                         null);
                     mapFragment.DefaultCoordinates = new CVLocationCoordinate2D(-1337, -1337);
                     mapFragment.DefaultZoom = 8;
+                    mapFragment.ViewModel = ViewModel;
                     _mapFragment = mapFragment;
                 }
             }
