@@ -76,6 +76,13 @@ public class ServicesAndItemsTests
 	}
 
 	[Fact]
+	public void ItemsOrderedByADescendingKeyComeLastFirst ()
+	{
+		using var phone = new Phone (data: Data (("items.json", "order_by_int_asc", "order_by_int_desc")));
+		Assert.Contains ("    1: img:park.png \"Jardin public\"", phone.RunLine (Heritage + "|screen"));
+	}
+
+	[Fact]
 	public void AServicesItemsRefreshThroughTheirDiffAreSearchedAndTheCalendarScrollsToTheNextMatch ()
 	{
 		var data = Data ();

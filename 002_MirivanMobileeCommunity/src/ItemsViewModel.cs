@@ -473,14 +473,14 @@ namespace Mirivan.Mobile.eCommunity
 		protected virtual IEnumerable<Item> OrderItems(IEnumerable<Item> items)
 		{
 			// The first key that every item has wins; one item lacking a key moves the whole list
-			// to the next rule. Both "Desc" keys are still sorted ascending here.
+			// to the next rule. Both "Desc" keys are sorted descending.
 			if(items.All(i => i.OrderByStringAsc != null))
 			{
 				items = items.OrderBy(i => i.OrderByStringAsc);
 			}
 			else if(items.All(i => i.OrderByStringDesc != null))
 			{
-				items = items.OrderBy(i => i.OrderByStringDesc);
+				items = items.OrderByDescending(i => i.OrderByStringDesc);
 			}
 			else if(items.All(i => i.OrderByIntAsc.HasValue))
 			{
@@ -488,7 +488,7 @@ namespace Mirivan.Mobile.eCommunity
 			}
 			else if(items.All(i => i.OrderByIntDesc.HasValue))
 			{
-				items = items.OrderBy(i => i.OrderByIntDesc.Value);
+				items = items.OrderByDescending(i => i.OrderByIntDesc.Value);
 			}
             else if(items.All(i => i.PublishedAt != 0))
             {
@@ -515,7 +515,7 @@ namespace Mirivan.Mobile.eCommunity
 			}
 			else if(items.All(i => i.Element.GetItem().OrderByStringDesc != null))
 			{
-				items = items.OrderBy(i => i.Element.GetItem().OrderByStringDesc);
+				items = items.OrderByDescending(i => i.Element.GetItem().OrderByStringDesc);
 			}
 			else if(items.All(i => i.Element.GetItem().OrderByIntAsc.HasValue))
 			{
@@ -523,7 +523,7 @@ namespace Mirivan.Mobile.eCommunity
 			}
 			else if(items.All(i => i.Element.GetItem().OrderByIntDesc.HasValue))
 			{
-				items = items.OrderBy(i => i.Element.GetItem().OrderByIntDesc.Value);
+				items = items.OrderByDescending(i => i.Element.GetItem().OrderByIntDesc.Value);
 			}
             else if(items.All(i => i.Element.GetItem().PublishedAt != 0))
             {
