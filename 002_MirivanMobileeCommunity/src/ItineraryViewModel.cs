@@ -5,6 +5,7 @@ using System.Windows.Input;
 using ReactiveUI;
 using System.Reactive.Linq;
 using System.Reactive;
+using System.Reactive.Disposables;
 using SharpKml.Engine;
 using System.Diagnostics;
 using Xamarin.Geolocation;
@@ -242,11 +243,12 @@ namespace Mirivan.Mobile.eCommunity
 				var formatter = new CVDistanceFormatter(CVDistanceUnitSystem.Metric, "0.#", false);
 				formatter.IncludePreposition = true;
 
+				var stepTokens = new CompositeDisposable();
 				foreach (var step in Steps)
 				{
-					// These subscriptions are registered on the view model, so they live until it
-					// is disposed even after location updates are stopped.
-					RegisterDisposable(step.SetUserLocationObs(userLocationObs, formatter));
+					// These subscriptions are released together with the position subscription
+					// when location updates are stopped.
+					stepTokens.Add(step.SetUserLocationObs(userLocationObs, formatter));
 				}
 
 				_geolocationToken = userLocationObs.Subscribe(userLocation =>
@@ -265,6 +267,7 @@ namespace Mirivan.Mobile.eCommunity
 						UserEnteredStep.Unlock();
 					}
 				}, CVLog.Debug);
+				_geolocationToken = new CompositeDisposable(_geolocationToken, stepTokens);
 			}));
 			// Exceptions from starting location updates are logged as warnings instead of ending
 			// the command.
@@ -276,8 +279,8 @@ namespace Mirivan.Mobile.eCommunity
 
 			RegisterDisposable(stopUpdatingUserLocationCommand.Where(_ => _geolocationToken != null).Subscribe(_ =>
 			{
-				// Only disposes the position subscription; the per-step subscriptions made when
-				// starting stay active.
+				// Disposes the position subscription and the per-step subscriptions made when
+				// starting.
 				_geolocationToken.Dispose();
 				_geolocationToken = null;
 			}));
