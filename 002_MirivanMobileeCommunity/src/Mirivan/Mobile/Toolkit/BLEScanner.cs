@@ -74,6 +74,8 @@ namespace Mirivan.Mobile.Toolkit
 			if (BluetoothIsEnabled())
 			{
 				_isScanning = false;
+				_bluetoothManager = (BluetoothManager)_context.GetSystemService(Context.BluetoothService);
+				_bluetoothAdapter = _bluetoothManager.Adapter;
 				if (_bluetoothAdapter != null && _leScanCallback != null)
 				{
 					_bluetoothAdapter.StopLeScan(_leScanCallback);
