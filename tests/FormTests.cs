@@ -86,6 +86,17 @@ public class FormTests
 	}
 
 	[Fact]
+	public void AnOfflineFormChosenInTheListIsDeleted ()
+	{
+		using var phone = new Phone ();
+		var deleted = phone.Run ("wait", "menu home", "tap left_drawer 9", "wait", "type recyclerview 8 Banc", "type recyclerview 9 Le banc du square.",
+			"type recyclerview 14 jean@example.org", "type recyclerview 15 0612345678", Send, "wait", "dialog Terminé", "wait", "tap left_drawer 10", "wait",
+			"tap recyclerview 0 checked_imageview", "menu Supprimer", "dialog Supprimer", "wait", "screen");
+		Assert.Contains ("empty_textview \"Aucun formulaire enregistré\"", deleted);
+		Assert.Empty (Directory.GetFiles (MobileDirectory.AppOfflineFormsDirectory));
+	}
+
+	[Fact]
 	public void ThePostCardSharesThePhotoTakenAndTheLikeFactoryUploadsIt ()
 	{
 		using var phone = new Phone ();

@@ -20,6 +20,7 @@ namespace Mirivan.Mobile.eCommunity
 		bool _showEmptyText;
 
 		OfflineFormViewModel _sendingForm;
+		readonly SerialDisposable _failedFormSubscription = new SerialDisposable();
 
 		public ReactiveList<OfflineFormViewModel> OfflineForms { get; set; }
 		public ReactiveList<OfflineFormViewModel> SelectedOfflineForms { get; set; }
@@ -90,9 +91,9 @@ namespace Mirivan.Mobile.eCommunity
 			{
 				if (result == RecoveryOptionResult.RetryOperation) {
 					// DeleteWithoutPrompt sets HasBeenSentOrDeleted, and the subscription set up
-					// in SetupOfflineForms then removes the form from SelectedOfflineForms while
-					// this loop runs over it.
-					foreach (OfflineFormViewModel fvm in SelectedOfflineForms) {
+					// in SetupOfflineForms then removes the form from SelectedOfflineForms, so the
+					// loop runs over a copy.
+					foreach (OfflineFormViewModel fvm in SelectedOfflineForms.ToList()) {
 						fvm.DeleteWithoutPrompt();
 						OfflineForms.Remove(fvm);
 					}
@@ -176,6 +177,7 @@ namespace Mirivan.Mobile.eCommunity
 		void SendForms(ReactiveList<OfflineFormViewModel> forms)
 		{
 			IDisposable disposable = null;
+			_failedFormSubscription.Disposable = null;
 
 			if (forms.Count > 0) {
 				var form = forms.First();
@@ -191,7 +193,7 @@ namespace Mirivan.Mobile.eCommunity
 
 					// After a failure the chain stops until this form is sent or deleted by other
 					// means, and then it goes on with the rest.
-					form.WhenAnyValue(f => f.HasBeenSentOrDeleted).WhereTrue()
+					_failedFormSubscription.Disposable = form.WhenAnyValue(f => f.HasBeenSentOrDeleted).WhereTrue()
 						.Subscribe(_ => 
 							{
 								if (OfflineForms.Contains(form)) 
