@@ -232,11 +232,11 @@ namespace Mirivan.Mobile.eCommunity
 			RegisterDisposable(
 				shareCommand.IsExecuting.WhereTrue().Select(_ => "like_sending".Translate())
 				            .BindTo(_progressVM, vm => vm.ProgressStatus));
-			// The button is hidden only while idle with a last result that was not a success;
-			// CombineLatest waits for the first progress value before emitting.
+			// The button is hidden only while idle with a last result that was not a success and
+			// no retry set up; CombineLatest waits for the first progress value before emitting.
 			RegisterDisposable(
 				shareCommand.IsExecuting
-				            .CombineLatest(shareCommand, (executing, sending) => !executing && !sending.IsSuccess)
+				            .CombineLatest(shareCommand, (executing, sending) => !executing && !sending.IsSuccess && _cts != null)
 				            .BindTo(_progressVM, vm => vm.ProgressButtonHidden));
 
 			_shareCommand = shareCommand.Decorate<CVImage>();
