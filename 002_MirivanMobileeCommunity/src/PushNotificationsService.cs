@@ -79,11 +79,9 @@ namespace Mirivan.Mobile.eCommunity
 						
 						serverOperationDisposable.Dispose();
 						notificationTokenDisposable.Dispose();
-					});
+					}, ex => { });
 
-					// The user is saved as registered right away, before the server reply arrives.
-					user.IsRegistered = true;
-					user.Save ();
+					// The user is saved as registered only when the server reply arrives.
 
 				});
 			}
