@@ -60,8 +60,10 @@ public class ServicesAndItemsTests
 			Assert.StartsWith ("WebActivity \"http://aggregator.example/pages/town-hall.html\"\n", web);
 		}
 		const string mode = "\"home_display_mode\": 1";
-		using (var phone = new Phone (data: Data (("app.json", mode, "\"home_display_mode\": 0")))) {
-			Assert.Contains ("  recyclerview\n    0: img:news.png \"Actualités\"\n", phone.Run ("wait", "screen"));
+		// A thumbnail given as a file name is the app resource of that name.
+		var thumbnail = ("services.json", "\"thumbnail_url\": \"http://aggregator.example/images/news.png\"", "\"thumbnail_url\": \"news.png\"");
+		using (var phone = new Phone (data: Data (("app.json", mode, "\"home_display_mode\": 0"), thumbnail))) {
+			Assert.Contains ("  recyclerview\n    0: img:service_thumbnail_news.png \"Actualités\"\n", phone.Run ("wait", "screen"));
 			Assert.StartsWith ("Items2Activity \"Actualités\"\n", phone.Run ("tap recyclerview 0", "wait", "screen"));
 		}
 		var tabsData = Data (("app.json", mode, "\"home_display_mode\": 2"),

@@ -46,15 +46,16 @@ namespace Mirivan.Mobile.eCommunity
 		}
 
 		/// <summary>
-		/// Blank or null links are ignored. Any other text is handed to the Uri constructor, which
-		/// requires an absolute URI, so a relative link throws here. Navigation is attempted only
-		/// when the router accepts the URI.
+		/// Blank or null links are ignored, and so is any other text that is not an absolute URI.
+		/// Navigation is attempted only when the router accepts the URI.
 		/// </summary>
 		private void HandleLinkClicked(string link)
 		{
 			if(!string.IsNullOrWhiteSpace(link))
 			{
-				var uri = new Uri(link);
+				Uri uri;
+				if (!Uri.TryCreate(link, UriKind.Absolute, out uri))
+					return;
 				if(_router.CanNavigateToUri(uri))
 				{
 					_router.NavigateToUri(uri, true, null, false, true);

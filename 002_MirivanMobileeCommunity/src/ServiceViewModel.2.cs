@@ -324,7 +324,7 @@ namespace Mirivan.Mobile.eCommunity
                                                               languagesViewModel);
 
             // A thumbnail URL that is not an absolute URI makes the Uri constructor throw. The
-            // exception is swallowed here, so no thumbnail is created on that path.
+            // exception is caught here and the thumbnail falls back to the local file.
             if (_service.ThumbnailUrl != null)
             {
                 //try to create an Uri from thumbnail url to serve thumbnail from web
@@ -336,6 +336,8 @@ namespace Mirivan.Mobile.eCommunity
                 catch (Exception)
                 {
                     //enter here if thumbnail url is an image path
+                    ThumbnailVM = new LocalizedTriggerableImageViewModel(CVAppResourcesUtil.PathFromFileName(_service.ThumbnailFileFormat), 
+                                                                         languagesViewModel);
                 }
                 
             }
@@ -377,7 +379,9 @@ namespace Mirivan.Mobile.eCommunity
         {
             if (!String.IsNullOrWhiteSpace(link))
             {
-                var uri = new Uri(link);               
+                Uri uri;
+                if (!Uri.TryCreate(link, UriKind.Absolute, out uri))
+                    return;
                 var router = DI.GetService<IECommunityRouter>();
 
                 if (router.CanNavigateToUri(uri)) 

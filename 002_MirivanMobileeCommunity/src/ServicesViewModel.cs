@@ -296,12 +296,14 @@ namespace Mirivan.Mobile.eCommunity
 
 		/// <summary>
 		/// Blank links are ignored, and links the router cannot handle do nothing; a non-blank link
-		/// that is not a valid absolute URI throws.
+		/// that is not a valid absolute URI is ignored.
 		/// </summary>
 		void HandleLinkClicked(string link) {
 			if (!string.IsNullOrWhiteSpace(link))
 			{
-				var uri = new Uri(link);
+				Uri uri;
+				if (!Uri.TryCreate(link, UriKind.Absolute, out uri))
+					return;
 				var router = DI.GetService<IECommunityRouter>();
 				if (router.CanNavigateToUri(uri))
 				{
