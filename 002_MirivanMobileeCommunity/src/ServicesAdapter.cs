@@ -21,6 +21,8 @@ namespace Mirivan.Mobile.eCommunity
 			public TextView TitleTextView;
 			public ImageView ThumbnailImageView;
 			public LinearLayout BackgroundLayout;
+			public IDisposable ThumbnailSubscription;
+			public IDisposable TitleSubscription;
 
 			public ViewHolder (View itemView) : base (itemView)
 			{
@@ -69,8 +71,11 @@ namespace Mirivan.Mobile.eCommunity
 			}
 
 			// Hides the thumbnail while there is no image and shows it again when one arrives; the
-			// subscription outlives the bind.
-			itemVM.ThumbnailVM.WhenAnyValue (vm => vm.Image).Subscribe (image => {
+			// subscription lasts until the holder is bound again.
+			if (vh.ThumbnailSubscription != null) {
+				vh.ThumbnailSubscription.Dispose ();
+			}
+			vh.ThumbnailSubscription = itemVM.ThumbnailVM.WhenAnyValue (vm => vm.Image).Subscribe (image => {
 				if (image == null) {
 					vh.ThumbnailImageView.Visibility = ViewStates.Gone;
 				} else {
@@ -80,7 +85,10 @@ namespace Mirivan.Mobile.eCommunity
 			});
 
 			var titleString = itemVM.Title.Translate ();
-			itemVM.WhenAnyValue (vm => vm.Title).Subscribe (titletext => {
+			if (vh.TitleSubscription != null) {
+				vh.TitleSubscription.Dispose ();
+			}
+			vh.TitleSubscription = itemVM.WhenAnyValue (vm => vm.Title).Subscribe (titletext => {
 				vh.TitleTextView.Text = titletext;
 			});
 		}
