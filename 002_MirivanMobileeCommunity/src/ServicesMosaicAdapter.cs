@@ -17,6 +17,7 @@ namespace Mirivan.Mobile.eCommunity
 		private class ViewHolder : RecyclerView.ViewHolder
 		{
 			public ImageView ThumbnailImageView;
+			public IDisposable ThumbnailSubscription;
 
 			public ViewHolder (View itemView) : base (itemView)
 			{
@@ -68,9 +69,16 @@ namespace Mirivan.Mobile.eCommunity
 
 			var generator = new FileNameGenerator ();
 
-			// Each bind adds a subscription that is never disposed, so a recycled holder can still
-			// be written to by earlier items.
-			itemVM.ThumbnailVM.WhenAnyValue (vm => vm.Image).Subscribe (image => {
+			// Each bind disposes the holder's previous subscription, so a recycled holder is only
+			// written to by its current item.
+			if (vh.ThumbnailSubscription != null) {
+				vh.ThumbnailSubscription.Dispose ();
+			}
+			vh.ThumbnailSubscription = itemVM.ThumbnailVM.WhenAnyValue (vm => vm.Image).Subscribe (image => {
+					if (image == null) {
+						vh.ThumbnailImageView.SetImageDrawable (null);
+						return;
+					}
 					var path = image.CachePath;
 					if (path != null) {
 					if (!path.StartsWith ("file://")) {
