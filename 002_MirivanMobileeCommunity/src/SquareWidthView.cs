@@ -26,9 +26,9 @@ namespace Mirivan.Mobile.eCommunity
 
 		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
 		{
-			// Passes the smaller of the two raw measure specs as both width and height, so the
-			// view is measured square from whichever constraint is tighter.
-			int measured = widthMeasureSpec < heightMeasureSpec ? widthMeasureSpec : heightMeasureSpec;
+			// Passes the width measure spec as both width and height, so the
+			// view is measured square to its width.
+			int measured = widthMeasureSpec;
 			base.OnMeasure(measured, measured);
 		}
 
