@@ -131,7 +131,7 @@ namespace Mirivan.Mobile.eCommunity
 					_routeImageview.Visibility = ViewStates.Gone;
 				}
 			}
-			if (BaseFragment.Customize.ConfigureTextColor != null)
+			if (BaseFragment.Customize.ConfigureTextColor != null && ViewModel != null)
 			{
 				_headerLayout.SetBackgroundColor (BaseFragment.Customize.ConfigureTextColor (ViewModel.DetailHeaderBackgroundColor.ToAndroidColor ()));
 			}
@@ -220,7 +220,10 @@ namespace Mirivan.Mobile.eCommunity
 
 		void _thumbnailFramelayout_Click (object sender, EventArgs e)
 		{
-			ViewModel.ThumbnailImage.Command.Execute (null);
+			if (ViewModel != null && ViewModel.ThumbnailImage != null)
+			{
+				ViewModel.ThumbnailImage.Command.Execute (null);
+			}
 		}
 
 		void SetupDescription ()
@@ -359,6 +362,9 @@ namespace Mirivan.Mobile.eCommunity
 				{
 					_thumbnailFramelayout.Click -= _thumbnailFramelayout_Click;
 					_routeLayout.Click -= _routeLayout_Click;
+					_reportLayout.Click -= _reportLayout_Click;
+					_shareLayout.Click -= _shareLayout_Click;
+					_thumbnailFramelayout.Click += _thumbnailFramelayout_Click;
 				}
 
 				// Drops the previous view model's subscriptions before Setup binds the new one.
