@@ -215,10 +215,15 @@ namespace Mirivan.Mobile.eCommunity
 					{
 						_analytics.SendEvent(AnalyticsEvents.Events.TotemScanned(tag.Name));
 					}
-					// Tag.Find may return null; Init reads tag.Name, so a marker pointing at a
-					// missing location throws here.
-					Init(tag, router);
-					ShowData = true;
+					// Tag.Find may return null; a marker pointing at a missing location shows the
+					// error message instead.
+					if (tag != null) {
+						Init(tag, router);
+						ShowData = true;
+					} else {
+						ShowLoader = false;
+						StatusText = ex.Message;
+					}
 				} else {
 					ShowLoader = false;
 					StatusText = ex.Message;
