@@ -269,7 +269,7 @@ namespace Mirivan.Mobile.eCommunity
 			var categoriesFiltersObs = from tags in tagsObs
 									   let distinctCategories = tags.Where(t => t.Categories != null)
 																	.SelectMany(el => el.Categories).Distinct()
-																	.Where(cat => !tags.All(tag => tag.Categories.Contains(cat)))
+																	.Where(cat => !tags.All(tag => tag.Categories != null && tag.Categories.Contains(cat)))
 				                       select new List<Filter> {
 				                           new Filter {
 					                           Hint = "tags_select_a_category_hint".Translate(),
@@ -298,7 +298,7 @@ namespace Mirivan.Mobile.eCommunity
 			// A tag is kept if it has any selected category; with no selection, all tags are kept.
 			var filteredTagsObs = tagsObs.CombineLatest(selectedFiltersObs, (tags, selectedCategories) =>
 			                      selectedCategories != null && selectedCategories.Count > 0
-									? tags.Where(tag => selectedCategories.Any(cat => tag.Categories.Contains(cat))).ToList()
+									? tags.Where(tag => tag.Categories != null && selectedCategories.Any(cat => tag.Categories.Contains(cat))).ToList()
 									: tags.ToList());
 
 			// Must be built after the filtered stream and before the IsEmpty binding, since Tags
