@@ -304,10 +304,12 @@ namespace Mirivan.Mobile.eCommunity
                 var cicuitLastUpdateTime = CVUserPreferences.Instance.GetCircuitLastUpdateTime();
 
                 // Inside the refresh window no request is made and the local circuits are
-                // returned. LoadAllData passes -1 s, which makes this test always false and forces
+                // returned, unless the requested circuit is not stored yet. LoadAllData passes -1 s, which makes this test always false and forces
                 // a network fetch. A zero delay means "use the user preference" instead.
                 if (now - cicuitLastUpdateTime < refreshDelay) {
-                    return Circuit.All().ToList();
+                    var local = circuitId != null ? Circuit.Where(c => c.Id == circuitId).ToList() : Circuit.All().ToList();
+                    if (circuitId == null || local.Count > 0)
+                        return local;
                 }
 
                 var uriBuilder = new UriBuilder(BaseAddress);
@@ -366,10 +368,14 @@ namespace Mirivan.Mobile.eCommunity
 
                     // Save tags
                     if (circuits != null) {
-                        // Circuits are replaced wholesale. The current step and the cached flag
+                        // Circuits are replaced wholesale, or only the requested one when a single
+                        // circuit was fetched. The current step and the cached flag
                         // come from the snapshot above. Android download ids reset to -1 because
                         // any pending download manager job belonged to the old rows.
-                        Circuit.DeleteAll();
+                        if (circuitId == null)
+                            Circuit.DeleteAll();
+                        else
+                            Circuit.DeleteWhere(c => c.Id == circuitId);
                         circuits.ForEach(c => {
                             c.CurrentStepId = currentStepForCircuit.ContainsKey(c.Id) ? currentStepForCircuit[c.Id] : null;
                             c.Cached = circuitCachedIds.Contains(c.Id);
@@ -406,7 +412,10 @@ namespace Mirivan.Mobile.eCommunity
                         });
                         steps.Where(step => unlockedStepsIds.Contains(step.Id))
                              .ForEach(step => step.Locked = false);
-                        Step.DeleteAll();
+                        if (circuitId == null)
+                            Step.DeleteAll();
+                        else
+                            Step.DeleteWhere(s => s.CircuitId == circuitId);
                         Step.InsertAll(steps);
                     }
 
@@ -417,22 +426,40 @@ namespace Mirivan.Mobile.eCommunity
                             .ForEach(action => action.AnsweredCorrectly = true);
                         // Only game actions not linked to an item are removed before the insert,
                         // so actions owned by other items survive the refresh.
-                        GameAction.DeleteWhereNotLinkedToItem();
+                        if (circuitId == null)
+                            GameAction.DeleteWhereNotLinkedToItem();
+                        else {
+                            var ids = actions.Select(a => a.Id).ToList();
+                            GameAction.DeleteWhere(a => ids.Contains(a.Id));
+                        }
                         GameAction.InsertAll(actions);
                     }
 
                     if (markers != null) {
-                        Marker.DeleteAll();
+                        if (circuitId == null)
+                            Marker.DeleteAll();
+                        else {
+                            var ids = markers.Select(m => m.Id).ToList();
+                            Marker.DeleteWhere(m => ids.Contains(m.Id));
+                        }
                         Marker.InsertAll(markers);
                     }
 
                     if (locations != null) {
-                        Location.DeleteAll();
+                        if (circuitId == null)
+                            Location.DeleteAll();
+                        else {
+                            var ids = locations.Select(l => l.Id).ToList();
+                            Location.DeleteWhere(l => ids.Contains(l.Id));
+                        }
                         Location.InsertAll(locations);
                     }
 
                     if (folders != null) {
-                        EncyclopediaFolder.DeleteAll();
+                        if (circuitId == null)
+                            EncyclopediaFolder.DeleteAll();
+                        else
+                            EncyclopediaFolder.DeleteWhere(f => f.CircuitId == circuitId);
                         EncyclopediaFolder.InsertAll(folders);
                     }
 
