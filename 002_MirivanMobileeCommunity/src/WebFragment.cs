@@ -164,9 +164,12 @@ namespace Mirivan.Mobile.eCommunity
 			{
 				if (data != null && data.Data != null)
 				{
-					// The result goes back as a one-element array.
+					// Older WebViews (openFileChooser) expect a single Uri, newer ones a one-element array.
 					Android.Net.Uri[] uri1212 = new Android.Net.Uri[]{ data.Data };
-					_uploadMessage.OnReceiveValue (uri1212);
+					if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
+						_uploadMessage.OnReceiveValue (data.Data);
+					else
+						_uploadMessage.OnReceiveValue (uri1212);
 				}
 				else
 				{
@@ -216,10 +219,12 @@ namespace Mirivan.Mobile.eCommunity
 				}
 				break;
 			case OPEN_APP_ID:
+				if (_uri == null) break;
 				var router = DI.GetService<IECommunityRouter>();
 				router.NavigateToUri(_uri, true, null, false, false);
 				break;
 			case SHARE_ID:
+				if (_uri == null) break;
 				var sendIntent = GetShareIntentWithLink (_uri.ToString ());
 				this.Activity.StartActivity (sendIntent);
 				break;
