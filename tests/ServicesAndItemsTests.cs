@@ -156,6 +156,7 @@ public class ServicesAndItemsTests
 		phone.Run ("link webview ecommunity://this.contact", "wait");
 		Assert.Equal (Intent.ActionInsert, Outside (phone).Action);
 		Assert.Equal ("musee@valbourg.example", Outside (phone).GetStringExtra ("email"));
+		Assert.Equal ("2 rue des Tisserands, 01000 Valbourg, France", Outside (phone).GetStringExtra (Android.Provider.ContactsContract.Intents.Insert.PostalAddress));
 		// Resumed after the map, the page shares once.
 		phone.Run ("menu Carte", "wait", "back", "wait");
 		var shares = phone.Device.Host.Outside.Count;

@@ -166,8 +166,8 @@ namespace Mirivan.Mobile.eCommunity
 		public string Address {
 			get {
 				// Null parts show as empty, leaving separators behind. For example, "Main St, 1234
-				// , X" when State is null.
-				return String.Format("{0}, {1} {2}, {3}", Street, ZipCode, State, Country);
+				// , X" when City is null.
+				return String.Format("{0}, {1} {2}, {3}", Street, ZipCode, City, Country);
 			}
 		}
 
