@@ -10,7 +10,7 @@ namespace Mirivan.Mobile.Toolkit
 		public static void CopyFile(this AssetManager self, string assetsPath, string destPath)
 		{
 			using (Stream assetsStream = self.Open(assetsPath))
-			using (var tempFileStream = new FileStream(destPath, FileMode.OpenOrCreate))
+			using (var tempFileStream = new FileStream(destPath, FileMode.Create))
 			{
 				assetsStream.CopyTo(tempFileStream);
 			}
