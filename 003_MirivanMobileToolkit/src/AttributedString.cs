@@ -77,13 +77,14 @@ namespace Mirivan.Mobile.Toolkit
             AttributedString other = (AttributedString)obj;
 
             return _internalString == other._internalString
-            && _attributes == other._attributes;
+            && _attributes.Count == other._attributes.Count
+            && _attributes.Zip(other._attributes, (a, b) => a.Attributes.Bold == b.Attributes.Bold && a.Range.Equals(b.Range)).All(same => same);
         }
 
         public override int GetHashCode()
         {
             return (_internalString != null ? _internalString.GetHashCode() : 0) 
-                ^ (_attributes != null ? _attributes.GetHashCode() : 0);
+                ^ (_attributes != null ? _attributes.Count : 0);
         }
 
         public override string ToString()
