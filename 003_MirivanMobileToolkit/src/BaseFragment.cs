@@ -17,11 +17,12 @@ namespace Mirivan.Mobile.Toolkit
 {
     /// <summary>
     /// Base fragment that collects the subscriptions returned by SetupBindings while resumed and
-    /// disposes them on destroy.
+    /// disposes them on pause.
     /// </summary>
     public abstract class BaseFragment : Fragment
     {
         private CompositeDisposable _subscribers;
+        private CompositeDisposable _bindings;
 
         /// <summary>
         /// Static hooks shared by every fragment; each one is used only when it has been assigned.
@@ -49,9 +50,9 @@ namespace Mirivan.Mobile.Toolkit
         {
             base.OnResume();
 
-			// Bindings are added on every resume, and OnPause does not dispose them, so repeated
-			// resumes stack bindings unless the subclass calls TearDownBindings.
-			SetupBindings().ToList().ForEach(s=>_subscribers.Add(s));
+			// Bindings are added on every resume and disposed again in OnPause.
+			_bindings = new CompositeDisposable(SetupBindings().ToList());
+			_subscribers.Add(_bindings);
 
 			if(BaseFragment.Customize.ConfigureBackgroundColor != null)
 			{
@@ -75,6 +76,15 @@ namespace Mirivan.Mobile.Toolkit
         {
             base.OnPause();
 
+            if(_bindings != null)
+            {
+                _bindings.Dispose();
+                if(_subscribers != null)
+                {
+                    _subscribers.Remove(_bindings);
+                }
+                _bindings = null;
+            }
         }
 
         /// <summary>
