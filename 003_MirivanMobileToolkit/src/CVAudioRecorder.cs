@@ -84,7 +84,7 @@ namespace Mirivan.Mobile.Toolkit
 		/// </summary>
 		public void StartRecording(TimeSpan forDuration = default(TimeSpan))
 		{
-			// The flag is set before Prepare and Start, so it stays true if either of them throws.
+			// The flag is set before Prepare and Start, and is cleared again if either of them throws.
 			_isRecording = true;
 
 			_recorder = new MediaRecorder();
@@ -98,9 +98,19 @@ namespace Mirivan.Mobile.Toolkit
 
 			// Prepare must come after the source, format, encoder and output file are set, and
 			// before Start.
-			_recorder.Prepare();
+			try
+			{
+				_recorder.Prepare();
 
-			_recorder.Start();
+				_recorder.Start();
+			}
+			catch
+			{
+				_recorder.Error -= HandleRecorderOnError;
+				_recorder.Release();
+				_isRecording = false;
+				throw;
+			}
 
 			_startTime = DateTime_UnixTimestamp.ToUnixTimestamp(DateTime.Now);
 
