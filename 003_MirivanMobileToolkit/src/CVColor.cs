@@ -191,10 +191,10 @@ namespace Mirivan.Mobile.Toolkit
 		public static CVColor ColorFromHex (string hex, CVColorFormat format)
 		{
 			CVColor newColor = null;
-			// Null or empty input returns null rather than throwing. Only the text after the first
-			// '#' is parsed.
+			// Null or empty input returns null rather than throwing. When a '#' is present, only the
+			// text after the first '#' is parsed.
 			if (!string.IsNullOrEmpty (hex)) {
-				hex = hex.Split ('#') [1];
+				hex = hex.IndexOf ('#') >= 0 ? hex.Split ('#') [1] : hex;
 				// With HexNumber, int.Parse reads eight digits as two's complement, so "FF000000"
 				// is negative. After widening to long, each mask still yields 0..255, and the top
 				// byte gives 255.
