@@ -63,12 +63,11 @@ namespace Mirivan.Mobile.Toolkit
 		/// <param name="margins">Margins.</param>
 		public static double ItemWidthForGrid(double gridWidth, double minimumItemWidth, double margins)
         {
-            // If minimumItemWidth is greater than gridWidth, nItems is 0 and the division below
-            // yields infinity or NaN.
-            int nItems = (int)Math.Floor(gridWidth / minimumItemWidth);
+            // Counts the items that fit together with their margins, and always at least one.
+            int nItems = Math.Max(1, (int)Math.Floor((gridWidth - margins) / (minimumItemWidth + margins)));
             // There are nItems-1 gaps between items plus two outer margins. Example: width 100,
-            // minimum 30 and margin 5 give 3 items and 20 of margins, so each item is floor(80/3)
-            // = 26.
+            // minimum 30 and margin 5 give 2 items and 15 of margins, so each item is floor(85/2)
+            // = 42.
             var sumMargins = margins * (nItems - 1 + 2);
             return Math.Floor((gridWidth - sumMargins) / nItems);
         }
