@@ -19,12 +19,12 @@ namespace Mirivan.Mobile.Toolkit
                 commands = self.LocalizedRecoveryOptions.Select(option => new RecoveryCommand(option));
             }
             else {
-                // With no recovery options, a single "ok" command is offered so the dialog always
-                // has a way out.
-                commands = new [] { new RecoveryCommand("ok".Translate()) };
+                // With no recovery options, the fallback commands, or else a single "ok" command,
+                // are offered so the dialog always has a way out.
+                commands = fallbackCommands ?? new [] { new RecoveryCommand("ok".Translate()) };
             }
 
-            return new UserError(self.LocalizedDescription, self.LocalizedRecoverySuggestion, fallbackCommands != null ? fallbackCommands : commands, null, self);
+            return new UserError(self.LocalizedDescription, self.LocalizedRecoverySuggestion, commands, null, self);
         }
     }
 }
