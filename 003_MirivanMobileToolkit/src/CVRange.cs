@@ -46,13 +46,13 @@ namespace Mirivan.Mobile.Toolkit
 		public static CVRange Union (CVRange range1, CVRange range2)
 		{
 			return new CVRange (Math.Min (range1.Location, range2.Location), 
-				Math.Max (range1.Length, range2.Length));
+				Math.Max (range1.Max, range2.Max) - Math.Min (range1.Location, range2.Location));
 		}
 
 		public static CVRange Intersect (CVRange range1, CVRange range2)
 		{
 			return new CVRange (Math.Max (range1.Location, range2.Location), 
-				Math.Min (range1.Length, range2.Length));
+				Math.Max (0, Math.Min (range1.Max, range2.Max) - Math.Max (range1.Location, range2.Location)));
 		}
 
 		public override bool Equals (object obj)
