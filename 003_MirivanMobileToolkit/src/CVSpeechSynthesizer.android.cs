@@ -88,13 +88,16 @@ namespace Mirivan.Mobile.Toolkit
 		#region Ovverides
 		/// <summary>
 		/// OnInit sets _isReady and applies the pitch and rate even when status is not Success.
-		/// Language is not applied here, so a value set before init does not reach the engine.
+		/// A language set before init is applied here as well.
 		/// </summary>
 		public void OnInit (OperationResult status)
 		{
 			_isReady = true;
 			_tts.SetPitch (PitchMultiplier);
 			_tts.SetSpeechRate (Rate);
+			if (_language != null) {
+				_tts.SetLanguage (_language);
+			}
 			// Progress callbacks are registered only after init, so OnStart, OnDone and OnError
 			// never fire for earlier activity.
 			_tts.SetOnUtteranceProgressListener (this);
