@@ -114,6 +114,11 @@ public class ToolkitTests
 		}
 		Assert.True (last.IsFinish);
 		Assert.Equal (1f, last.Progress);
+		// A broken zip ends in an error, not in a finished unzip.
+		var broken = Path.Combine (dir, "broken.zip");
+		var bytes = File.ReadAllBytes (zip);
+		File.WriteAllBytes (broken, bytes.Take (bytes.Length / 2).ToArray ());
+		Assert.ThrowsAny<System.Exception> (() => CVZipHelper.UnzipAsync (broken, Path.Combine (dir, "out3")).Wait ());
 	}
 
 	[Fact]

@@ -103,7 +103,7 @@ namespace Mirivan.Mobile.Toolkit
 
                 // The compressing commit runs on a worker task. The token is only checked before
                 // that task starts.
-                await Task.Factory.StartNew(zip.CommitUpdate, ct);
+                await Task.Factory.StartNew(zip.CommitUpdate, ct).ConfigureAwait(false);
             }
             return destFilePath;
         }
@@ -216,17 +216,9 @@ namespace Mirivan.Mobile.Toolkit
                         }
                         catch
                         {
-                            // If counting fails partway, a finish notice is sent with the partial
-                            // count, but the code then continues to the extraction pass.
-                            progress = new ZipHelperUnzipProgressInformation {
-                                StatusLocalizedDescription = "unzip_succeeded".Translate(),
-                                IsFinish = true,
-                                NumberOfFiles = numEntries,
-                                UnzippedFiles = unzippedEntries
-                            };
-                            
-                            observer.OnNext(progress);
-                            observer.OnCompleted();
+                            // If counting fails partway, the error is passed on through OnError
+                            // and no extraction pass is attempted.
+                            throw;
                         }
                     }
 
