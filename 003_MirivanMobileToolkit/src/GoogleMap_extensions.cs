@@ -79,11 +79,10 @@ namespace Mirivan.Mobile.Toolkit
 				}
 				else if(markers.Count() == 1)
 				{
-					// Here the padding value is passed as the zoom level, so a single marker zooms
-					// to the pixel count of 40 dp.
+					// A single marker has no extent to fit, so it is centred at street level (zoom 15).
 					cameraUpdate = CameraUpdateFactory.NewLatLngZoom(
 						new LatLng(minLat, minLon), 
-						padding); 
+						15); 
 				}
 
 				if(animated)
