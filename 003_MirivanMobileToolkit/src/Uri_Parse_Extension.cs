@@ -23,8 +23,8 @@ namespace Mirivan.Mobile.Toolkit
                 This.Query.Substring (1).Split ('&')
                 // ensure it contains at least =
                 .Where (param => param.Contains ("="))
-                // split key & values
-                .Select (param => param.Split ('='))
+                // split key & values at the first =
+                .Select (param => param.Split (new [] { '=' }, 2))
                 // ensure it contains a key and its value
                 .Where (x => x.Length == 2)
                 // aggregate values into the NameValueCollection
@@ -51,8 +51,8 @@ namespace Mirivan.Mobile.Toolkit
                 This.Query.Substring (1).Split ('&')
                 // ensure it contains at least =
                 .Where (param => param.Contains ("="))
-                // split key & values
-                .Select (param => param.Split ('='))
+                // split key & values at the first =
+                .Select (param => param.Split (new [] { '=' }, 2))
                 // ensure it contains a key and its value
                 .Where (x => x.Length == 2)
                 // aggregate values into the dictionary collection
