@@ -78,7 +78,7 @@ namespace Maths {
 		/// includes last character
 		/// </summary>
 		public static IEnumerable<T> MiddleBit<T>(this IList<T> list, int start, int end) {
-			return list.Sublist(start, list.Count - end);
+			return list.Sublist(start, end - start);
 		}
 		public static List<string> Substrings(this string str, int[] lengths) {
 			List<string> result = new List<string>();
