@@ -132,7 +132,7 @@ namespace Maths {
 		public List<Expression> expressions;
 		public Term(bool factorial) {
 			expressions = new List<Expression>();
-			this.factorial = true;
+			this.factorial = factorial;
 			hasValue = false;
 			hasOp = false;
 			hasBoth = false;
