@@ -16,6 +16,8 @@ public class MathsTests
 	[InlineData ("(2+3)*4", 0, 20)]
 	[InlineData ("1-2-3", 0, -4)]
 	[InlineData ("10/2/5", 0, 1)]
+	[InlineData ("1-2-3-4", 0, -8)]
+	[InlineData ("10/2/5/2", 0, 0.5)]
 	[InlineData ("2^3^2", 0, 64)]
 	public void OperatorsFollowPrecedenceAndGroupLeftFirst (string formula, double x, double expected)
 	{
@@ -40,6 +42,9 @@ public class MathsTests
 	[InlineData ("log(100)", 0, 2)]
 	[InlineData ("ln(e)", 0, 1)]
 	[InlineData ("2pi", 0, 2 * System.Math.PI)]
+	[InlineData ("asin(x)", 1, System.Math.PI / 2)]
+	[InlineData ("x!", 4, 24)]
+	[InlineData ("3!+1", 0, 7)]
 	public void FunctionsAndConstants (string formula, double x, double expected)
 	{
 		Assert.Equal (expected, Eval (formula, x), 10);

@@ -97,14 +97,23 @@ namespace Maths {
 
 				}
 				if(c == operators[op] + "") {
-					children.Add(new Bracket(new List<object>(){
+					object merged = new Bracket(new List<object>(){
 						CondBodmas(bracket.Children[counter], op),
 						CondBodmas(bracket.Children[counter + 1], op),
 						CondBodmas(bracket.Children[counter + 2], op)
-					}));
+					});
 					// Skips the operator and the right operand, which are already inside the new
 					// bracket.
 					counter += 2;
+					while(counter + 1 < bracket.Children.Count && bracket.Children[counter + 1] as string == operators[op] + "") {
+						merged = new Bracket(new List<object>(){
+							merged,
+							CondBodmas(bracket.Children[counter + 1], op),
+							CondBodmas(bracket.Children[counter + 2], op)
+						});
+						counter += 2;
+					}
+					children.Add(merged);
 				}
 				else {
 					if(bracket.Children[counter].GetType() == typeof(Bracket))
@@ -136,7 +145,7 @@ namespace Maths {
 					if(s[i] == '(' && s[i + 1] == '-') {
 						s = s.Insert(i + 1, "0");
 					}
-					if((s[i] == ')' || s[i] == 'x' || s[i] == '\u03C0' || s[i] == 'e') && (!operators.Contains(s[i + 1])) && s[i + 1] != ')') {
+					if((s[i] == ')' || s[i] == 'x' || s[i] == '\u03C0' || s[i] == 'e') && (!operators.Contains(s[i + 1])) && s[i + 1] != ')' && s[i + 1] != '!') {
 						if(nums.Contains(s[i + 1])) {
 							s = s.Insert(i + 1, "^");
 						}
@@ -144,7 +153,7 @@ namespace Maths {
 							s = s.Insert(i + 1, "*");
 						}
 					}
-					else if(nums.Contains(s[i]) && (!operators.Contains(s[i + 1])) && (!nums.Contains(s[i + 1])) && s[i + 1] != ')') {
+					else if(nums.Contains(s[i]) && (!operators.Contains(s[i + 1])) && (!nums.Contains(s[i + 1])) && s[i + 1] != ')' && s[i + 1] != '!') {
 						s = s.Insert(i + 1, "*");
 					}
 				}
@@ -166,20 +175,20 @@ namespace Maths {
 			List<int> lefts = new List<int>();
 			foreach(string prefix in prefixes) {
 				int chars = -1;
-				// Steps through every occurrence of this prefix. Shorter names such as "sin" also
-				// match inside "asin" and "sinh", and lefts.Contains keeps positions unique.
+				// Steps through every occurrence of this prefix. Matches of shorter names such as "sin"
+				// inside "asin" and "sinh" are skipped, and lefts.Contains keeps positions unique.
 				while(chars < s.Length) {
 					chars++;
 					if(s.IndexOf(prefix, chars) != -1) {
 						chars = s.IndexOf(prefix, chars);
 						if(before == true) {
-							if(s[chars] != '(' && !lefts.Contains(chars)) {
+							if(s[chars] != '(' && !lefts.Contains(chars) && !InsideLongerPrefix(s, chars, prefix)) {
 								lefts.Add(chars);
 							}
 						}
 						chars += prefix.Length;
 						if(before == false) {
-							if(s[chars] != '(' && !lefts.Contains(chars)) {
+							if(s[chars] != '(' && !lefts.Contains(chars) && !InsideLongerPrefix(s, chars - prefix.Length, prefix)) {
 								lefts.Add(chars);
 							}
 						}
@@ -220,8 +229,9 @@ namespace Maths {
 					lefts = lefts.Select(y => y > temp ? y + 1 : y).ToList();
 					r = r.Select(y => y > temp ? y + 1 : y).ToList();
 					l = l.Select(y => y > temp ? y + 1 : y).ToList();
-					r.Sort();
-					l.Sort();
+					List<int>[] pairs = GetBrackLists(s);
+					l = pairs[0];
+					r = pairs[1];
 				}
 				catch (System.IndexOutOfRangeException) {
 					// Running off the end means no operator follows, so the wrapped argument
@@ -231,6 +241,14 @@ namespace Maths {
 				}
 			}
 			return s;
+		}
+		private static bool InsideLongerPrefix(string s, int index, string prefix) {
+			foreach(string p in prefixes) {
+				int offset = p.IndexOf(prefix);
+				if(p.Length > prefix.Length && offset != -1 && index - offset >= 0 && string.CompareOrdinal(s, index - offset, p, 0, p.Length) == 0)
+					return true;
+			}
+			return false;
 		}
 		private string AddBrackets(string str) {
 			// Operators are inferred before e and π become digits. Afterwards, any remaining 'e'
