@@ -73,7 +73,7 @@ namespace ActiveRecord.Mobile {
 		{
 			int existIndex = -1;
 
-			if ((existIndex = IsBatchLoaded(batchNum)) < 0) {
+			if ((existIndex = IndexOfLoadedBatch(batchNum)) < 0) {
 				return LoadBatch (batchNum);
 			}
 
@@ -94,7 +94,7 @@ namespace ActiveRecord.Mobile {
 			return arr;
 		}
 
-		int IsBatchLoaded(int batchNum)
+		int IndexOfLoadedBatch(int batchNum)
 		{
 			for (int i = 0;i < _loadedBatchesNumber.Length;i++) {
 				if (_loadedBatchesNumber [i] == batchNum) {

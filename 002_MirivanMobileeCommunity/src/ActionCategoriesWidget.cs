@@ -138,13 +138,13 @@ namespace Mirivan.Mobile.eCommunity
                         // Expanded height is the row height times the number of categories, in dp,
                         // then converted to pixels. For example, 56 dp × 4 categories = 224 dp,
                         // which is 448 px at density 2. When collapsed the target is 0.
-                        var numberOfTableCells = h * ViewModel.ActionCategories.Count;
-                        var someHeight = show ? TypedValue.ApplyDimension(ComplexUnitType.Dip, numberOfTableCells, Context.Resources.DisplayMetrics) : 0;
-                        var zoomHeight = new HeightAnimation(_actionCategoriesLayout, (int)someHeight, _scrollview);
-                        zoomHeight.Duration = 500;
-                        zoomHeight.FillAfter = true;
-                        zoomHeight.Interpolator = _interpolator;
-                        _actionCategoriesLayout.StartAnimation(zoomHeight);      
+                        var expandedHeightDp = h * ViewModel.ActionCategories.Count;
+                        var targetHeight = show ? TypedValue.ApplyDimension(ComplexUnitType.Dip, expandedHeightDp, Context.Resources.DisplayMetrics) : 0;
+                        var heightAnimation = new HeightAnimation(_actionCategoriesLayout, (int)targetHeight, _scrollview);
+                        heightAnimation.Duration = 500;
+                        heightAnimation.FillAfter = true;
+                        heightAnimation.Interpolator = _interpolator;
+                        _actionCategoriesLayout.StartAnimation(heightAnimation);      
                     }));
 
 

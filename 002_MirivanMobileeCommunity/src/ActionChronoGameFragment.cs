@@ -127,8 +127,8 @@ namespace Mirivan.Mobile.eCommunity
 					// display gives a 540px bar, and values above 1 make it wider than the
 					// display.
 					var width = (int)(deviceWidth * progress);
-					var height2 = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 12, Resources.DisplayMetrics);
-					_finalRangeProgressView.LayoutParameters = new LinearLayout.LayoutParams(width, height2);
+					var progressBarHeight = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 12, Resources.DisplayMetrics);
+					_finalRangeProgressView.LayoutParameters = new LinearLayout.LayoutParams(width, progressBarHeight);
 				});
 			}));
 

@@ -393,9 +393,9 @@ namespace Mirivan.Mobile.eCommunity
                 }
 
                 var minutes = seconds / 60;
-                var seconds2 = seconds % 60;
+                var remainingSeconds = seconds % 60;
                 // Formats as minutes:seconds, e.g. 125 seconds shows "2:05".
-                RemainingTime = string.Format("{0}:{1:D2}", minutes, seconds2);
+                RemainingTime = string.Format("{0}:{1:D2}", minutes, remainingSeconds);
             };
             _timer.Start();
         }

@@ -44,8 +44,8 @@ namespace Mirivan.Mobile.eCommunity
 			CVUserPreferences.Instance.SetValueForKey ("com.chlorophyll-vision.eCommunity.082479473T75.last_preload_date", 0L);
 
 			// Drops the in-memory circuit view models so they do not reference deleted records.
-			var cirlativemodels = DI.GetService<ICircuitsViewModels> ();
-			cirlativemodels.Clear ();
+			var circuitsViewModels = DI.GetService<ICircuitsViewModels> ();
+			circuitsViewModels.Clear ();
 		}
 	}
 }

@@ -129,22 +129,22 @@ namespace Mirivan.Mobile.eCommunity
 			// A zero interval is passed to both loads.
 			TimeSpan cacheInvalidationInterval = new TimeSpan();
 
-            IObservable<Unit> tourOrMondoElephantDataLoad = null;
+            IObservable<Unit> circuitsDataLoad = null;
 
              if (CVAppSettings.App.ShouldLoadCircuitsOnSplashscreen && DI.GetService<ITourClient>() != null)
             {
-                tourOrMondoElephantDataLoad = DI.GetService<ICircuitsViewModels>()
+                circuitsDataLoad = DI.GetService<ICircuitsViewModels>()
                 .GetAll(cacheInvalidationInterval, CancellationToken.None, default(TimeSpan))
                 .Select(_ => Unit.Default);
             }
 
-            if (tourOrMondoElephantDataLoad == null) {
-                tourOrMondoElephantDataLoad = Observable.Return(Unit.Default);
+            if (circuitsDataLoad == null) {
+                circuitsDataLoad = Observable.Return(Unit.Default);
             }
 
             // Tour data, when enabled, is loaded before app resources; only its first value is
             // awaited, and its loader gets no cancellation token.
-            return tourOrMondoElephantDataLoad
+            return circuitsDataLoad
                 .Take(1)
                 .SelectMany(_ =>
                     _client.LoadAppResources(cacheInvalidationInterval, _cts.Token)

@@ -43,7 +43,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// Resolved during OnCreate; methods that use it, such as GetWindowColor, must not run
 		/// before then.
 		/// </summary>
-		protected IDesignViewModel cii;
+		protected IDesignViewModel _designViewModel;
 		protected bool _initialize = true;
 		protected bool _registerUserErrorsHandler = true;
 		bool _shouldContinueAfterBaseCreate = true;
@@ -63,7 +63,7 @@ namespace Mirivan.Mobile.eCommunity
 
 		protected virtual Color GetWindowColor ()
 		{
-			return cii.AppBackgroundColor.ToAndroidColor ();
+			return _designViewModel.AppBackgroundColor.ToAndroidColor ();
 		}
 
 		protected virtual bool ShouldChangeWindowColor ()
@@ -145,11 +145,11 @@ namespace Mirivan.Mobile.eCommunity
 
 			base.OnCreate (savedInstanceState);
 
-			cii = DI.GetService<IDesignViewModel> ();
+			_designViewModel = DI.GetService<IDesignViewModel> ();
 
 			// A custom background hook returning true replaces the default window colour.
 			if (Customize.ConfigureBackground == null || !Customize.ConfigureBackground (this)) {
-				if (cii.AppBackgroundColor != null && ShouldChangeWindowColor ()) {
+				if (_designViewModel.AppBackgroundColor != null && ShouldChangeWindowColor ()) {
 					SetWindowColor (GetWindowColor ());
 				}
 			}
@@ -195,12 +195,12 @@ namespace Mirivan.Mobile.eCommunity
 
 		protected virtual CVColor GetActionBarBackgroundColor ()
 		{
-			return cii.NavigationBarBackgroundColor;
+			return _designViewModel.NavigationBarBackgroundColor;
 		}
 
 		protected virtual CVColor GetActionBarTextColor ()
 		{
-			return cii.NavigationBarTextColor;
+			return _designViewModel.NavigationBarTextColor;
 		}
 
 

@@ -193,19 +193,19 @@ namespace Mirivan.Mobile.eCommunity
 					   .Subscribe(circuitCached => 
 									CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>
 						{
-							Drawable drawable2;
+							Drawable preloadIcon;
 							if (circuitCached) {
-								drawable2 = _context.Resources.GetDrawable(Resource.Drawable.ic_done_white_48dp);							
-								drawable2.SetColorFilter(Color.LimeGreen, PorterDuff.Mode.SrcAtop);
+								preloadIcon = _context.Resources.GetDrawable(Resource.Drawable.ic_done_white_48dp);							
+								preloadIcon.SetColorFilter(Color.LimeGreen, PorterDuff.Mode.SrcAtop);
 							} else {
-								drawable2 = _context.Resources.GetDrawable(Resource.Drawable.ic_file_download_white_48dp);
-								drawable2.SetColorFilter(Color.SkyBlue, PorterDuff.Mode.SrcAtop);
+								preloadIcon = _context.Resources.GetDrawable(Resource.Drawable.ic_file_download_white_48dp);
+								preloadIcon.SetColorFilter(Color.SkyBlue, PorterDuff.Mode.SrcAtop);
 							}	
 							// Sizes are in dp, so the circle is 24 dp wide with a 3 dp ring; at
 							// density 2.0 that is 48 px and 6 px.
 							var stroke = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 3, _context.Resources.DisplayMetrics);
 							var width = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 24, _context.Resources.DisplayMetrics);
-							var circle = new CircleDrawable(Color.White, width, width, drawable2, stroke);
+							var circle = new CircleDrawable(Color.White, width, width, preloadIcon, stroke);
 							_preloadImageview.SetImageDrawable(circle);
 						}
 					));

@@ -92,11 +92,11 @@ namespace Mirivan.Mobile.eCommunity
 			}));
 
 			//Setup cells
-			IDisposable currentSegmentCellsSub1 = null;
+			IDisposable cellsChangedSubscription = null;
 			// These two subscriptions belong to the currently shown segment. They are disposed
 			// when another segment is selected, so the old segment's updates no longer overwrite
 			// the adapter.
-			IDisposable currentSegmentCellsSub2 = null;
+			IDisposable cellsReplacedSubscription = null;
 			RegisterDisposable(ViewModel.WhenAnyValue(vm => vm.SelectedSegment)
 			                   	.WhereNotNull()
 			                   	.Subscribe(segment =>
@@ -104,20 +104,20 @@ namespace Mirivan.Mobile.eCommunity
 			_adapter.SetCells(segment.Cells);
 			CVUIThreadDispatcher.SharedDispatcher.Invoke(() =>  _adapter.NotifyDataSetChanged());
 
-			if (currentSegmentCellsSub1 != null) {
-				currentSegmentCellsSub1.Dispose();
+			if (cellsChangedSubscription != null) {
+				cellsChangedSubscription.Dispose();
 			}
-			if (currentSegmentCellsSub2 != null) {
-				currentSegmentCellsSub2.Dispose();
+			if (cellsReplacedSubscription != null) {
+				cellsReplacedSubscription.Dispose();
 			}
 			// Changed covers items added to or removed from the cells. The WhenAnyValue below
 			// covers the Cells collection itself being replaced.
-			currentSegmentCellsSub1 = segment.Cells.Changed.Subscribe(_ =>
+			cellsChangedSubscription = segment.Cells.Changed.Subscribe(_ =>
 			CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
 				_adapter.SetCells(segment.Cells);
 				_adapter.NotifyDataSetChanged();
 			}));
-			currentSegmentCellsSub2 = segment.WhenAnyValue(s => s.Cells).Subscribe(_ =>
+			cellsReplacedSubscription = segment.WhenAnyValue(s => s.Cells).Subscribe(_ =>
 			CVUIThreadDispatcher.SharedDispatcher.Invoke(() => {
 				_adapter.SetCells(segment.Cells);
 				_adapter.NotifyDataSetChanged();

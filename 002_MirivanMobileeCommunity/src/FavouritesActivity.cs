@@ -39,9 +39,9 @@ namespace Mirivan.Mobile.eCommunity
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 			// The fragment gets no view model from this activity.
-			var reportsFragment = FavouritesFragment.NewInstance ();
+			var favouritesFragment = FavouritesFragment.NewInstance ();
 			var transaction = SupportFragmentManager.BeginTransaction ();
-			transaction.Replace (AResource.Id.FragmentContainer, reportsFragment);
+			transaction.Replace (AResource.Id.FragmentContainer, favouritesFragment);
 
 			transaction.Commit ();
 		}

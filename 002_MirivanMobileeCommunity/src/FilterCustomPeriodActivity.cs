@@ -42,9 +42,9 @@ namespace Mirivan.Mobile.eCommunity
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 			// The up button shows an accept icon, so pressing it confirms and closes the screen.
 			SupportActionBar.SetHomeAsUpIndicator (ActionBarIcon.Create (Resource.Drawable.ic_action_accept, null));
-            var reportsFragment = FilterCustomPeriodFragment.NewInstance(ViewModel);
+            var customPeriodFragment = FilterCustomPeriodFragment.NewInstance(ViewModel);
             var transaction = SupportFragmentManager.BeginTransaction();
-            transaction.Replace(AResource.Id.FragmentContainer, reportsFragment);
+            transaction.Replace(AResource.Id.FragmentContainer, customPeriodFragment);
 
             transaction.Commit();
         }

@@ -18,22 +18,22 @@ namespace Mirivan.Mobile.eCommunity
 		/// </summary>
 		public override int GetSpanSize (int position)
 		{
-			var spance = 2;
+			var spanSize = 2;
 			if (_adapter.GetItemViewType(position) == 4)
 			{
 				if (_viewmodel.AttachmentButtons.Length % 2 == 0)
 				{
-					spance = 1;
+					spanSize = 1;
 				}
 				else if (_adapter.GetAttachmentButtonPositionWithAbsolutePosition(position) == _viewmodel.AttachmentButtons.Length - 1)
 				{
-					spance = 2;
+					spanSize = 2;
 				}
 				else{
-					spance = 1;
+					spanSize = 1;
 				}
 			}
-			return spance;
+			return spanSize;
 		}
 
     }

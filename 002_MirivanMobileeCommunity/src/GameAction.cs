@@ -174,15 +174,15 @@ namespace Mirivan.Mobile.eCommunity
 		[IgnoreDataMember]
 		public ActionAggregatorData AggregatorData{ 
 			get{ 
-				ActionAggregatorData stuff = null; 
+				ActionAggregatorData data = null; 
 				if (ActionType == GameActionType.Aggregator && Data != null) {
 					try {
-						stuff = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionAggregatorData> (Data);
+						data = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionAggregatorData> (Data);
 					} catch (Exception ex) {
 						CVLog.Debug (ex);
 					}
 				}
-				return stuff; 
+				return data; 
 			} 
 		}
 
@@ -229,16 +229,16 @@ namespace Mirivan.Mobile.eCommunity
 		[IgnoreDataMember]
 		public ActionVideoData VideoData{ 
 			get{ 
-				ActionVideoData Video = null; 
+				ActionVideoData video = null; 
 				if (ActionType == GameActionType.Video && Data != null) {
 					try {
-						Video = new ActionVideoData () {VideoUri = new Uri (Data)};
+						video = new ActionVideoData () {VideoUri = new Uri (Data)};
 					} catch (Exception ex) {
 						CVLog.Debug (ex);
-						Video = null;
+						video = null;
 					}
 				}
-				return Video; 
+				return video; 
 			} 
 		}
 
@@ -260,79 +260,79 @@ namespace Mirivan.Mobile.eCommunity
 		[IgnoreDataMember]
 		public ActionEventData EventData{ 
 			get{ 
-				ActionEventData stuff = null; 
+				ActionEventData data = null; 
 				if (ActionType == GameActionType.Event && Data != null) {
 					try {
-						stuff = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionEventData> (Data);
+						data = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionEventData> (Data);
 					} catch (Exception ex) {
 						CVLog.Debug (ex);
 					}
 				}
-				return stuff; 
+				return data; 
 			} 
 		}
 
 		[IgnoreDataMember]
 		public ActionSimpleQuestionData SimpleQuestionData{ 
 			get{ 
-				ActionSimpleQuestionData stuff = null; 
+				ActionSimpleQuestionData data = null; 
 				if (ActionType == GameActionType.SimpleQuestion && Data != null) {
 					try {
-						stuff = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionSimpleQuestionData> (Data);
+						data = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionSimpleQuestionData> (Data);
 					} catch (Exception ex) {
 						CVLog.Debug (ex);
 					}
 				}
-				return stuff; 
+				return data; 
 			} 
 		}
 
 		[IgnoreDataMember]
 		public ActionTagData TagData{ 
 			get{ 
-				ActionTagData stuff = null; 
+				ActionTagData data = null; 
 				if (ActionType == GameActionType.TagQuestion && Data != null) {
 					try {
-						stuff = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionTagData> (Data);
+						data = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionTagData> (Data);
 					} catch (Exception ex) {
 						CVLog.Debug (ex);
 					}
 				}
-				return stuff; 
+				return data; 
 			} 
 		}
 
 		[IgnoreDataMember]
 		public ActionGelocationData GeolocationData{ 
 			get{ 
-				ActionGelocationData stuff = null; 
+				ActionGelocationData data = null; 
 				if (ActionType == GameActionType.GeolocationQuestion && Data != null) {
 					try {
-						stuff = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionGelocationData> (Data);
+						data = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionGelocationData> (Data);
 					} catch (Exception ex) {
 						CVLog.Debug (ex);
 					}
 				}
-				return stuff; 
+				return data; 
 			} 
 		}
 
 		[IgnoreDataMember]
 		public ActionChronoGameData ChronoGameData{ 
 			get{ 
-				ActionChronoGameData stuff = null;
+				ActionChronoGameData data = null;
 				if (ActionType == GameActionType.ChronoGame && Data != null)
 				{
 					try
 					{
-						stuff = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionChronoGameData>(Data);
+						data = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionChronoGameData>(Data);
 					}
 					catch (Exception ex)
 					{
 						CVLog.Debug(ex);
 					}
 				}
-				return stuff; 
+				return data; 
 			} 
 		} 
 

@@ -202,7 +202,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// map is not enabled, _mapFragment is null and the replace target is null, so callers
 		/// should only toggle toward the map when it exists.
 		/// </summary>
-		protected void ToggleView(bool anime)
+		protected void ToggleView(bool animated)
 		{
 			//Toggle display view
 			Android.Support.V4.App.Fragment targetFragment = null;

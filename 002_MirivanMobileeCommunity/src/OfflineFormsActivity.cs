@@ -26,11 +26,11 @@ namespace Mirivan.Mobile.eCommunity
 
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 
-			var reportsFragment = OfflineFormsFragment.NewInstance (_viewmodel);
+			var offlineFormsFragment = OfflineFormsFragment.NewInstance (_viewmodel);
 			var transaction = SupportFragmentManager.BeginTransaction ();
 			// Add rather than Replace: each run of this path stacks another fragment in the
 			// container.
-			transaction.Add (AResource.Id.FragmentContainer, reportsFragment);
+			transaction.Add (AResource.Id.FragmentContainer, offlineFormsFragment);
 			transaction.Commit ();
 		}
 

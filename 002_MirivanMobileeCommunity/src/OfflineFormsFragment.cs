@@ -137,14 +137,14 @@ namespace Mirivan.Mobile.eCommunity
 					if (!_menuIsSetUp) {
 						// These item ids must match the MENU_ID_DELETE and MENU_ID_SEND cases
 						// handled in OnOptionsItemSelected.
-						var menuItem_delete = _menu.Add(0, MENU_ID_DELETE, 0, "delete".Translate());
-						menuItem_delete.SetIcon(ActionBarIcon.Create(Resource.Drawable.ic_delete_white_48dp, null));
-						menuItem_delete.SetShowAsAction(ShowAsAction.Always);
+						var deleteMenuItem = _menu.Add(0, MENU_ID_DELETE, 0, "delete".Translate());
+						deleteMenuItem.SetIcon(ActionBarIcon.Create(Resource.Drawable.ic_delete_white_48dp, null));
+						deleteMenuItem.SetShowAsAction(ShowAsAction.Always);
 						_menuIsSetUp = true;
 
-						var menuItem_reply = _menu.Add(0, MENU_ID_SEND, 0, "send".Translate());
-						menuItem_reply.SetIcon(ActionBarIcon.Create(Resource.Drawable.ic_send_white_48dp, null));
-						menuItem_reply.SetShowAsAction(ShowAsAction.Always);
+						var sendMenuItem = _menu.Add(0, MENU_ID_SEND, 0, "send".Translate());
+						sendMenuItem.SetIcon(ActionBarIcon.Create(Resource.Drawable.ic_send_white_48dp, null));
+						sendMenuItem.SetShowAsAction(ShowAsAction.Always);
 					}
 				}
 			}

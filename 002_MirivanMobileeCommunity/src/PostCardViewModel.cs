@@ -139,8 +139,8 @@ namespace Mirivan.Mobile.eCommunity
 		void SetupShare()
 		{			
 			_progressVM = new ProgressViewModel();
-			var shareCronosCommand = ReactiveCommand.Create();
-			shareCronosCommand.Subscribe(
+			var confirmShareCommand = ReactiveCommand.Create();
+			confirmShareCommand.Subscribe(
 				cvimageObj =>
 				{
 					var cvimage = (CVImage) cvimageObj;
@@ -166,7 +166,7 @@ namespace Mirivan.Mobile.eCommunity
 					// per share request.
 					RegisterDisposable(sub);
 				});
-			ShareCommand = shareCronosCommand.Decorate<CVImage>();
+			ShareCommand = confirmShareCommand.Decorate<CVImage>();
 
 
 			var shareCommand =

@@ -77,7 +77,7 @@ namespace Mirivan.Mobile.eCommunity
 			// Services with no subservices, or whose subservices are all hidden, open as an item
 			// list. Everything else opens as a subservice menu.
 			if (finalService.Subservices == null || finalService.Subservices.Count () == 0 || finalService.Subservices.All (ss => ss.Hide)) {
-				ItemsViewModel _list = new ItemsViewModel (finalService.ServiceId);
+				ItemsViewModel itemsViewModel = new ItemsViewModel (finalService.ServiceId);
 				Intent intent = new Intent (Activity, typeof(Items2Activity));
 				intent.PutExtra ("contract", finalService.CustomId);
 				intent.PutExtra ("serviceId", service.ServiceId);
@@ -87,7 +87,7 @@ namespace Mirivan.Mobile.eCommunity
 				intent.PutExtra ("showRefineFirst", ShowRefineFirstForService (finalService));
 				intent.PutExtra ("liveData", LiveDataEnabledForService (finalService));
 				intent.PutExtra ("forceRefresh", forceRefresh);
-				intent.PutExtra ("viewmodel", _list);
+				intent.PutExtra ("viewmodel", itemsViewModel);
 				Activity.StartActivity (intent);
 				return true;
 			} else if (finalService.Subservices != null) {

@@ -19,8 +19,8 @@ namespace Mirivan.Mobile.eCommunity
 
                 try
                 {
-                    var did = await DevicesBusiness.CreateDeviceIfNeeded(context);
-                    await StatsClient.Post(did, stats);
+                    var deviceId = await DevicesBusiness.CreateDeviceIfNeeded(context);
+                    await StatsClient.Post(deviceId, stats);
                     // Stats are deleted only after a successful upload; stats added during the
                     // upload are deleted too.
                     ActiveRecord.Mobile.ActiveModel<Stat>.DeleteAll();

@@ -165,11 +165,11 @@ namespace Mirivan.Mobile.eCommunity
 				if (data != null && data.Data != null)
 				{
 					// Older WebViews (openFileChooser) expect a single Uri, newer ones a one-element array.
-					Android.Net.Uri[] uri1212 = new Android.Net.Uri[]{ data.Data };
+					Android.Net.Uri[] pickedUris = new Android.Net.Uri[]{ data.Data };
 					if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
 						_uploadMessage.OnReceiveValue (data.Data);
 					else
-						_uploadMessage.OnReceiveValue (uri1212);
+						_uploadMessage.OnReceiveValue (pickedUris);
 				}
 				else
 				{

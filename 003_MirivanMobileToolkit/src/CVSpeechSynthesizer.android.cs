@@ -142,14 +142,14 @@ namespace Mirivan.Mobile.Toolkit
 		{
 			// If text is null, this line throws before the length check can run.
 			if (_isReady && text.Length <= TextToSpeech.MaxSpeechInputLength) {
-				Dictionary<string, string> texttts_HashMap = new Dictionary<string, string>();
+				Dictionary<string, string> speechParams = new Dictionary<string, string>();
 				// The text itself is used as the utterance id. Two identical texts in the queue
 				// therefore share one id in the events.
-				texttts_HashMap["utteranceId"] = text;
+				speechParams["utteranceId"] = text;
 
 				// QueueMode.Add appends to the queue, so text that is already queued keeps
 				// playing.
-				var result = _tts.Speak (text, QueueMode.Add, texttts_HashMap);
+				var result = _tts.Speak (text, QueueMode.Add, speechParams);
 				if (result != OperationResult.Success) {
 					CVLog.Warning ("An error occured during speech of text : {0}.", text);
 				}

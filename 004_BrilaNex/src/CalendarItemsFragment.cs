@@ -40,7 +40,7 @@ namespace BrilaNex
 			base.OnCreate (savedInstanceState);
 			// Disposing happens through RegisterDisposable, so the subscription is dropped when
 			// the fragment is torn down.
-			System.IDisposable idisposible = ViewModel.Items.Changed.Subscribe(_ =>
+			System.IDisposable itemsChangedSubscription = ViewModel.Items.Changed.Subscribe(_ =>
 				{
 					int index = CalendarHelper.GetMatchToScrollToIndex(ViewModel.Items);
 					// An index of 0 (first row) or -1 (not found) leaves the list where it is.
@@ -52,7 +52,7 @@ namespace BrilaNex
 						GetRecyclerView().ScrollToPosition(index);
 					}
 				});
-			RegisterDisposable(idisposible);
+			RegisterDisposable(itemsChangedSubscription);
 		}
 
 

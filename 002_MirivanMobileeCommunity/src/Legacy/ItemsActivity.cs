@@ -177,7 +177,7 @@ namespace Mirivan.Mobile.eCommunity.Legacy
         /// This switches to the other of list and map and flips _displayingList. The menu icon and
         /// title then name the mode the user can switch to, not the one shown.
         /// </summary>
-        protected void ToggleView(bool anime)
+        protected void ToggleView(bool animated)
         {
             
             Android.Support.V4.App.Fragment destFragment = null;
@@ -421,8 +421,8 @@ namespace Mirivan.Mobile.eCommunity.Legacy
             var txtSearch = (TextView)_searchview.FindViewById(Resource.Id.search_src_text);
             txtSearch.SetTextColor(AResource.Color.SearchViewTextColor.ToAndroidColor());
 
-            var _searchPlate = _searchview.FindViewById<LinearLayout>(Resource.Id.search_plate);
-            _searchPlate.Background.SetColorFilter(AResource.Color.SearchViewBackgroundColor.ToAndroidColor(), Android.Graphics.PorterDuff.Mode.SrcAtop);
+            var searchPlate = _searchview.FindViewById<LinearLayout>(Resource.Id.search_plate);
+            searchPlate.Background.SetColorFilter(AResource.Color.SearchViewBackgroundColor.ToAndroidColor(), Android.Graphics.PorterDuff.Mode.SrcAtop);
 
             // Loupe positionnée devant 
             var searchTextView = _searchview.FindViewById<TextView>(Resource.Id.search_src_text);
@@ -446,12 +446,12 @@ namespace Mirivan.Mobile.eCommunity.Legacy
             
             // Searchview clear button
             ImageView closeButtonImage = (ImageView)_searchview.FindViewById(Resource.Id.search_close_btn);
-            var _closeListener = this.Resources.GetDrawable(Resource.Drawable.ic_action_content_clear);
-            closeButtonImage.SetImageDrawable(_closeListener);
+            var closeDrawable = this.Resources.GetDrawable(Resource.Drawable.ic_action_content_clear);
+            closeButtonImage.SetImageDrawable(closeDrawable);
             
             // Search button
-            ImageView searchButtonallow = (ImageView)_searchview.FindViewById(Resource.Id.search_button);
-            searchButtonallow.SetImageResource(Resource.Drawable.ic_action_action_search);
+            ImageView searchButtonImage = (ImageView)_searchview.FindViewById(Resource.Id.search_button);
+            searchButtonImage.SetImageResource(Resource.Drawable.ic_action_action_search);
 
             var searchMenu = menu.Add("search".Translate())
                 .SetIcon(ActionBarIcon.Create(Resource.Drawable.ic_action_action_search, null))
@@ -525,7 +525,7 @@ namespace Mirivan.Mobile.eCommunity.Legacy
         {
             if (item.ItemId == MENU_TOGGLE_ID)
             {
-                ToggleView(anime: true);
+                ToggleView(animated: true);
             }
             else if (item.ItemId == MENU_REFINE_ID)
             {

@@ -94,9 +94,9 @@ namespace Mirivan.Mobile.eCommunity.Model.Client.Aggregator.ParsingSupport
 				return false;
 			}
 
-			var aque = (Attachment) obj;
+			var otherAttachment = (Attachment) obj;
 			// Two attachments are equal only when their paths match exactly, including case.
-			return FilePath == aque.FilePath;
+			return FilePath == otherAttachment.FilePath;
 		}
 		public override int GetHashCode ()
 		{
