@@ -16,7 +16,6 @@ using Android.Support.V4.App;
 using System.Reactive.Concurrency;
 using Newtonsoft.Json.Linq;
 using Android.Provider;
-using AResource = Mirivan.Mobile.eCommunity.Resource;
 using System.Reactive.Subjects;
 using Android.Support.Design.Widget;
 using i18nNet;

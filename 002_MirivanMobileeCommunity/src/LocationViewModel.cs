@@ -8,8 +8,6 @@ using Mirivan.Mobile.Toolkit;
 
 namespace Mirivan.Mobile.eCommunity
 {
-    using Placemark = Mirivan.Mobile.Toolkit.CVPlacemark;
-
     public class LocationViewModel : DisposableViewModel
     {
         #region Attributes
@@ -17,7 +15,7 @@ namespace Mirivan.Mobile.eCommunity
         CVLocation _location = null;
         string _locationDescription = null;
         string _locationVerboseDescription = null;
-        Placemark _locationPlacemark = null;
+        CVPlacemark _locationPlacemark = null;
         ICVGeolocator _geolocator;
         ICVGeocoder _geocoder;
         IDisposable _geolocationToken = null;
@@ -65,7 +63,7 @@ namespace Mirivan.Mobile.eCommunity
             }
         }
 
-        public Placemark LocationPlacemark
+        public CVPlacemark LocationPlacemark
         {
             get
             {

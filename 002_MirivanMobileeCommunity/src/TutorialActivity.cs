@@ -11,7 +11,6 @@ namespace Mirivan.Mobile.eCommunity
 	using Android.Support.V4.View;
 	using Android.Webkit;
 	using Android.Graphics;
-	using IViewPager = Android.Support.V4.View.ViewPager;
 	using Android.Support.V7.Widget;
 	using System.Reactive.Linq;
 	using Android.Content;
@@ -24,7 +23,7 @@ namespace Mirivan.Mobile.eCommunity
 		public const string EXTRA_VIEW_MODEL = "viewmodel";
 
 		PagerIndicator _indicator;
-		IViewPager _pager;
+		ViewPager _pager;
 		FragmentStatePagerAdapter _adapter;
 		TutorialViewModel _ViewModel;
 
@@ -43,7 +42,7 @@ namespace Mirivan.Mobile.eCommunity
 			SupportActionBar.Hide();
 
 			_indicator = FindViewById<PagerIndicator> (Resource.Id.pager_indicator);
-			_pager = FindViewById<IViewPager> (Resource.Id.pager);
+			_pager = FindViewById<ViewPager> (Resource.Id.pager);
 			_adapter = new TutorialAdapter (SupportFragmentManager, ViewModel.HTMLPages, ViewModel);
 
 			_indicator.AttachViewPager (_pager);
