@@ -41,7 +41,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			// Resetting the stored timestamps forces a full refresh and preload next time.
 			CVUserPreferences.Instance.SetCircuitLastUpdateTime (default(DateTime));
-			CVUserPreferences.Instance.SetValueForKey ("com.chlorophyll-vision.eCommunity.082479473T75.last_preload_date", 0L);
+			CVUserPreferences.Instance.SetValueForKey (UrlsPreloadViewModel.PreferencesLastPreloadDateKey, 0L);
 
 			// Drops the in-memory circuit view models so they do not reference deleted records.
 			var circuitsViewModels = DI.GetService<ICircuitsViewModels> ();

@@ -781,7 +781,7 @@ namespace Mirivan.Mobile.eCommunity
                         File.Delete(cachePath);
                         o.OnError(new CVHumanException(e)
                             {
-                                LocalizedDescription = "ecommunity.errors.kml_file_load_error".Translate(),
+                                LocalizedDescription = ErrorMessages.KmlFileLoadErrorKey.Translate(),
                                 Source = String.Format("Invalid KML path : {0}", cachePath),
                             });
                     }

@@ -758,7 +758,7 @@ namespace Mirivan.Mobile.eCommunity
 					res.EnsureSuccessStatusCode ();
 					// 204 means nothing changed. Only the update time is refreshed. All rows are
 					// deleted and the current one is saved again, so a single row remains.
-					if ((int)res.StatusCode == 204) {
+					if (res.StatusCode == System.Net.HttpStatusCode.NoContent) {
 						AppResources ar = AppResources.GetCurrentResources ();
 						ar.UpdatedAt = DateTime.Now;
 						ActiveModel<AppResources>.DeleteAll();

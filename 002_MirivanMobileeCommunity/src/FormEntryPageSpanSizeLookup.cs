@@ -19,7 +19,7 @@ namespace Mirivan.Mobile.eCommunity
 		public override int GetSpanSize (int position)
 		{
 			var spanSize = 2;
-			if (_adapter.GetItemViewType(position) == 4)
+			if (_adapter.GetItemViewType(position) == FormEntryPageAdapter.VIEW_TYPE_ATTACHMENT_BUTTON)
 			{
 				if (_viewmodel.AttachmentButtons.Length % 2 == 0)
 				{

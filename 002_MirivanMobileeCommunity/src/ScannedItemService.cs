@@ -53,7 +53,7 @@ namespace Mirivan.Mobile.eCommunity
 			{
 				var SoundPlayer = DI.GetService<ICVSoundPlayer>();
 				if(SoundPlayer != null)
-					SoundPlayer.PlaySound("scan.m4a");
+					SoundPlayer.PlaySound(EnDurResources.Sounds.ScanSoundIdentifier);
 				else
 					CVLog.Warning("No ICVSoundPlayer in the DI");
 			}

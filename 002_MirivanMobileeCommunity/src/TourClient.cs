@@ -239,7 +239,7 @@ namespace Mirivan.Mobile.eCommunity
                             } catch (Exception ex) {
                                 File.Delete(progress.DownloadedFilePath);
                                 throw new CVHumanException(ex) {
-                                    LocalizedDescription = "ecommunity.errors.kml_file_load_error".Translate()
+                                    LocalizedDescription = ErrorMessages.KmlFileLoadErrorKey.Translate()
                                 };
                             }
                         }

@@ -465,8 +465,8 @@ namespace Mirivan.Mobile.eCommunity.Legacy
 
         IMenuItem AddToggleMenuItem(IMenu menu)
         {
-            // Id 100 equals MENU_TOGGLE_ID, which OnOptionsItemSelected matches on.
-            var toggleMenuItem = menu.Add(0, 100, 0, "map".Translate());
+            // OnOptionsItemSelected matches on MENU_TOGGLE_ID.
+            var toggleMenuItem = menu.Add(0, MENU_TOGGLE_ID, 0, "map".Translate());
             // The icon shows the mode the user can switch to, as in ToggleView.
             var icon = _displayingList ? AResource.Drawable.IcMenuMap : AResource.Drawable.IcMenuList;
             toggleMenuItem.SetIcon(ActionBarIcon.Create(icon, null));
