@@ -162,7 +162,7 @@ namespace Mirivan.Mobile.eCommunity
 				color =>
 			{
 	                var tabViewColor = color.ColorWithAlpha(0.3f).ToAndroidColor();
-                ((View)_tabLayout).SetBackgroundColor(tabViewColor);
+                _tabLayout.SetBackgroundColor(tabViewColor);
 			}));
 
             this.RegisterDisposable(ViewModel.WhenAnyValue (vm => vm.CircuitDesignViewModel.NavBarTextColor).Subscribe (

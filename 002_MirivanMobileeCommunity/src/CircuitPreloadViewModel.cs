@@ -211,7 +211,7 @@ namespace Mirivan.Mobile.eCommunity
 
 		void SetupProgressCommands ()
 		{
-			RegisterDisposable (ShowLoaderObs.Select (show => (String)(show ? "cancel".Translate () : "preload".Translate ())).BindTo (this, self => self.PreloadButtonText));
+			RegisterDisposable (ShowLoaderObs.Select (show => show ? "cancel".Translate () : "preload".Translate ()).BindTo (this, self => self.PreloadButtonText));
 			_progressStartOrCancelCommand = new ReactiveCommand ();
 			RegisterDisposable (_progressStartOrCancelCommand);
 			// One button both starts and cancels: while the loader shows it asks to cancel,

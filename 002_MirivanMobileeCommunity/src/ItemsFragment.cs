@@ -117,7 +117,7 @@ namespace Mirivan.Mobile.eCommunity
 			SwipeRefreshLayout.Enabled = !ViewModel.IsBucket;
 			// Custom spinner colors are applied only when exactly four are supplied.
 			if (AResource.Color.SwipeRefreshColors != null && AResource.Color.SwipeRefreshColors.Length == 4) {
-                int[] colors =Array.ConvertAll(AResource.Color.SwipeRefreshColors, x=> (int)x.ToAndroidColor().ToArgb());
+                int[] colors =Array.ConvertAll(AResource.Color.SwipeRefreshColors, x=> x.ToAndroidColor().ToArgb());
                 SwipeRefreshLayout.SetColorSchemeColors(colors);
             }
 

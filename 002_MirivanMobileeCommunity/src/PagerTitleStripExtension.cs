@@ -17,7 +17,7 @@ namespace Mirivan.Mobile.eCommunity
 	{
 		public static void SetTypeface(this PagerTitleStrip self, Typeface typeface)
 		{
-			foreach (var textView in Enumerable.Range(0,self.ChildCount).Select(index => (self as ViewGroup).GetChildAt(index)).Where(view => view is TextView).Select(view => (TextView)view)) {
+			foreach (var textView in Enumerable.Range(0,self.ChildCount).Select(index => self.GetChildAt(index)).Where(view => view is TextView).Select(view => (TextView)view)) {
 				textView.Typeface = typeface;
 			}
 		}

@@ -12,7 +12,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// the colour.
 		/// </summary>
 		public static void SetTextsColors(this AViews.ViewGroup self, Color color){
-			foreach (var childView in Enumerable.Range(0, self.ChildCount).Select(index => (self as AViews.ViewGroup).GetChildAt(index))) {
+			foreach (var childView in Enumerable.Range(0, self.ChildCount).Select(index => self.GetChildAt(index))) {
 				if (childView is Android.Widget.TextView) {
 					(childView as Android.Widget.TextView).SetTextColor (color);
 				} else if (childView is AViews.ViewGroup) {
@@ -26,7 +26,7 @@ namespace Mirivan.Mobile.eCommunity
 		/// subclasses are tinted too.
 		/// </summary>
 		public static void SetImagesTints(this AViews.ViewGroup self, Color color){
-			foreach (var childView in Enumerable.Range(0, self.ChildCount).Select(index => (self as AViews.ViewGroup).GetChildAt(index))) {
+			foreach (var childView in Enumerable.Range(0, self.ChildCount).Select(index => self.GetChildAt(index))) {
 				if (childView is Android.Widget.ImageView) {
 					(childView as Android.Widget.ImageView).SetColorFilter(color, PorterDuff.Mode.SrcAtop);
 				} else if (childView is AViews.ViewGroup) {
