@@ -89,9 +89,7 @@ namespace ActiveRecord.Mobile {
 			if ((skip + toTake) > _length)
 				toTake = _length - skip;
 
-			var arr = _query.Skip (skip).Take (toTake).ToArray ();
-
-			return arr;
+			return _query.Skip (skip).Take (toTake).ToArray ();
 		}
 
 		int IndexOfLoadedBatch(int batchNum)

@@ -380,8 +380,7 @@ namespace Mirivan.Mobile.eCommunity
             var host = uri.Host;
             var path = uri.AbsolutePath;
             var hostAndPath = host + path;
-            var components = hostAndPath.Split('/');
-            return components;
+            return hostAndPath.Split('/');
         }
     }
 

@@ -270,8 +270,7 @@ namespace Mirivan.Mobile.eCommunity
 
         public int GetAttachmentButtonPositionWithAbsolutePosition (int absPosition)
         {
-            int pos = absPosition - HEADER_SIZE;
-            return pos;
+            return absPosition - HEADER_SIZE;
         }
 
         /// <summary>

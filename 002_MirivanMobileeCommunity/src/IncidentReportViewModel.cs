@@ -265,8 +265,7 @@ namespace Mirivan.Mobile.eCommunity
 					ReportSucceeded = false;
 					ReportProgress = 0;
 					StatusText = "preparing_incident_report".Translate ();
-					var obs = _client.ReportIncident (incident, false, _cts.Token);
-					return obs;
+					return _client.ReportIncident (incident, false, _cts.Token);
 				} catch (CVHumanException ex) {
 					// Validation failures become an error sequence, so they reach ThrownExceptions
 					// and the user-error flow instead of escaping the command.

@@ -214,8 +214,7 @@ namespace Mirivan.Mobile.eCommunity
         private Bitmap IconForStep(ItineraryStepViewModel step)
         {
             var drawable = new StepPinDrawable(step.PinIcon, step.PinNumber, step.PinCircleColor, step.PinNumberColor);
-            var bitmap = drawable.ToBitmap(drawable.IntrinsicWidth, drawable.IntrinsicHeight);
-            return bitmap;
+            return drawable.ToBitmap(drawable.IntrinsicWidth, drawable.IntrinsicHeight);
         }
 
         /// <summary>

@@ -96,8 +96,7 @@ namespace Mirivan.Mobile.eCommunity
 		public override RecyclerView.ViewHolder OnCustomCreateViewHolder (ViewGroup parent, int viewType)
 		{
 			var v = Inflater.Inflate (_layoutId, null);
-			var vh = new ViewHolder (v);
-			return vh;
+			return new ViewHolder (v);
 		}
 
 		#endregion

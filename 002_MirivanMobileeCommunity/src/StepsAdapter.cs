@@ -41,8 +41,7 @@ namespace Mirivan.Mobile.eCommunity
 		public override RecyclerView.ViewHolder OnCreateViewHolder (ViewGroup parent, int viewType)
 		{
 			View itemView = _inflater.Inflate(Resource.Layout.adapter_step_element, null);
-			StepViewHolder viewHolder = new StepViewHolder(itemView);
-			return viewHolder;
+			return new StepViewHolder(itemView);
 		}
 		/// <summary>
 		/// Stops the live distance and pin subscriptions of a recycled row so they no longer write
