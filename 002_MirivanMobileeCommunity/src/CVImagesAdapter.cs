@@ -97,5 +97,11 @@ namespace Mirivan.Mobile.eCommunity
         {
             return view == @object;
         }
+
+        // Every page is made again when the images change, so none keeps an old image.
+        public override int GetItemPosition (Java.Lang.Object @object)
+        {
+            return PositionNone;
+        }
     }
 }
