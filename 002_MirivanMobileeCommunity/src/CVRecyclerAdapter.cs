@@ -179,8 +179,8 @@ namespace Mirivan.Mobile.eCommunity
 			}
 			else
 			{
-				var realPost = GetItemRealPosition(index);
-				OnItemClick (realPost);
+				var realPosition = GetItemRealPosition(index);
+				OnItemClick (realPosition);
 			}
 		}
 

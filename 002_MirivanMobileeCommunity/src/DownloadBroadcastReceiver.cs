@@ -72,9 +72,9 @@ namespace Mirivan.Mobile.eCommunity
 				return x.AndroidZipDownloadId == downloadId || x.AndroidTilesDownloadId == downloadId;
 			});
 			if (c != null) {
-				var service = DI.GetService<ICircuitsViewModels>();
-				if (service != null) {
-					var circuitViewModel = service.GetViewModelWithId(c.Id);
+				var circuitsViewModels = DI.GetService<ICircuitsViewModels>();
+				if (circuitsViewModels != null) {
+					var circuitViewModel = circuitsViewModels.GetViewModelWithId(c.Id);
 					if (circuitViewModel != null) {
 						circuitViewModel.IsDownloadingResources = false;
 						circuitViewModel.CircuitCached = false;
@@ -158,9 +158,9 @@ namespace Mirivan.Mobile.eCommunity
 				c.Cached = c.AndroidTilesDownloadId == -1 && c.AndroidZipDownloadId == -1;
 				c.Save();
 
-				var service = DI.GetService<ICircuitsViewModels>();
-				if (service != null) {
-					var circuitViewModel = service.GetViewModelWithId(c.Id);
+				var circuitsViewModels = DI.GetService<ICircuitsViewModels>();
+				if (circuitsViewModels != null) {
+					var circuitViewModel = circuitsViewModels.GetViewModelWithId(c.Id);
 					if (circuitViewModel != null) {
 						circuitViewModel.IsDownloadingResources = !c.Cached;
 						circuitViewModel.CircuitCached = c.Cached;

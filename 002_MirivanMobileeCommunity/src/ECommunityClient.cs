@@ -660,7 +660,7 @@ namespace Mirivan.Mobile.eCommunity
 					timeout = Timeout;
 				}
 				ct.ThrowIfCancellationRequested ();
-				IEnumerable<String> url = Enumerable.Empty<String> ();
+				IEnumerable<String> urls = Enumerable.Empty<String> ();
 				var uri = new UriBuilder (BaseAddress);
 				uri.Path = API_PATH + "/urls";
 				var req = _net.GetAsync (uri.ToString (), ct, request => SetupHeaders (request), timeout);
@@ -669,12 +669,12 @@ namespace Mirivan.Mobile.eCommunity
 				if (res.IsSuccessStatusCode) {
 					var respsone = res.Content.ReadAsStringAsync ().Result;
 					ct.ThrowIfCancellationRequested ();
-					url = JsonConvert.DeserializeObject<List<String>> (respsone);
+					urls = JsonConvert.DeserializeObject<List<String>> (respsone);
 					ct.ThrowIfCancellationRequested ();
 				} else {
 					res.EnsureSuccessStatusCode ();
 				}
-				return url;
+				return urls;
 			};
 			return Observable.Defer (() => {
 				return Observable.Start (work, RxApp.TaskpoolScheduler);

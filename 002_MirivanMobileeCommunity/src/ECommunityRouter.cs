@@ -75,7 +75,7 @@ namespace Mirivan.Mobile.eCommunity
 
 		public abstract void NavigateToOfflineForms(OfflineFormsViewModel offlineFormsVM, NavigationContext context);
 
-		public abstract void NavigateToQRCodeScanner(IScanService scanVM, bool animated = true);
+		public abstract void NavigateToQRCodeScanner(IScanService scanService, bool animated = true);
 
 		public abstract void RouteToNextStep(StepViewModel fromThisStepVM, NavigationContext context);
 

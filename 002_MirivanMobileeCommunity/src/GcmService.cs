@@ -67,11 +67,11 @@ namespace Mirivan.Mobile.eCommunity
 			return new TaskFactory().StartNew(()=>{
 				// With no sender id, nothing is published and subscribers never receive a token.
 				if (AResource.Gcm.SenderId != null) {
-					String SenderId = AResource.Gcm.SenderId;
+					String senderId = AResource.Gcm.SenderId;
 					Intent registrationIntent = new Intent ("com.google.android.c2dm.intent.REGISTER");
 					registrationIntent.SetPackage ("com.google.android.gsf");
 					registrationIntent.PutExtra ("app", PendingIntent.GetBroadcast (Activity, 0, new Intent (), 0));
-					registrationIntent.PutExtra ("sender", SenderId);
+					registrationIntent.PutExtra ("sender", senderId);
 					CVLog.Debug ("[ANDROID PUSH CONFIGURATION 1/2] If message 2/2 do not show, configure your manifest PERMISSIONS");
 					Activity.StartService (registrationIntent);
 					CVLog.Debug ("[ANDROID PUSH CONFIGURATION 2/2] manifest PERMISSIONS are configured");

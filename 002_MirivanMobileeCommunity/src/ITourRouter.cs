@@ -16,7 +16,7 @@ namespace Mirivan.Mobile.eCommunity
 
 		void NavigateToCircuitCredits (CircuitCreditsViewModel circuitCreditsVM,  bool animated = true);
 
-		void NavigateToQRCodeScanner (IScanService scanVM, bool animated = true);
+		void NavigateToQRCodeScanner (IScanService scanService, bool animated = true);
 
 		/// <summary>
 		/// Moves from the given step to the one after it in the circuit.

@@ -64,14 +64,14 @@ namespace Mirivan.Mobile.eCommunity
         /// </summary>
         private void UpdateClientsAcceptLanguage(string lang)
         {
-            var d = DI.GetService<IECommunityClient>();
-            var dTour = DI.GetService<ITourClient>();
-            if (d != null) {
-                d.AcceptLanguage = lang;
+            var client = DI.GetService<IECommunityClient>();
+            var tourClient = DI.GetService<ITourClient>();
+            if (client != null) {
+                client.AcceptLanguage = lang;
             }
 
-            if (dTour != null) {
-                dTour.AcceptLanguage = lang;
+            if (tourClient != null) {
+                tourClient.AcceptLanguage = lang;
             }
         }
 
@@ -177,12 +177,12 @@ namespace Mirivan.Mobile.eCommunity
                     }
 
                     // Change preloading!
-                    var sett = Settings.FindOrCreateDefaultSettings();
+                    var settings = Settings.FindOrCreateDefaultSettings();
                     // Reset this mark, for all service to re-download items services
-                    sett.ServicesImportedAt = DateTime.MinValue;
+                    settings.ServicesImportedAt = DateTime.MinValue;
                     // Saving the cleared import time makes every service import again on the next
                     // sync, now in the new language.
-                    sett.Save();
+                    settings.Save();
 
                     // Remove all downloaded items at server for services
                     ActiveRecord.Mobile.ActiveModel<Service>.All().ToList().ForEach((s) => {

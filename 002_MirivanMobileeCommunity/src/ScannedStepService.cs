@@ -46,9 +46,9 @@ namespace Mirivan.Mobile.eCommunity
 
 			if(CVAppSettings.App.ShouldPlaySoundOnFlash)
 			{
-				var SoundPlayer = DI.GetService<ICVSoundPlayer>();
-				if(SoundPlayer != null)
-					SoundPlayer.PlaySound(EnDurResources.Sounds.ScanSoundIdentifier);
+				var soundPlayer = DI.GetService<ICVSoundPlayer>();
+				if(soundPlayer != null)
+					soundPlayer.PlaySound(EnDurResources.Sounds.ScanSoundIdentifier);
 				else
 					CVLog.Warning("No ICVSoundPlayer in the DI");
 			}

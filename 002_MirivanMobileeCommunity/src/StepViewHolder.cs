@@ -84,7 +84,7 @@ namespace Mirivan.Mobile.eCommunity
 
 			// Each new pin image rebuilds the numbered pin and rasterises it at the drawable's own
 			// intrinsic size.
-			var subImage =
+			var pinImageSubscription =
                 stepVM.WhenAnyValue(vm => vm.PinImage)
                     .Subscribe(icon =>
                     {
@@ -92,7 +92,7 @@ namespace Mirivan.Mobile.eCommunity
                         var bitmap = drawable.ToBitmap(drawable.IntrinsicWidth, drawable.IntrinsicHeight);
                         _iconImageview.SetImageBitmap(bitmap);
                     });
-			_subscribers.Add(subImage);
+			_subscribers.Add(pinImageSubscription);
 
 			CustomizeView();
 		}
