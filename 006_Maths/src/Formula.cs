@@ -7,31 +7,31 @@ namespace Maths {
 	/// root is neither.
 	/// </summary>
 	public class Formula {
-		private Operation o;
-		private Term t;
-		private bool? op_ = null;
+		private Operation _operation;
+		private Term _term;
+		private bool? _isOperation = null;
 		public Formula(object o) {
 			if(o.GetType() == typeof (Term)) {
-				t = o as Term;
-				op_ = false;
+				_term = o as Term;
+				_isOperation = false;
 			}
 			if(o.GetType() == typeof (Operation)) {
-				this.o = o as Operation;
-				op_ = true;
+				_operation = o as Operation;
+				_isOperation = true;
 			}
 		}
 		public double Evaluate(double value) {
-			if(op_ == true && op_ != null)
-				return o.Evaluate(value);
-			else if(op_ == false && op_ != null)
-				return t.Evaluate(value);
+			if(_isOperation == true && _isOperation != null)
+				return _operation.Evaluate(value);
+			else if(_isOperation == false && _isOperation != null)
+				return _term.Evaluate(value);
 			return -1;
 		}
 	}
 	public class Operation {
-		public bool firstgen = false;
-		public bool halffirstgen = false;
-		public bool termfirst = false;
+		public bool bothTerms = false;
+		public bool oneTerm = false;
+		public bool termIsLeft = false;
 		public Term ta;
 		public Term tb;
 		public Operation oa;
@@ -57,26 +57,26 @@ namespace Maths {
 			return null;
 		}
 		public Operation(Operator o, Term a, Term b) {
-			firstgen = true;
+			bothTerms = true;
 			ta = a;
 			tb = b;
 			this.o = o;
 		}
 		public Operation(Operator o, Term a, Operation b) {
-			halffirstgen = true;
-			termfirst = true;
+			oneTerm = true;
+			termIsLeft = true;
 			ta = a;
 			ob = b;
 			this.o = o;
 		}
 		public Operation(Operator o, Operation a, Term b) {
-			halffirstgen = true;
+			oneTerm = true;
 			tb = b;
 			oa = a;
 			this.o = o;
 		}
 		public Operation(string o, Operation a, Term b) {
-			halffirstgen = true;
+			oneTerm = true;
 			tb = b;
 			oa = a;
 			this.o = new Operator(o);
@@ -88,14 +88,14 @@ namespace Maths {
 		}
 
 		public Operation(string o, Term a, Term b) {
-			firstgen = true;
+			bothTerms = true;
 			ta = a;
 			tb = b;
 			this.o = new Operator(o);
 		}
 		public Operation(string o, Term a, Operation b) {
-			halffirstgen = true;
-			termfirst = true;
+			oneTerm = true;
+			termIsLeft = true;
 			ta = a;
 			ob = b;
 			this.o = new Operator(o);
@@ -107,17 +107,17 @@ namespace Maths {
 		}
 
 		/// <summary>
-		/// Uses firstgen for two terms, halffirstgen with termfirst deciding which side is the
+		/// Uses bothTerms for two terms, oneTerm with termIsLeft deciding which side is the
 		/// term, and otherwise treats both sides as operations.
 		/// </summary>
 		public double Evaluate(double x) {
-			if(firstgen) {
+			if(bothTerms) {
 				// A term with a value evaluates its own stored value. The passed value matches
 				// what Term.Evaluate already does for such terms.
 				return o.Evaluate(ta.Evaluate(ta.hasValue ? ta.value : x), tb.Evaluate(tb.hasValue ? tb.value : x));
 			}
-			else if(halffirstgen) {
-				if(termfirst)
+			else if(oneTerm) {
+				if(termIsLeft)
 					return o.Evaluate(ta.Evaluate(x), ob.Evaluate(x));
 				else return o.Evaluate(oa.Evaluate(x), tb.Evaluate(x));
 			}
