@@ -91,15 +91,15 @@ namespace ActiveRecord.Mobile
 		/// take value to 0.
 		/// </summary>
 		/// <returns>The all instance.</returns>
-		public static ActiveArray<T> AllOrderBy<U>(Expression<Func<T, U>> predicate, bool asc = true, int take = 0, int batchSize = 20)
+		public static ActiveArray<T> AllOrderBy<U>(Expression<Func<T, U>> keySelector, bool asc = true, int take = 0, int batchSize = 20)
 		{
 			var conn = Db.NewConnection (storeDateTimeAsTicks: true);
 
 			TableQuery<T> query = null;
 			if (asc) {
-				query = conn.Table<T> ().OrderBy (predicate);
+				query = conn.Table<T> ().OrderBy (keySelector);
 			} else {
-				query = conn.Table<T> ().OrderByDescending (predicate);
+				query = conn.Table<T> ().OrderByDescending (keySelector);
 			}
 
 			return new ActiveArray<T> (query, batchSize, take);

@@ -129,16 +129,16 @@ namespace Mirivan.Mobile.eCommunity
 
                         // The row height defaults to 56 dp. ConfigureCellHeight receives that
                         // value and returns the height to use.
-                        float h = 56f;
+                        float rowHeightDp = 56f;
                         if (Customize.ConfigureCellHeight != null)
                         {
-                            h = Customize.ConfigureCellHeight(h);
+                            rowHeightDp = Customize.ConfigureCellHeight(rowHeightDp);
                         }
 
                         // Expanded height is the row height times the number of categories, in dp,
                         // then converted to pixels. For example, 56 dp × 4 categories = 224 dp,
                         // which is 448 px at density 2. When collapsed the target is 0.
-                        var expandedHeightDp = h * ViewModel.ActionCategories.Count;
+                        var expandedHeightDp = rowHeightDp * ViewModel.ActionCategories.Count;
                         var targetHeight = show ? TypedValue.ApplyDimension(ComplexUnitType.Dip, expandedHeightDp, Context.Resources.DisplayMetrics) : 0;
                         var heightAnimation = new HeightAnimation(_actionCategoriesLayout, (int)targetHeight, _scrollview);
                         heightAnimation.Duration = 500;

@@ -172,19 +172,19 @@ namespace Mirivan.Mobile.eCommunity
 		/// </summary>
 		private string LookForIndexHtml (string dir)
 		{
-			string _indexFilePath = null;
+			string indexFilePath = null;
 			
 			if (Directory.Exists (dir)) 
 			{
-				_indexFilePath = Directory.EnumerateFiles (dir).FirstOrDefault( f => Path.GetFileName (f) == "index.html");
+				indexFilePath = Directory.EnumerateFiles (dir).FirstOrDefault( f => Path.GetFileName (f) == "index.html");
 				
-				if (_indexFilePath == null)
+				if (indexFilePath == null)
 				{
 					foreach (var directory in Directory.EnumerateDirectories(dir))
 					{
-						_indexFilePath = LookForIndexHtml (directory);
+						indexFilePath = LookForIndexHtml (directory);
 						
-						if (_indexFilePath != null)
+						if (indexFilePath != null)
 						{
 							break;
 						}
@@ -192,7 +192,7 @@ namespace Mirivan.Mobile.eCommunity
 				}
 			}
 			
-			return _indexFilePath;
+			return indexFilePath;
 		}
 		
 		private async Task<string> LoadZip ()
