@@ -17,8 +17,8 @@ namespace Mirivan.Mobile.eCommunity
 		}
 
 		/// <summary>
-		/// Tints the given drawable in place and returns the same instance; unmutated drawables
-		/// share this tint with other users of the resource.
+		/// Tints a mutated copy of the given drawable, so other users of the resource keep their
+		/// colour, and returns it.
 		/// </summary>
 		public static Drawable Create (Drawable dr, CVColor color = null)
 		{
@@ -29,6 +29,7 @@ namespace Mirivan.Mobile.eCommunity
 			// Falls back to the resource colour when the design model has no navigation bar text
 			// colour.
 			var c = (color == null) ? AResource.Color.ActionBarIconsColor.ToAndroidColor () : color.ToAndroidColor ();
+			dr = dr.Mutate ();
 			dr.SetColorFilter (c, PorterDuff.Mode.SrcAtop);
 			return dr;
 		}
