@@ -232,6 +232,10 @@ public class ServicesAndItemsTests
 		Assert.Contains ("  recyclerview\n    0: -\n    1: img:church.png \"Église Saint-Martin\"", favourites);
 		Assert.DoesNotContain ("Travaux", favourites);
 		Assert.StartsWith ("ItemActivity \"Église Saint-Martin\"\n", phone.Run ("tap recyclerview 1", "wait", "screen"));
+		// A link that repeats the servicesId parameter names each of its services.
+		var both = phone.RunLine ("back|wait|back|wait|tap left_drawer 5|wait|link webview ecommunity://favourites?servicesId=news&servicesId=heritage|wait|screen");
+		Assert.Contains ("\"Église Saint-Martin\"", both);
+		Assert.Contains ("Travaux", both);
 	}
 
 	[Fact]

@@ -58,9 +58,9 @@ namespace Mirivan.Mobile.Toolkit
                 // aggregate values into the dictionary collection
                 .Aggregate<string[], Dictionary<string, string>>(
                     new Dictionary<string,string> (), (parameters, x) => {
-                        // Dictionary.Add throws on a repeated key, so "a=1&a=2" throws
-                        // ArgumentException.
-                        parameters.Add (x [0], x [1]);
+                        // Repeated keys are joined with commas, as in ParseQuery, so "a=1&a=2"
+                        // gives "1,2".
+                        parameters [x [0]] = parameters.ContainsKey (x [0]) ? parameters [x [0]] + "," + x [1] : x [1];
                         return parameters;
 			});
 		}
