@@ -50,5 +50,10 @@ namespace Mirivan.Mobile.eCommunity
 			// any other string throws FormatException.
 			IsCorrect = Convert.ToBoolean(action.Data);
 		}
+
+		protected override string GetPictureUrl (GameAction action)
+		{
+			return action.PictureUrl;
+		}
 	}
 }
