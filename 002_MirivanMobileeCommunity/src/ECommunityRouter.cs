@@ -310,12 +310,11 @@ namespace Mirivan.Mobile.eCommunity
 			if (uri.IsECommunity())
 			{
 				var uriInfo = uri.ECommunityInfo();
-				// ECommunityInfo is dereferenced here before the null check below, so a null
-				// result throws at this line.
-				replaceCurrentScreen |= uriInfo.ReplaceCurrentScreen;
 
 				if (uriInfo != null)
 				{
+					replaceCurrentScreen |= uriInfo.ReplaceCurrentScreen;
+
 					if (uriInfo.Settings)
 					{
 						NavigateToSettings(animated);
