@@ -47,13 +47,12 @@ namespace Mirivan.Mobile.eCommunity.Legacy
 		}
 
 		/// <summary>
-		/// This shares the _showData field with ShowData, so it always reads and writes the same
-		/// value. ShowStatusObs is the negation of ShowDataObs.
+		/// The negation of ShowData, as ShowStatusObs is of ShowDataObs.
 		/// </summary>
 		public bool ShowStatus 
 		{
-			get { return _showData; }
-			protected set { this.RaiseAndSetIfChanged(ref _showData, value); }
+			get { return !_showData; }
+			protected set { ShowData = !value; }
 		}
 		public IObservable<bool> ShowStatusObs 
 		{
