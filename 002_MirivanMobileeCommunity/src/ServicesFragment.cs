@@ -60,7 +60,7 @@ namespace Mirivan.Mobile.eCommunity
             if (parentId != null) {
                 service = Service.Find(parentId);
             }
-            this.ViewModel = new ServicesViewModel (new ServicesLoadingViewModel (parentId), service, null, null, null, null);
+            this.ViewModel = new ServicesViewModel (parentId != null ? new ServicesLoadingViewModel (parentId) : new ServicesLoadingViewModel (), service, null, null, null, null);
             // Loading is started before the copy below, so only services already present at this
             // point are copied. Later ones arrive through SetupBindings and OnResume.
             this.ViewModel.ServicesLoadingViewModel.LoadData.Execute (null);
